@@ -1,0 +1,74 @@
+using Landfall.Settings;
+using Sirenix.OdinInspector;
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+
+public class ActiveCamera : MonoBehaviour
+{
+	public FloatSetting fieldOfViewSetting;
+
+	public static ActiveCamera instance;
+
+	internal Camera cam;
+
+	private float zoomFovM = 0.75f;
+
+	private float zoomVel;
+
+	private float currentFov;
+
+	private void Awake()
+	{
+		cam = GetComponent<Camera>();
+		instance = this;
+		if (fieldOfViewSetting)
+		{
+			currentFov = fieldOfViewSetting.value;
+		}
+	}
+
+	private void Start()
+	{
+		ApplyAASettings();
+	}
+
+	public static void ApplyAASettings()
+	{
+		if (instance == null)
+		{
+			return;
+		}
+		PostProcessLayer component = instance.GetComponent<PostProcessLayer>();
+		AntiAlliasingSetting antiAlliasingSetting = SettingsHandler.Q<AntiAlliasingSetting>("setting_video_aa");
+		if (component != null)
+		{
+			component.antialiasingMode = antiAlliasingSetting.value;
+		}
+	}
+
+	private void Update()
+	{
+		if (!fieldOfViewSetting)
+		{
+			return;
+		}
+		float num = fieldOfViewSetting.value;
+		if (InputHandler.RightMouseButton.GetKey())
+		{
+			num *= zoomFovM;
+		}
+		zoomVel = FRILerp.Lerp(zoomVel, (num - currentFov) * 8f, 20f);
+		currentFov += zoomVel * Time.deltaTime;
+		float num2 = 1f;
+		if ((bool)Player.localplayer)
+		{
+			num2 *= Player.localplayer.data.speedM;
+		}
+		cam.fieldOfView = currentFov * num2;
+	}
+
+	internal float GetSensM()
+	{
+		return currentFov / fieldOfViewSetting.value;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CardUIInfo : MonoBehaviour
+{
+    public GameObject cardArt;
+}

@@ -1,0 +1,459 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Landfall;
+using Landfall.Playfab;
+using Photon.Pun;
+using Sirenix.Utilities;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// Token: 0x0200055C RID: 1372
+public class GM_Adventure : MonoBehaviour
+{
+	// Token: 0x06001CBB RID: 7355 RVA: 0x00097DE8 File Offset: 0x00095FE8
+	private void Awake()
+	{
+		// Single scene-wide instance; a second GM_Adventure replaces the first reference.
+		GM_Adventure.instance = this;
+	}
+
+	// Token: 0x06001CBC RID: 7356 RVA: 0x00097DF0 File Offset: 0x00095FF0
+	private void Start()
+	{
+		this.view = base.GetComponent<PhotonView>();
+	}
+
+	// Token: 0x06001CBD RID: 7357 RVA: 0x00097DFE File Offset: 0x00095FFE
+	public void Commence()
+	{
+		// Every client sets Evening here, but only the master client starts the game and sends the
+		// RPCs that change segments.
+		this.daySegment = GM_Adventure.DaySegment.Evening;
+		if (PhotonNetwork.IsMasterClient)
+		{
+			this.StartGame();
+		}
+	}
+
+	// Token: 0x06001CBE RID: 7358 RVA: 0x00097E16 File Offset: 0x00096016
+	public void Update()
+	{
+		this.DayAndNight();
+	}
+
+	// Token: 0x06001CBF RID: 7359 RVA: 0x00097E20 File Offset: 0x00096020
+	private void DayAndNight()
+	{
+		if (!this.gameHasStarted)
+		{
+			return;
+		}
+		// dayTime advances by a fraction of one cycle per frame; with dayLength 60, one full cycle
+		// takes 60 seconds of scaled time.
+		this.dayTime += Time.deltaTime / this.dayLength;
+		// Wraps to 0 once past 1, so the curve is always sampled in [0, 1].
+		if ((double)this.dayTime > 1.0)
+		{
+			this.dayTime = 0f;
+		}
+		// Each client evaluates the curve locally; segment changes are driven only by the master's
+		// value.
+		TimeOfDay.timeOfDay = this.dayTimeCurve.Evaluate(this.dayTime);
+		if (PhotonNetwork.IsMasterClient)
+		{
+			// Thresholds are checked highest first: above 0.9 is Night, above 0.7 Evening, above
+			// 0.2 Day, else Morning. The integers sent match the DaySegment enum order.
+			if (TimeOfDay.timeOfDay > 0.9f)
+			{
+				if (this.daySegment != GM_Adventure.DaySegment.Night)
+				{
+					// Sent once per transition because daySegment is updated on every client,
+					// including the sender, when the RPC runs.
+					this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
+					{
+						3,
+						TimeOfDay.timeOfDay
+					});
+					return;
+				}
+			}
+			else if (TimeOfDay.timeOfDay > 0.7f)
+			{
+				if (this.daySegment != GM_Adventure.DaySegment.Evening)
+				{
+					this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
+					{
+						2,
+						TimeOfDay.timeOfDay
+					});
+					return;
+				}
+			}
+			else if (TimeOfDay.timeOfDay > 0.2f)
+			{
+				if (this.daySegment != GM_Adventure.DaySegment.Day)
+				{
+					this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
+					{
+						1,
+						TimeOfDay.timeOfDay
+					});
+					return;
+				}
+			}
+			else if (this.daySegment != GM_Adventure.DaySegment.Morning)
+			{
+				this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
+				{
+					0,
+					TimeOfDay.timeOfDay
+				});
+			}
+		}
+	}
+
+	// Token: 0x06001CC0 RID: 7360 RVA: 0x00097F1C File Offset: 0x0009611C
+	[PunRPC]
+	public void EnterDaySegment(int newDaySeg, float setTime)
+	{
+		// setTime realigns each client's time of day to the master's at every segment change.
+		this.daySegment = (GM_Adventure.DaySegment)newDaySeg;
+		if (this.daySegment == GM_Adventure.DaySegment.Morning)
+		{
+			HeaderHandler.instance.PlayerHeader(HeaderType.Dawn, "");
+		}
+		if (this.daySegment == GM_Adventure.DaySegment.Night)
+		{
+			HeaderHandler.instance.PlayerHeader(HeaderType.Nightfall, "");
+		}
+		TimeOfDay.timeOfDay = setTime;
+		// The notification text is the enum name, so renaming a DaySegment member changes what
+		// players see.
+		NotificationHandler.instance.PlayNotification(this.daySegment.ToString(), 1f);
+	}
+
+	// Token: 0x06001CC1 RID: 7361 RVA: 0x00097F88 File Offset: 0x00096188
+	private void StartGame()
+	{
+		// Horses are room objects so they outlive the master client leaving.
+		if (PhotonNetwork.IsMasterClient)
+		{
+			for (int i = 0; i < this.spawnPos.Length; i++)
+			{
+				PhotonNetwork.InstantiateRoomObject("Horse", this.spawnPos[i].position, this.spawnPos[i].rotation, 0, null);
+			}
+		}
+		List<Team> list = new List<Team>();
+		List<int> list2 = new List<int>();
+		List<Team> list3 = new List<Team>();
+		List<Team> list4 = Enumerable.ToList<Team>(PlayerHandler.instance.CurrentTeams.Values);
+		global::UnityEngine.Debug.Log("Start Game, Number of Teams: " + list4.Count.ToString());
+		for (int j = 0; j < list4.Count; j++)
+		{
+			Team team = list4[j];
+			// Teams with one player (or none) are collected for pairing; list2 keeps each one's
+			// index in list4.
+			if (team.Players.Count <= 1)
+			{
+				list.Add(team);
+				list2.Add(j);
+			}
+		}
+		global::UnityEngine.Debug.Log("Lonley Teams: " + list.Count.ToString());
+		// Solo teams are paired two at a time: the second team's player joins the first team. With
+		// an odd count, the last solo team stays alone; the break stops k + 1 from running past
+		// the end.
+		for (int k = 0; k < list.Count; k += 2)
+		{
+			if (k >= list.Count - 1)
+			{
+				break;
+			}
+			Team team2 = list[k];
+			// Assumes the second solo team has at least one player; a team with zero players would
+			// throw here.
+			team2.Players.Add(list[k + 1].Players[0]);
+			list4[list2[k]] = team2;
+			// The absorbed team is removed afterwards, so the indices in list2 stay valid during
+			// pairing. For example, 5 teams with 3 solos become 4 teams.
+			list3.Add(list4[list2[k + 1]]);
+		}
+		// The absorbed teams are removed after the loop.
+		for (int l = list3.Count - 1; l >= 0; l--)
+		{
+			list4.Remove(list3[l]);
+		}
+		global::UnityEngine.Debug.Log("Correct Number of Teams: " + list4.Count.ToString());
+		// The team's index m becomes its spawn point, so there must be at least as many spawnPos
+		// entries as teams, or RPCA_InitPlayer ignores the player.
+		for (int m = 0; m < list4.Count; m++)
+		{
+			Team team3 = list4[m];
+			for (int n = 0; n < team3.Players.Count; n++)
+			{
+				this.InitPlayer(m, n, team3);
+			}
+		}
+		// Sent after all the RPCA_InitPlayer calls. Photon keeps the order of RPCs from one sender
+		// on one view, so players are placed before the game starts.
+		this.view.RPC("RPCA_StartGame", RpcTarget.All, Array.Empty<object>());
+	}
+
+	// Token: 0x06001CC2 RID: 7362 RVA: 0x00098160 File Offset: 0x00096360
+	private void InitPlayer(int i, int j, Team currTeam)
+	{
+		int[] teamColours = currTeam.GetTeamColours();
+		int armorIndex = currTeam.Players[j].data.armorIndex;
+		// The team ID travels as a string because ulong is not a Photon-serializable type; it is
+		// parsed back on receipt.
+		this.view.RPC("RPCA_InitPlayer", RpcTarget.All, new object[]
+		{
+			currTeam.Players[j].refs.view.ViewID,
+			i,
+			currTeam.TeamID.ToString(),
+			teamColours[0],
+			teamColours[1],
+			armorIndex
+		});
+	}
+
+	// Token: 0x06001CC3 RID: 7363 RVA: 0x00098223 File Offset: 0x00096423
+	[PunRPC]
+	public void RPCA_StartGame()
+	{
+		// The death handler is registered on every client when the game starts, so deaths before
+		// the start are not handled here.
+		PlayerHandler.instance.AddPlayerDeadAction(new Action<Player>(this.PlayerDied));
+		this.gameHasStarted = true;
+		// Resets the time of day so the first frame starts from the beginning of the curve.
+		TimeOfDay.timeOfDay = 0f;
+	}
+
+	// Token: 0x06001CC4 RID: 7364 RVA: 0x00098250 File Offset: 0x00096450
+	private void PlayerDied(Player obj)
+	{
+		global::UnityEngine.Debug.Log("PLayer: " + obj.TeamID.ToString() + " Died in Adventure!");
+		// Only deaths on the local player's team matter; the death screen shows when nobody on
+		// that team is left alive.
+		if (Player.localplayer.TeamID == obj.TeamID)
+		{
+			Team team;
+			int num = PlayerHandler.instance.CheckPlayersAlive(obj.TeamID, out team);
+			// "Partner" stays as the name if the team has no other player.
+			string text = "Partner";
+			foreach (Player player in team.Players)
+			{
+				if (player != Player.localplayer)
+				{
+					text = player.data.playerName;
+				}
+			}
+			global::UnityEngine.Debug.Log("Is Local Team! Alive: " + num.ToString());
+			if (num == 0)
+			{
+				TransistionHandler.ShowDeathScreen(delegate
+				{
+					base.StartCoroutine(this.WaitThen(delegate
+					{
+						PhotonNetwork.LeaveRoom(true);
+						SceneManager.LoadScene(0);
+						TransistionHandler.FadeOut(null);
+					}, 3.5f));
+				}, CauseOfDeath.GetFlavourText(Player.localplayer.data.causeOfDeath, text));
+			}
+		}
+	}
+
+	// Token: 0x06001CC5 RID: 7365 RVA: 0x0009837C File Offset: 0x0009657C
+	private void LeaveRoomSequenced(float t)
+	{
+		Action action = delegate
+		{
+			PhotonNetwork.LeaveRoom(true);
+			SceneManager.LoadScene(0);
+		};
+		base.StartCoroutine(this.WaitThen(action, t));
+	}
+
+	// Token: 0x06001CC6 RID: 7366 RVA: 0x000983B0 File Offset: 0x000965B0
+	private IEnumerator WaitThen(Action a, float t = 2f)
+	{
+		yield return new WaitForSecondsRealtime(t);
+		if (a != null)
+		{
+			a();
+		}
+		yield break;
+	}
+
+	// Token: 0x06001CC7 RID: 7367 RVA: 0x000983C8 File Offset: 0x000965C8
+	[PunRPC]
+	private void RPCA_InitPlayer(int targetPlayer, int spawnID, string teamID, int c1, int c2, int armorIndex)
+	{
+		PhotonView photonView = PhotonNetwork.GetPhotonView(targetPlayer);
+		ulong teamNumber;
+		// Invalid view, spawn index or team string makes the whole call do nothing, leaving the
+		// player uninitialised.
+		if (photonView == null || this.spawnPos == null || spawnID < 0 || spawnID >= this.spawnPos.Length || !ulong.TryParse(teamID, out teamNumber))
+		{
+			return;
+		}
+		Player player = photonView.GetComponent<Player>();
+		if (player == null)
+		{
+			return;
+		}
+		player.data.playerActive = true;
+		player.data.needHorse = true;
+		// Drops the player from 10 units above the spawn point onto the ground. The right-offset
+		// term is multiplied by 0, so it has no effect.
+		photonView.transform.position = PhysicsFunctions.GetGroundPos(this.spawnPos[spawnID].position + Vector3.up * 10f + Vector3.right * 0f * 10f, false);
+		PlayerHandler.instance.ChangePlayerTeam(player, teamNumber);
+		global::UnityEngine.Debug.Log(string.Concat(new string[]
+		{
+			"Initing PLayer: ",
+			targetPlayer.ToString(),
+			" To pos: ",
+			this.spawnPos.ToString(),
+			" Team: ",
+			teamID,
+			" Colour1: ",
+			c1.ToString(),
+			" Colour2: ",
+			c2.ToString()
+		}), photonView);
+		player.GetComponentsInChildren<TeamColorable>(true).ForEach(delegate(TeamColorable colorable)
+		{
+			colorable.SetColor(c1, c2);
+		});
+		player.GetComponentsInChildren<KnightVisuals>().ForEach(delegate(KnightVisuals visuals)
+		{
+			visuals.SetArmorIndex(armorIndex);
+		});
+		player.data.ColourPrimary = c1;
+		player.data.ColourSecondary = c2;
+		this.spawnPos[spawnID].GetComponent<SpawnPoint>().ColorColorables(c1, c2);
+	}
+
+	// Token: 0x06001CC8 RID: 7368 RVA: 0x00098527 File Offset: 0x00096727
+	public void Win(ulong team)
+	{
+		// Sends the local player's ViewID so that only the player who triggered the win is marked
+		// as the active player in the cutscene.
+		this.view.RPC("RPC_WIN", RpcTarget.All, new object[]
+		{
+			team.ToString(),
+			Player.localplayer.refs.view.ViewID
+		});
+	}
+
+	// Token: 0x06001CC9 RID: 7369 RVA: 0x00098564 File Offset: 0x00096764
+	[PunRPC]
+	private void RPC_WIN(string teamID, int roseGiverID)
+	{
+		// The rose is hidden on every client before the team check, including when parsing fails.
+		this.roseObject.SetActive(false);
+		ulong num;
+		if (!ulong.TryParse(teamID, out num))
+		{
+			return;
+		}
+		global::UnityEngine.Debug.Log("Team: " + num.ToString() + " Wins!");
+		if (Player.localplayer.TeamID == num)
+		{
+			global::UnityEngine.Debug.Log("YOU WIN!!");
+			PhotonServerConnector.AddProgressForFriend();
+			GameObject gameObject = global::UnityEngine.Object.Instantiate<GameObject>(this.m_WinRoseCutScene, this.winPos.position, this.winPos.rotation);
+			int num2 = 0;
+			Team team;
+			if (PlayerHandler.TryGetTeam(num, out team))
+			{
+				Player teamMate = PlayerHandler.GetTeamMate();
+				if (teamMate)
+				{
+					// WinCondition is 0 when both teammates are alive, 1 when either one is a
+					// ghost, and 2 when no teammate is found. The value 2 gets a 20 s exit delay
+					// instead of 15.
+					num2 = 0;
+					if (teamMate.data.isGhost || Player.localplayer.data.isGhost)
+					{
+						num2 = 1;
+					}
+				}
+				else
+				{
+					num2 = 2;
+				}
+			}
+			gameObject.GetComponent<Animator>().SetInteger("WinCondition", num2);
+			gameObject.GetComponent<EndingCutscene>().isActivePlayer = (Player.localplayer.refs.view.ViewID == roseGiverID);
+			gameObject.GetComponentsInChildren<TeamColorable>(true).ForEach(delegate(TeamColorable c)
+			{
+				c.SetColor(Player.localplayer.data.ColourPrimary, Player.localplayer.data.ColourSecondary);
+			});
+			PlayfabHandler.SendPlaystreamEvent("won_game", null);
+			// WaitThen uses realtime seconds, so the exit delay ignores Time.timeScale.
+			this.LeaveRoomSequenced((float)((num2 == 2) ? 20 : 15));
+			return;
+		}
+		global::UnityEngine.Debug.Log("YOU LOSE!!");
+		TransistionHandler.ShowDeathScreen(delegate
+		{
+			base.StartCoroutine(this.WaitThen(delegate
+			{
+				PhotonNetwork.LeaveRoom(true);
+				SceneManager.LoadScene(0);
+				TransistionHandler.FadeOut(null);
+			}, 3.5f));
+		}, CauseOfDeath.GetFlavourText(CauseOfDeathType.HEARTBREAK_ROSE, null));
+	}
+
+	// Token: 0x0400210D RID: 8461
+	private PhotonView view;
+
+	// Token: 0x0400210E RID: 8462
+	public Transform[] spawnPos;
+
+	// Token: 0x04002111 RID: 8465
+	public float dayLength = 60f;
+
+	// Token: 0x04002112 RID: 8466
+	public AnimationCurve dayTimeCurve;
+
+	// Token: 0x04002113 RID: 8467
+	public bool gameHasStarted;
+
+	// Token: 0x04002114 RID: 8468
+	[SerializeField]
+	private GameObject m_WinRoseCutScene;
+
+	// Token: 0x04002115 RID: 8469
+	public static GM_Adventure instance;
+
+	// Token: 0x04002116 RID: 8470
+	public GM_Adventure.DaySegment daySegment;
+
+	// Token: 0x04002117 RID: 8471
+	public float dayTime;
+
+	// Token: 0x04002118 RID: 8472
+	public GameObject roseObject;
+
+	// Token: 0x04002119 RID: 8473
+	public Transform winPos;
+
+	// Token: 0x0200055D RID: 1373
+	public enum DaySegment
+	{
+		// Token: 0x0400211B RID: 8475
+		Morning,
+		// Token: 0x0400211C RID: 8476
+		Day,
+		// Token: 0x0400211D RID: 8477
+		Evening,
+		// Token: 0x0400211E RID: 8478
+		Night
+	}
+}

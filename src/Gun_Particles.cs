@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class Gun_Particles : MonoBehaviour
+{
+    private void Awake()
+    {
+        
+    }
+
+    private void Shoot()
+    {
+        // Looked up on every shot, so particle systems added later are included.
+        ParticleSystem[] componentsInChildren = base.GetComponentsInChildren<ParticleSystem>();
+        foreach (ParticleSystem particleSystem in componentsInChildren)
+        {
+            particleSystem.Play();
+        }
+    }
+}

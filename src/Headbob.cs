@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class Headbob : MonoBehaviour
+{
+	public float rate = 0.3f;
+
+	public float speedM = 0.3f;
+
+	public AnimationCurve bombCurveUp;
+
+	public float up;
+
+	public AnimationCurve bombCurveSide;
+
+	public float side;
+
+	public AnimationCurve bombCurveRot;
+
+	public float rot;
+
+	private float amount;
+
+	private float c;
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+		if (!Player.localplayer)
+		{
+			return;
+		}
+		// Phase c runs from 0 to 1 every rate seconds; with rate 0.3 a cycle takes 0.3 s.
+		this.c += Time.deltaTime / this.rate;
+		// Wraps to zero rather than subtracting, so any overshoot past 1 is dropped.
+		if (this.c > 1f)
+		{
+			this.c = 0f;
+		}
+		Vector3 bob = Vector3.zero;
+		bob.x = this.bombCurveUp.Evaluate(this.c) * this.up;
+		bob.y = this.bombCurveSide.Evaluate(this.c) * this.side;
+		bob.z = this.bombCurveRot.Evaluate(this.c) * this.rot;
+		// Bob strength scales with rig speed and saturates at 1; with speedM 0.3, about 3.3
+		// units/s gives full bob.
+		this.amount = Mathf.Clamp(Player.localplayer.refs.rig.velocity.magnitude * this.speedM, 0f, 1f);
+		base.transform.localEulerAngles = Vector3.Lerp(Vector3.zero, bob, this.amount);
+	}
+}

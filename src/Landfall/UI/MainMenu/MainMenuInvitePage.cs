@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Landfall.UI.MainMenu;
+
+/// <summary>
+/// Lists online Steam friends to invite. It is rebuilt each time the page is entered.
+/// </summary>
+public class MainMenuInvitePage : MainMenuPage
+{
+    public Button backButton;
+    public MainMenuPage backPage;
+    public GameObject cellPrefab;
+    public Transform content;
+
+    private List<GameObject> spawnedContent = new List<GameObject>();
+
+    private void Awake()
+    {
+        backButton.onClick.AddListener(GoBack);
+    }
+
+    public void GoBack()
+    {
+        GetPageHandler().TransistionToPage(backPage, new SetActivePageTransistion());
+    }
+
+    public override void OnPageEnter()
+    {
+        base.OnPageEnter();
+        // Rebuilt on every entry so friends who came online or went offline since the last visit
+        // are shown correctly.
+        PopulateList();
+    }
+
+    private void PopulateList()
+    {
+        // Destroys rows from the previous visit so friends are not listed twice.
+        ClearList();
+        var steamFriends = SteamHandler.GetOnlineSteamFriends();
+
+        foreach (var steamFriend in steamFriends)
+        {
+            var obj = Object.Instantiate(cellPrefab, content);
+            var ui = obj.GetComponent<InviteCellUI>();
+            // Tracked before Setup so ClearList still removes the row even if Setup throws.
+            spawnedContent.Add(obj);
+            ui.Setup(steamFriend, this);
+        }
+    }
+
+    private void ClearList()
+    {
+        foreach (var content in spawnedContent)
+        {
+            Destroy(content);
+        }
+        
+        spawnedContent.Clear();
+    }
+
+    public override bool NeedsBackground()
+    {
+        return true;
+    }
+}

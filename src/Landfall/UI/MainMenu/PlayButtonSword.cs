@@ -1,0 +1,44 @@
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Landfall.UI.MainMenu;
+
+/// <summary>
+/// Springs the sword graphic away from the play button on hover and forward once it is clicked.
+/// </summary>
+public class PlayButtonSword : MonoBehaviour
+{
+	public float Spring = 10f;
+
+	public float Drag = 10f;
+
+	public PlayButton PlayButton;
+
+	private Vector3 m_localPosistion;
+
+	private Vector3 m_velocity;
+
+	private void Awake()
+	{
+		m_localPosistion = base.transform.localPosition;
+	}
+
+	private void Update()
+	{
+		// Hover target is 25 units along -right. The rest target is the start position.
+		Vector3 b = (PlayButton.HoveredOn ? (m_localPosistion - base.transform.right * 25f) : m_localPosistion);
+		var time = 1;
+		if (PlayButton.Clicked)
+		{
+			b = m_localPosistion + base.transform.right * 15f;
+			// Clicking doubles the spring strength toward a target 15 units along +right.
+			time = 2;
+		}
+		Vector3 a = b - base.transform.localPosition;
+		// Velocity is damped toward spring force times the offset, which gives the bounce. The
+		// position step below uses unscaled time.
+		m_velocity = FRILerp.Lerp(m_velocity, a * Spring * time, Drag, useDeltaTime: false);
+		base.transform.localPosition += m_velocity * Time.unscaledDeltaTime;
+	}
+}

@@ -1,0 +1,250 @@
+using System;
+using System.Collections;
+using Landfall.Network;
+using Photon.Pun;
+using UnityEngine;
+
+public class Pl_Movement : MonoBehaviour
+{
+	private Player player;
+
+	public float jumpForce;
+
+	public AnimationCurve standCurve;
+
+	public float standForce;
+
+	public float standYDrag;
+
+	private Rigidbody rig;
+
+	private Pl_Input input;
+
+	private LayerMask mask;
+
+	[HideInInspector]
+	public float rot;
+
+	public Transform[] rays;
+
+	public Action landAction;
+
+	public Action jumpAction;
+
+	private void Start()
+	{
+		this.mask = LayerMask.GetMask(new string[] { "Map", "Terrain" });
+		this.rot = base.transform.eulerAngles.y;
+		this.rig = base.GetComponent<Rigidbody>();
+		this.input = base.GetComponent<Pl_Input>();
+		this.player = base.GetComponent<Player>();
+	}
+
+	private void FixedUpdate()
+	{
+		if (this.player.data.currentSeat != null)
+		{
+			return;
+		}
+		float num = 1f;
+		if (!this.player.data.isGrounded)
+		{
+			num = this.airControl;
+		}
+		// currentSlow from 0 to 2 maps the speed factor from 1 down to 0.1. For example, a slow of
+		// 1 gives 0.55.
+		this.movementSpeedM = Mathf.Lerp(1f, 0.1f, Mathf.InverseLerp(0f, 2f, this.player.data.currentSlow));
+		if (this.player.data.isChanneling || this.player.data.beingChannelled)
+		{
+			this.movementSpeedM *= 0.1f;
+		}
+		if (this.player.data.isCrouching)
+		{
+			this.movementSpeedM *= 0.5f;
+		}
+		Vector3 vector = this.input.GroundedMovementDirection();
+		// Uphill travel (positive y) slows movement, so y of 0.4 gives 0.8. Downhill stays at 1.
+		this.slopeM = 1f - Mathf.Clamp(vector.y * 0.5f, -0f, 1f);
+		this.movementSpeedM *= this.slopeM;
+		this.rig.AddForce(vector * this.player.stats.Speed.GetValue() * this.movementSpeedM * num, ForceMode.Acceleration);
+		if (this.player.data.playerActive)
+		{
+			// Extra gravity grows with air time, capped at 4. At the default gravity of 10 that
+			// adds up to 0.8 per step.
+			this.rig.AddForce(Vector3.down * this.gravity * Mathf.Clamp(this.player.data.sinceGroundedOrJumped, 0f, 4f) * 0.02f, ForceMode.Acceleration);
+		}
+		// At the defaults, drag removes 10% of velocity per step on the ground and 3% in the air.
+		this.rig.velocity -= this.drag * this.rig.velocity * num;
+		this.Stand();
+	}
+
+	private void Stand()
+	{
+		RaycastHit raycastHit = default(RaycastHit);
+		RaycastHit raycastHit2 = default(RaycastHit);
+		// Keeps the nearest hit among all foot rays.
+		for (int i = 0; i < this.rays.Length; i++)
+		{
+			Physics.Raycast(new Ray(this.rays[i].position, Vector3.down), out raycastHit2, this.rayL, this.mask);
+			if (raycastHit2.transform && (raycastHit.transform == null || raycastHit2.distance < raycastHit.distance))
+			{
+				raycastHit = raycastHit2;
+			}
+		}
+		// The spring waits 0.1 s after a jump so it doesn't cancel the jump. Ground steeper than
+		// 60° gives no support.
+		if (raycastHit.transform && this.player.data.sinceJump > 0.1f)
+		{
+			if (Vector3.Angle(Vector3.up, raycastHit.normal) > 60f)
+			{
+				return;
+			}
+			this.Collide(new ColData(raycastHit.point, raycastHit.normal, raycastHit.transform));
+			float num = this.rig.velocity.y;
+			num *= Mathf.Lerp(1f, this.standYDrag, this.standCurve.Evaluate(raycastHit.distance));
+			this.rig.velocity = new Vector3(this.rig.velocity.x, num, this.rig.velocity.z);
+			this.rig.AddForce(Vector3.up * this.standCurve.Evaluate(raycastHit.distance) * this.standForce, ForceMode.Acceleration);
+		}
+	}
+
+	private void Update()
+	{
+		if (this.player.IsLocalPlayer())
+		{
+			if (this.input.jumpWasPressed)
+			{
+				this.TryToJump();
+			}
+			if (this.input.crouchWasPressed)
+			{
+				// Returning here means the release check runs on a later frame.
+				this.Crouch(true);
+				return;
+			}
+			if (!this.input.crouchIsPressed && this.player.data.isCrouching)
+			{
+				this.Crouch(false);
+			}
+		}
+	}
+
+	private IEnumerator TryToJumpAfter(float sec)
+	{
+		yield return new WaitForSeconds(sec);
+		yield return 1;
+		this.TryToJump();
+		yield break;
+	}
+
+	private void OnCollisionEnter(Collision collision)
+	{
+		this.Collide(ColData.GetDataFromCol(collision));
+	}
+
+	private void OnCollisionStay(Collision collision)
+	{
+		this.Collide(ColData.GetDataFromCol(collision));
+	}
+
+	public void Collide(ColData collision)
+	{
+		if (!this.player || this.player.data == null)
+		{
+			return;
+		}
+		if (this.player.data.currentSeat != null)
+		{
+			return;
+		}
+		// Colliders on the player's own body never count as ground.
+		if (collision.transf.root == base.transform.root)
+		{
+			return;
+		}
+		if (Vector3.Angle(Vector3.up, collision.normal) > 60f)
+		{
+			return;
+		}
+		// Air time is capped at 2. Shake needs more than 0.2 and happens only locally, while the
+		// land action needs more than 0.5.
+		float num = Mathf.Clamp(this.player.data.sinceGroundedOrJumped, 0f, 2f);
+		if (this.player.IsLocalPlayer() && num > 0.2f)
+		{
+			Gamefeel.instance.AddPositonShake(Vector3.down * 3f * num);
+		}
+		if ((double)num > 0.5)
+		{
+			Action action = this.landAction;
+			if (action != null)
+			{
+				action();
+			}
+		}
+		this.player.data.SetGround(collision);
+	}
+
+	private void TryToJump()
+	{
+		// jumpsUsed rises locally before the RPC reaches anyone, so quick presses can't exceed the
+		// allowed jumps.
+		if (this.player.data.sinceJump <= 0.3f)
+		{
+			return;
+		}
+		if (this.player.data.jumpsUsed >= this.player.data.jumps)
+		{
+			return;
+		}
+		this.player.data.jumpsUsed++;
+		LandfallRPC.RPC(this.player.refs.view, "RPCA_Jump", RpcTarget.All, LandfallRPC.RPCRange.Close, Array.Empty<object>());
+	}
+
+	private void Crouch(bool crouch)
+	{
+		LandfallRPC.RPC(this.player.refs.view, "RPCA_Crouch", RpcTarget.All, LandfallRPC.RPCRange.Close, new object[] { crouch });
+	}
+
+	[PunRPC]
+	public void RPCA_Jump()
+	{
+		this.player.refs.animationHandler.AnimJump();
+		this.player.data.Jumped();
+		base.StartCoroutine(this.DelayJump());
+		Action action = this.jumpAction;
+		if (action == null)
+		{
+			return;
+		}
+		action();
+	}
+
+	[PunRPC]
+	public void RPCA_Crouch(bool crouch)
+	{
+		this.player.data.isCrouching = crouch;
+	}
+
+	private IEnumerator DelayJump()
+	{
+		// Vertical velocity is cleared so jump height doesn't depend on falling speed. The impulse
+		// is scaled by the speed factor, so crouched jumps are lower.
+		this.rig.velocity = new Vector3(this.rig.velocity.x, 0f, this.rig.velocity.z);
+		this.rig.AddForce((Vector3)(Vector2.up * this.movementSpeedM * this.jumpForce), ForceMode.VelocityChange);
+		this.player.data.Jumped();
+		this.player.data.sinceGroundedOrJumped = 0f;
+		yield return null;
+		yield break;
+	}
+
+	public float gravity = 10f;
+
+	public float drag = 0.1f;
+
+	public float airControl = 0.3f;
+
+	public float rayL = 2f;
+
+	private float movementSpeedM = 1f;
+
+	private float slopeM = 1f;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class SetMats : MonoBehaviour {
+	public Material mat;
+
+	/// <summary>
+	/// Each renderer keeps its slot count, but every slot gets mat.
+	/// </summary>
+	public void Swap() {
+		Renderer[] renderers = GetComponentsInChildren<Renderer>();
+		for (int i = 0; i < renderers.Length; i++) {
+			Material[] gooo = renderers[i].sharedMaterials;
+			for (int j = 0; j < gooo.Length; j++) {
+				gooo[j] = mat;
+			}
+			renderers[i].sharedMaterials = gooo;
+		}
+	}
+}
