@@ -1,0 +1,7 @@
+// The scene the engine would load from the game's asset files, built in code.
+public static class StartMenuScene
+{
+    public static void Build()
+    {
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in for the engine's Vector3Int (UnityEngine): a 3D vector of ints.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector3Int : IEquatable<Vector3Int>
+    {
+        public int x;
+        public int y;
+        public int z;
+
+        public Vector3Int(int x, int y, int z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
+        public static Vector3Int zero { get { return new Vector3Int(0, 0, 0); } }
+        public static Vector3Int one { get { return new Vector3Int(1, 1, 1); } }
+        public static Vector3Int up { get { return new Vector3Int(0, 1, 0); } }
+        public static Vector3Int down { get { return new Vector3Int(0, -1, 0); } }
+        public static Vector3Int left { get { return new Vector3Int(-1, 0, 0); } }
+        public static Vector3Int right { get { return new Vector3Int(1, 0, 0); } }
+        public static Vector3Int forward { get { return new Vector3Int(0, 0, 1); } }
+        public static Vector3Int back { get { return new Vector3Int(0, 0, -1); } }
+
+        public float magnitude { get { return MathF.Sqrt(x * x + y * y + z * z); } }
+
+        public static Vector3Int operator +(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x + b.x, a.y + b.y, a.z + b.z); }
+        public static Vector3Int operator -(Vector3Int a, Vector3Int b) { return new Vector3Int(a.x - b.x, a.y - b.y, a.z - b.z); }
+        public static Vector3Int operator -(Vector3Int a) { return new Vector3Int(-a.x, -a.y, -a.z); }
+        public static Vector3Int operator *(Vector3Int a, int d) { return new Vector3Int(a.x * d, a.y * d, a.z * d); }
+        public static Vector3Int operator *(int d, Vector3Int a) { return new Vector3Int(a.x * d, a.y * d, a.z * d); }
+        public static bool operator ==(Vector3Int a, Vector3Int b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
+        public static bool operator !=(Vector3Int a, Vector3Int b) { return !(a == b); }
+
+        public static implicit operator Vector3(Vector3Int v) { return new Vector3(v.x, v.y, v.z); }
+
+        public bool Equals(Vector3Int other) { return this == other; }
+        public override bool Equals(object other) { return other is Vector3Int v && this == v; }
+        public override int GetHashCode() { return HashCode.Combine(x, y, z); }
+        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
+    }
+}
