@@ -42,7 +42,7 @@ public class ActiveCamera : MonoBehaviour
 		AntiAlliasingSetting antiAlliasingSetting = SettingsHandler.Q<AntiAlliasingSetting>("setting_video_aa");
 		if (component != null)
 		{
-			component.antialiasingMode = antiAlliasingSetting.value;
+			component.antialiasingMode = (PostProcessLayer.Antialiasing)antiAlliasingSetting.value;
 		}
 	}
 

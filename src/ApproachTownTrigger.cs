@@ -26,7 +26,7 @@ public class ApproachTownTrigger : MonoBehaviour
         {
             if (!hasPlayedApproachSelf)
             {
-                HeaderHandler.instance.PlayerHeader(farm.HasEnemeies(Player.localplayer) ? HeaderType.AttackingVillage : HeaderType.ArrivedAtVillage,"");
+                HeaderHandler.instance.PlayerHeader(farm.HasEnemeies(Player.localplayer) ? HeaderType.TownNearby_Occupied : HeaderType.TownNearby_Empty,"");
                 hasPlayedApproachSelf = true;
             }
         }
@@ -38,7 +38,7 @@ public class ApproachTownTrigger : MonoBehaviour
                 // then is the flag set.
                 if (farm.HasLocalPlayer())
                 {
-                    HeaderHandler.instance.PlayerHeader(HeaderType.KnightsApproaching,"");
+                    HeaderHandler.instance.PlayerHeader(HeaderType.Knights,"");
                     hasPlayerApproachOther = true;
                 }
             }    

@@ -51,7 +51,7 @@ public class Damagable : MonoBehaviour
 		damageAction?.Invoke(new DamageData(damage, force, position, dmgOwner, (CauseOfDeathType)damageType));
 		if (dmgOwner != -1)
 		{
-			PhotonNetwork.GetPhotonView(dmgOwner).GetComponent<Player>().DidDamage(new DamageData(dmgOwner, force, position, dmgOwner, (CauseOfDeathType)damageType));
+			PhotonNetwork.GetPhotonView(dmgOwner).GetComponent<Player>().DidDamage(new DamageData(damage, force, position, dmgOwner, (CauseOfDeathType)damageType));
 		}
 	}
 

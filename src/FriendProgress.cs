@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 using Landfall.Network;
 using System.Linq;
-using Landfall.TABS;
 using Landfall;
 using System.IO;
 using Steamworks;

@@ -17,11 +17,7 @@ public class GM_Adventure : MonoBehaviour
 	{
 		// Single scene-wide instance; a second GM_Adventure replaces the first reference.
 		GM_Adventure.instance = this;
-	}
-
-	// Token: 0x06001CBC RID: 7356 RVA: 0x00097DF0 File Offset: 0x00095FF0
-	private void Start()
-	{
+		// Taken here, not in Start: GM_Lobby activates this object and calls Commence in the same frame.
 		this.view = base.GetComponent<PhotonView>();
 	}
 

@@ -1,12 +1,9 @@
 using Landfall.Network;
-using Landfall.TABS;
-using MyBox;
 using Photon.Pun;
 using Sirenix.OdinInspector;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UIElements;
 using static PlayerAnimationHandler;
 
 /// <summary>
@@ -287,7 +284,7 @@ public class Gun : MonoBehaviour
             if (dmg)
             {
                 DamageData dmgData = new DamageData(bullet.damage, bullet.transform.forward, hitPoint, bullet.playerSpawner.refs.view.ViewID, CauseOfDeathType.BULLET);
-                dmg.RPCA_TakeDamage(dmgData.damage * multiplier, dmgData.force, dmgData.position, dmgData.dmgOwner, 3);
+                dmg.RPCA_TakeDamage(dmgData.damage * multiplier, dmgData.force, dmgData.position, dmgData.dmgOwner, (int)dmgData.damageType);
                 dmg.RPCA_TakeForce(bullet.transform.forward * multiplier * bullet.knockback * bullet.DamageMultiplier());
             }
         }

@@ -9,7 +9,8 @@ public class Gun_Gamefeel : MonoBehaviour
 
     private void Awake()
     {
-        
+        particleSystems = GetComponentsInChildren<ParticleSystem>();
+        GetComponentInParent<Gun>().shootAction += Shoot;
     }
 
     private void Shoot()

@@ -4,7 +4,7 @@ public class Gun_Particles : MonoBehaviour
 {
     private void Awake()
     {
-        
+        base.GetComponentInParent<Gun>().shootAction += Shoot;
     }
 
     private void Shoot()

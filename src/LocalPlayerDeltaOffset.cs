@@ -1,4 +1,3 @@
-using Landfall.TABS;
 using UnityEngine;
 
 public class LocalPlayerDeltaOffset : MonoBehaviour

@@ -10,7 +10,8 @@ public class Player : MonoBehaviour
 
 	internal void SetRotation(Vector3 localEulerAngles)
 	{
-		
+		// The look yaw, which PlayerCameraYRotation applies to the view each frame.
+		refs.cameraRot.x = localEulerAngles.y;
 	}
 
 	public PlayerStats stats;
@@ -166,7 +167,7 @@ public class Player : MonoBehaviour
 				enteredFarms.Add(farm);
 				if (farm.playHeader)
 				{
-					HeaderHandler.instance.PlayerHeader(farm.HasEnemeies(this) ? HeaderType.EnemyFarm : HeaderType.Farm, farm.townName);
+					HeaderHandler.instance.PlayerHeader(farm.HasEnemeies(this) ? HeaderType.EnterTown_Occupied : HeaderType.EnterTown_Empty, farm.townName);
 				}
 			}
 		}

@@ -152,11 +152,11 @@ public class PlayerMovementSyncer : MonoBehaviour
         }//Far Send rate
 
 
-        // Moves the actor between buckets. A new target starts with the enum's default range, so
-        // the Contains check tolerates it being absent.
+        // Moves the actor between buckets. A new target starts with the enum's default range,
+        // which is no bucket, so there is nothing to remove it from.
         if (newRange != targetActor.CurrentRange)
         {
-            if (m_PlayersRPC_DistanceDic[targetActor.CurrentRange].Contains(a))
+            if (m_PlayersRPC_DistanceDic.ContainsKey(targetActor.CurrentRange) && m_PlayersRPC_DistanceDic[targetActor.CurrentRange].Contains(a))
             {
                 m_PlayersRPC_DistanceDic[targetActor.CurrentRange].Remove(a);
                 Debug.Log("Player: " + a.NickName + " REMOVED FROM RPC RANGE: " + targetActor.CurrentRange);

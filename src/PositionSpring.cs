@@ -14,7 +14,7 @@ public class PositionSpring : MonoBehaviour
 
 	void Update()
 	{
-		var lerp = (transform.parent.TransformDirection(targetPos) - transform.position);
+		var lerp = (transform.parent.TransformPoint(targetPos) - transform.position);
 		vel = FRILerp.Lerp(vel, (lerp) * spring, damper, true);
 		transform.position += vel * Time.deltaTime;
 	}

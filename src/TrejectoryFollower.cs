@@ -77,6 +77,7 @@ public class TrejectoryFollower : MonoBehaviour
 
     private void Update()
     {
+        if (!isPlaying) return;
         lerping.DoLerping(gameObject);
         
         currentTime += Time.deltaTime;

@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using Wireframe;
 
 public class UI_Chat : MonoBehaviour {
 	TextMeshProUGUI textObj;

@@ -1,10 +1,7 @@
 using ExitGames.Client.Photon;
-using Landfall.Deity;
 using Landfall.Network;
-using Landfall.Network.Loadouts;
 using Photon.Pun;
 using Photon.Realtime;
-using TarodevController;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

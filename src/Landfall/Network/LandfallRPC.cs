@@ -34,7 +34,7 @@ public static class LandfallRPC
     public static void RPC(PhotonView targetView, string rpcName, RpcTarget targets, LandfallRPC.RPCRange range, params object[] parameters)
     {
         // With no PlayerMovementSyncer instance, the player array stays empty rather than null.
-        Player[] targetPlayers = Array.Empty<Player>();
+        Photon.Realtime.Player[] targetPlayers = Array.Empty<Photon.Realtime.Player>();
         
         if (PlayerMovementSyncer.Instance)
         {

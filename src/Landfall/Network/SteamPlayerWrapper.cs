@@ -1,5 +1,4 @@
 using ExitGames.Client.Photon;
-using Landfall.Deity;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;
@@ -7,7 +6,6 @@ using PlayFab;
 using PlayFab.ClientModels;
 using System.Net.Sockets;
 using Landfall.Network;
-using Landfall.Network.Loadouts;
 
 namespace Landfall.Network;
 

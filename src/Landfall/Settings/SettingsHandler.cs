@@ -80,6 +80,19 @@ namespace Landfall.Settings
         }
 
         /// <summary>
+        /// Sets the screen to the stored resolution. A resolution never saved reads 0x0 and leaves
+        /// the screen as it is.
+        /// </summary>
+        public static void ApplyVideoSettings()
+        {
+            var resolution = Q<ResolutionSetting>("setting_video_resolution").value;
+            if (resolution.x > 0 && resolution.y > 0)
+            {
+                Screen.SetResolution(resolution.x, resolution.y, Screen.fullScreen);
+            }
+        }
+
+        /// <summary>
         /// Volume settings are on a 0 to 100 scale and are divided by 100 before conversion.
         /// </summary>
         public static void ApplyAudioSettings()

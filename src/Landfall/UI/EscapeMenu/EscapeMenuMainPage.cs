@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Photon.Pun;
-using Photon.Pun.UtilityScripts;
 using Steamworks;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ExitGames.Client.Photon.StructWrapping;
 using Landfall.Playfab;
 using PlayFab.Json;
 using UnityEngine;

@@ -38,7 +38,7 @@ public class PlayButtonSword : MonoBehaviour
 		Vector3 a = b - base.transform.localPosition;
 		// Velocity is damped toward spring force times the offset, which gives the bounce. The
 		// position step below uses unscaled time.
-		m_velocity = FRILerp.Lerp(m_velocity, a * Spring * time, Drag, useDeltaTime: false);
+		m_velocity = FRILerp.Lerp(m_velocity, a * Spring * time, Drag, useTimeScale: false);
 		base.transform.localPosition += m_velocity * Time.unscaledDeltaTime;
 	}
 }

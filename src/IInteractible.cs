@@ -1,0 +1,7 @@
+/// <summary>
+/// Something the local player can use with the interact key (Interact.cs) or by riding over it.
+/// </summary>
+public interface IInteractible
+{
+	void Interact(Player interactor);
+}
