@@ -1,7 +1,215 @@
-// The scene the engine would load from the game's asset files, built in code.
+// The "StartMenu" scene (build index 0): connection, party lobby, knight previews and the menu pages, built in code.
+using Landfall;
+using Landfall.Poses;
+using Landfall.Settings;
+using Landfall.UI;
+using Landfall.UI.MainMenu;
+using Landfall.UI.SettingsUI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+using UnityEngine.UI;
+
 public static class StartMenuScene
 {
+    private const int ArmorCount = 3;
+    private const int PoseCount = 6;
+    private static GameObject inviteCellPrefab;
+    private static PoseData[] poses;
+
     public static void Build()
     {
+        // First, so its Awake has set the instance the connector's Awake subscribes to.
+        new GameObject("ConnectionDalvibexCopy", typeof(ConnectionDalvibexCopy));
+        BuildFader();
+        BuildCamera();
+
+        KnightVisuals local = BuildKnight("LocalKnight", new Vector3(-1f, 0f, 5f), TeamColorable.TeamColor.Player01Color);
+        KnightVisuals friend = BuildKnight("FriendKnight", new Vector3(1f, 0f, 5f), TeamColorable.TeamColor.Player02Color);
+        friend.gameObject.SetActive(false);
+        GameObject ghost = new GameObject("FriendGhost");
+        ghost.transform.position = new Vector3(1f, 0f, 5f);
+
+        Transform canvas = new GameObject("MenuCanvas", typeof(RectTransform), typeof(Canvas)).transform;
+        NamePlateHandler plates = GameHost.Ui<NamePlateHandler>(canvas, "NamePlateHandler");
+        NamePlateUICell cell = GameHost.Ui<NamePlateUICell>(plates.transform, "NamePlateCell");
+        SettingsUi.Set(cell, "m_text", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Name"));
+        SettingsUi.Set(cell, "m_distanceText", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Distance"));
+        cell.gameObject.SetActive(false);
+        SettingsUi.Set(plates, "m_cellPrefab", cell.gameObject);
+        SettingsUi.Set(plates, "m_sizeOverDistanceCurve", AnimationCurve.EaseInOut(0f, 1f, 100f, 0.5f));
+
+        MainMenuPageHandler handler = GameHost.Ui<MainMenuPageHandler>(canvas, "MainMenuPageHandler");
+        handler.m_backgroundAlphaGroup = GameHost.Ui<CanvasGroup>(handler.transform, "Background");
+        handler.m_backgroundAlphaGroup.alpha = 0f;
+        MainMenuMainPage main = GameHost.Ui<MainMenuMainPage>(handler.transform, "MainMenuMainPage");
+        handler.currentPage = main;
+        main.m_inviteButton = GameHost.Ui<Button>(main.transform, "InviteButton");
+        main.m_settingsButton = GameHost.Ui<Button>(main.transform, "SettingsButton");
+        main.m_shootingRangeButton = GameHost.Ui<Button>(main.transform, "ShootingRangeButton");
+        GameHost.Ui<PhotonVersionText>(main.transform, "PhotonVersionText").gameObject.AddComponent<TextMeshProUGUI>();
+
+        MainMenuInvitePage invite = GameHost.Ui<MainMenuInvitePage>(handler.transform, "MainMenuInvitePage");
+        invite.backButton = GameHost.Ui<Button>(invite.transform, "BackButton");
+        invite.backPage = main;
+        invite.content = GameHost.Child(invite.transform, "Content", typeof(RectTransform)).transform;
+        invite.cellPrefab = InviteCellPrefab();
+
+        SettingsMenu settings = SettingsUi.Build(handler.transform);
+        settings.parentPage = main;
+
+        MainMenuFirstStartupPage first = GameHost.Ui<MainMenuFirstStartupPage>(handler.transform, "MainMenuFirstStartupPage");
+        first.mainPage = main;
+        first.continueButton = GameHost.Ui<Button>(first.transform, "ContinueButton");
+        WrongVersionPage wrong = GameHost.Ui<WrongVersionPage>(handler.transform, "WrongVersionPage");
+        GameHost.Ui<TextMeshProUGUI>(wrong.transform, "Text").text = "WRONG VERSION - PLEASE UPDATE";
+        main.m_invitePage = invite;
+        main.m_settingPage = settings;
+        main.m_firstStartupPage = first;
+        main.m_wrongBuildPage = wrong;
+        foreach (UIPage page in new UIPage[] { invite, settings, first, wrong })
+        {
+            page.gameObject.SetActive(false);
+        }
+
+        Button play = GameHost.Ui<Button>(main.transform, "PlayButton");
+        PlayButton playButton = play.gameObject.AddComponent<PlayButton>();
+        SettingsUi.Set(playButton, "m_ConnectingText", GameHost.Ui<TextMeshProUGUI>(main.transform, "ConnectingText"));
+        GameHost.Ui<PlayButtonSword>(play.transform, "Sword").PlayButton = playButton;
+
+        SelectColorUI colorUI = BuildColorPicker(main.transform);
+        ArmorSelectionTABS tabs = GameHost.Ui<ArmorSelectionTABS>(main.transform, "ArmorSelectionTABS");
+        for (int i = 0; i < ArmorCount; i++)
+        {
+            ArmorSelectionButton tab = GameHost.Ui<ArmorSelectionButton>(tabs.transform, "Armor" + i);
+            tab.index = i;
+            tab.selectedGraphic = GameHost.Ui<Image>(tab.transform, "Selected").gameObject;
+            tab.selectedGraphic.SetActive(false);
+        }
+
+        PhotonServerConnector connector = new GameObject("PhotonServerConnector").AddComponent<PhotonServerConnector>();
+        tabs.Connector = connector;
+        connector.localArmorKnight = local;
+        connector.otherArmorKnight = friend;
+        connector.teamColorables = new[] { local.GetComponent<TeamColorable>(), friend.GetComponent<TeamColorable>() };
+        SettingsUi.Set(connector, "headPosLocalPlayer", local.transform.Find("Head"));
+        SettingsUi.Set(connector, "headPosOtherPlayer", friend.transform.Find("Head"));
+        SettingsUi.Set(connector, "_pageHandler", handler);
+        SettingsUi.Set(connector, "m_PlayButton", play);
+        SettingsUi.Set(connector, "m_LeaveButton", GameHost.Ui<Button>(main.transform, "LeaveButton"));
+        SettingsUi.Set(connector, "m_InviteButton", main.m_inviteButton);
+        SettingsUi.Set(connector, "m_P1Image", GameHost.Ui<Image>(main.transform, "P1Image"));
+        SettingsUi.Set(connector, "m_P2Image", GameHost.Ui<Image>(main.transform, "P2Image"));
+        SettingsUi.Set(connector, "m_FriendGhostObject", ghost);
+        SettingsUi.Set(connector, "m_FriendJoinedObject", friend.gameObject);
+        SettingsUi.Set(connector, "m_P2NameText", GameHost.Ui<TextMeshProUGUI>(main.transform, "P2NameText"));
+    }
+
+    /// <summary>
+    /// The screen fader on a root of its own, as it outlives the scene.
+    /// </summary>
+    private static void BuildFader()
+    {
+        GameObject root = new GameObject("TransistionCanvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup));
+        TransistionHandler fader = root.AddComponent<TransistionHandler>();
+        fader.canvasGroup = root.GetComponent<CanvasGroup>();
+        fader.canvasGroup.alpha = 0f;
+        fader.canvasGroup.blocksRaycasts = false;
+        fader.quouteText = GameHost.Ui<TextMeshProUGUI>(root.transform, "Quote");
+        fader.fadeInCure = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
+        fader.fadeOutCure = AnimationCurve.EaseInOut(0f, 1f, 1f, 0f);
+    }
+
+    private static void BuildCamera()
+    {
+        GameObject cam = new GameObject("MenuCamera", typeof(Camera), typeof(PostProcessLayer), typeof(PostProcessVolume),
+            typeof(MainPostVolumeConfigurator), typeof(ActiveCamera));
+        cam.GetComponent<ActiveCamera>().fieldOfViewSetting = SettingsHandler.Q<FloatSetting>("setting_video_fov");
+        PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
+        profile.AddSettings<AmbientOcclusion>();
+        cam.GetComponent<PostProcessVolume>().sharedProfile = profile;
+    }
+
+    /// <summary>
+    /// A preview knight: armour pieces, a tinted body, a head point and two posed bones.
+    /// </summary>
+    private static KnightVisuals BuildKnight(string name, Vector3 position, TeamColorable.TeamColor color)
+    {
+        GameObject knight = new GameObject(name, typeof(KnightVisuals), typeof(Poseable), typeof(TeamColorable));
+        knight.transform.position = position;
+        GameHost.Child(knight.transform, "Head").transform.localPosition = Vector3.up * 2f;
+        MeshRenderer body = GameHost.Child<MeshRenderer>(knight.transform, "Body");
+        body.sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+        knight.GetComponent<TeamColorable>().MaterialTargets = new[]
+        {
+            new TeamColorable.RendererTargets { TargetTeamColor = color, renderer = body, materialIndex = 0 }
+        };
+        KnightVisuals visuals = knight.GetComponent<KnightVisuals>();
+        visuals.armors = new Renderer[ArmorCount];
+        for (int i = 0; i < ArmorCount; i++)
+        {
+            visuals.armors[i] = GameHost.Child<MeshRenderer>(knight.transform, "ArmorPiece" + i);
+        }
+        GameHost.Child<TrackedBone>(knight.transform, "Spine");
+        GameHost.Child<TrackedBone>(knight.transform, "Arm");
+        SettingsUi.Set(knight.GetComponent<Poseable>(), "m_Poses", Poses());
+        return visuals;
+    }
+
+    /// <summary>
+    /// One pose per friendship tier: the arm is raised further with each tier.
+    /// </summary>
+    private static PoseData[] Poses()
+    {
+        if (poses == null)
+        {
+            poses = new PoseData[PoseCount];
+            for (int i = 0; i < PoseCount; i++)
+            {
+                poses[i] = ScriptableObject.CreateInstance<PoseData>();
+                poses[i].name = "Pose" + i;
+                poses[i].localPosistions = new[] { Vector3.up, new Vector3(0.5f, 1.5f, 0f) };
+                poses[i].localRotations = new[] { Quaternion.identity, Quaternion.Euler(0f, 0f, 30f * i) };
+            }
+        }
+        return poses;
+    }
+
+    private static SelectColorUI BuildColorPicker(Transform parent)
+    {
+        SelectColorUI colorUI = GameHost.Ui<SelectColorUI>(parent, "SelectColorUI");
+        SettingsUi.Set(colorUI, "m_selectedGroup", GameHost.Ui<CanvasGroup>(colorUI.transform, "Hover"));
+        colorUI.selectedColorImage = GameHost.Ui<Image>(colorUI.transform, "SelectedColor");
+        SelectColorMenuUI menu = GameHost.Ui<SelectColorMenuUI>(parent, "SelectColorMenuUI");
+        menu.ColorUI = colorUI;
+        menu.contentParent = GameHost.Child(menu.transform, "Content", typeof(RectTransform)).transform;
+        for (int i = 0; i < ColorDatabase.Instance.colors.Length; i++)
+        {
+            SelectColorCell cell = GameHost.Ui<SelectColorCell>(menu.contentParent, "Color" + i);
+            cell.selectedGroup = GameHost.Ui<CanvasGroup>(cell.transform, "Hover");
+            cell.image = GameHost.Ui<Image>(cell.transform, "Swatch");
+        }
+        colorUI.selectMenu = menu;
+        menu.gameObject.SetActive(false);
+        return colorUI;
+    }
+
+    private static GameObject InviteCellPrefab()
+    {
+        if (inviteCellPrefab == null)
+        {
+            inviteCellPrefab = EngineLoop.CreatePrefab("InviteCell", root =>
+            {
+                InviteCellUI cell = root.AddComponent<InviteCellUI>();
+                cell.m_selectedGroup = GameHost.Ui<CanvasGroup>(root.transform, "Hover");
+                cell.m_image = GameHost.Ui<Image>(root.transform, "Avatar");
+                cell.m_usernameText = GameHost.Ui<TextMeshProUGUI>(root.transform, "Username");
+                cell.m_statusText = GameHost.Ui<TextMeshProUGUI>(root.transform, "Status");
+                cell.m_onlineColor = Color.green;
+                cell.m_playingColor = Color.cyan;
+                cell.m_playingOtherColor = Color.yellow;
+            });
+        }
+        return inviteCellPrefab;
     }
 }

@@ -43,10 +43,8 @@ public class GM_ShootingRange : MonoBehaviourPunCallbacks
 				}
 			}
 			PhotonNetwork.OfflineMode = true;
+			// Creating the offline room joins it at once, and OnJoinedRoom spawns the player.
 			PhotonNetwork.CreateRoom("Some Name", null, null, null);
-			// In offline mode, Connected is called directly here; online, it runs from
-			// OnJoinedRoom instead.
-			this.Connected();
 		}
 		yield break;
 	}

@@ -110,6 +110,7 @@ public class Pl_Items : MonoBehaviour
 		throwing.enabled = false;
 		healing.enabled = false;
 		flagAndTrumpet.enabled = false;
+		player.refs.holding.SwitchTo(key == 0 ? gun : key == 1 ? bomb : key == 2 ? bandage : null);
 		if (key == -1)
 		{
 			anim.SetHeld(PlayerAnimationHandler.HeldObject.Nothing);

@@ -66,12 +66,13 @@ public class PlayerMovementSyncer : MonoBehaviour
         bool changedRateCategory = false;
         var oldRate = playerSendTargets[currentListID].sendRate;
         playerSendTargets[currentListID].sendRate = GetSendRate(playerSendTargets[currentListID].player);
-        if (oldRate != playerSendTargets[currentListID].sendRate)
+        // A target not yet in a bucket (new since the list was rebuilt) is placed whatever its rate.
+        if (oldRate != playerSendTargets[currentListID].sendRate || !m_PlayersRPC_DistanceDic.ContainsKey(playerSendTargets[currentListID].CurrentRange))
         {
             changedRateCategory = true;
         }
 
-        // The bucket moves only when the rounded rate changes.
+        // The bucket moves only when the rounded rate changes or the target has none.
         if (changedRateCategory)
         {           
             //Update RPC List
@@ -294,6 +295,8 @@ public class PlayerMovementSyncer : MonoBehaviour
     public void PlayerListWasUpdated(List<Player> newPlayerList)
     {
         playerSendTargets = new List<PlayerSendTarget>();
+        // The new targets start in no bucket, so the old entries go too.
+        foreach (List<Photon.Realtime.Player> bucket in m_PlayersRPC_DistanceDic.Values) bucket.Clear();
         for (int i = 0; i < newPlayerList.Count; i++)
         {
             // The local player is excluded. Its rate is set here, and Update assigns the range

@@ -28,6 +28,8 @@ public static class Harness
         EngineLoop.Reset();
         PhotonHost.Reset();
         SteamHost.Reset();
+        // The party lobby outlives the menu scene, as in a running game; a fresh start has none.
+        typeof(PhotonServerConnector).GetProperty(nameof(PhotonServerConnector.SteamLobby)).SetValue(null, null);
         ClientHandler.Initialize();
     }
 
