@@ -122,11 +122,11 @@ public static class Hud
 
         NamePlateHandler plates = GameHost.Ui<NamePlateHandler>(canvas, "NamePlateHandler");
         NamePlateUICell cell = GameHost.Ui<NamePlateUICell>(plates.transform, "NamePlateCell");
-        Set(cell, "m_text", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Name"));
-        Set(cell, "m_distanceText", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Distance"));
+        GameHost.Set(cell, "m_text", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Name"));
+        GameHost.Set(cell, "m_distanceText", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Distance"));
         cell.gameObject.SetActive(false);
-        Set(plates, "m_cellPrefab", cell.gameObject);
-        Set(plates, "m_sizeOverDistanceCurve", AnimationCurve.EaseInOut(0f, 1f, 100f, 0.5f));
+        GameHost.Set(plates, "m_cellPrefab", cell.gameObject);
+        GameHost.Set(plates, "m_sizeOverDistanceCurve", AnimationCurve.EaseInOut(0f, 1f, 100f, 0.5f));
 
         // The lobby's waiting screen; every play scene has one so the menu's Back can close it.
         WaitingForPlayersUI waiting = GameHost.Ui<WaitingForPlayersUI>(canvas, "WaitingForPlayersUI");
@@ -192,20 +192,5 @@ public static class Hud
     private static AnimationCurve Wave(float phase)
     {
         return new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f + phase * 0.5f, 1f), new Keyframe(1f, 0f));
-    }
-
-    /// <summary>
-    /// Sets a serialized private field, as the inspector would.
-    /// </summary>
-    public static void Set(object target, string field, object value)
-    {
-        System.Type t = target.GetType();
-        System.Reflection.FieldInfo f = null;
-        while (f == null && t != null)
-        {
-            f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            t = t.BaseType;
-        }
-        f.SetValue(target, value);
     }
 }

@@ -34,7 +34,7 @@ public static class LevelScene
         adventure.dayTimeCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
         adventure.winPos = GameHost.Child(adventureObj.transform, "WinPos").transform;
         adventure.winPos.position = new Vector3(0f, 0f, 300f);
-        Hud.Set(adventure, "m_WinRoseCutScene", Cutscene());
+        GameHost.Set(adventure, "m_WinRoseCutScene", Cutscene());
         new GameObject("GraveStoneLocation", typeof(GraveStoneLocation)).transform.position = new Vector3(10f, 0f, 300f);
 
         GameObject rose = new GameObject("Rose", typeof(SphereCollider), typeof(Rose));

@@ -17,14 +17,14 @@ public static class SettingsUi
         RegisterPrefabs();
         SettingsMenu menu = GameHost.Ui<SettingsMenu>(parent, "SettingsMenu");
         SettingsListUI list = GameHost.Ui<SettingsListUI>(menu.transform, "SettingsList");
-        Set(list, "m_settingsCellPrefab", cellPrefab);
+        GameHost.Set(list, "m_settingsCellPrefab", cellPrefab);
         SettingsInfoScreenUI info = GameHost.Ui<SettingsInfoScreenUI>(menu.transform, "SettingsInfo");
-        Set(info, "m_settingHeader", GameHost.Ui<TextMeshProUGUI>(info.transform, "Header"));
-        Set(info, "m_settingInfo", GameHost.Ui<TextMeshProUGUI>(info.transform, "Info"));
-        Set(info, "m_settingsIcon", GameHost.Ui<Image>(info.transform, "Icon"));
-        Set(menu, "m_settingsListUI", list);
-        Set(menu, "m_settingsInfoUI", info);
-        Set(menu, "m_applySettingsButton", GameHost.Ui<Button>(menu.transform, "ApplySettingsButton"));
+        GameHost.Set(info, "m_settingHeader", GameHost.Ui<TextMeshProUGUI>(info.transform, "Header"));
+        GameHost.Set(info, "m_settingInfo", GameHost.Ui<TextMeshProUGUI>(info.transform, "Info"));
+        GameHost.Set(info, "m_settingsIcon", GameHost.Ui<Image>(info.transform, "Icon"));
+        GameHost.Set(menu, "m_settingsListUI", list);
+        GameHost.Set(menu, "m_settingsInfoUI", info);
+        GameHost.Set(menu, "m_applySettingsButton", GameHost.Ui<Button>(menu.transform, "ApplySettingsButton"));
         return menu;
     }
 
@@ -41,7 +41,7 @@ public static class SettingsUi
         {
             SettingsCellUI cell = root.AddComponent<SettingsCellUI>();
             cell.m_settingName = GameHost.Ui<TextMeshProUGUI>(root.transform, "Name");
-            Set(cell, "m_typeParent", GameHost.Child(root.transform, "Type", typeof(RectTransform)).GetComponent<RectTransform>());
+            GameHost.Set(cell, "m_typeParent", GameHost.Child(root.transform, "Type", typeof(RectTransform)).GetComponent<RectTransform>());
         });
         SettingsPrefabs prefabs = ScriptableObject.CreateInstance<SettingsPrefabs>();
         prefabs.enumTypePrefab = EngineLoop.CreatePrefab("SettingsEnumType", root =>
@@ -49,9 +49,9 @@ public static class SettingsUi
             SettingsEnumTypeUI ui = root.AddComponent<SettingsEnumTypeUI>();
             TMP_Dropdown dropdown = GameHost.Ui<TMP_Dropdown>(root.transform, "Dropdown");
             dropdown.onValueChanged.AddListener(ui.OnValueUpdated);
-            Set(ui, "m_dropdown", dropdown);
-            Set(ui, "m_rightButton", GameHost.Ui<Button>(root.transform, "RightButton"));
-            Set(ui, "m_leftButton", GameHost.Ui<Button>(root.transform, "LeftButton"));
+            GameHost.Set(ui, "m_dropdown", dropdown);
+            GameHost.Set(ui, "m_rightButton", GameHost.Ui<Button>(root.transform, "RightButton"));
+            GameHost.Set(ui, "m_leftButton", GameHost.Ui<Button>(root.transform, "LeftButton"));
         });
         prefabs.floatTypePrefab = EngineLoop.CreatePrefab("SettingsFloatType", root =>
         {
@@ -60,28 +60,10 @@ public static class SettingsUi
             slider.onValueChanged.AddListener(ui.OnSliderUpdated);
             TMP_InputField input = GameHost.Ui<TMP_InputField>(root.transform, "Input");
             input.onEndEdit.AddListener(ui.OnTextUpdated);
-            Set(ui, "slider", slider);
-            Set(ui, "inputField", input);
-            Set(ui, "previewText", GameHost.Ui<TextMeshProUGUI>(root.transform, "Preview"));
+            GameHost.Set(ui, "slider", slider);
+            GameHost.Set(ui, "inputField", input);
+            GameHost.Set(ui, "previewText", GameHost.Ui<TextMeshProUGUI>(root.transform, "Preview"));
         });
         EngineLoop.RegisterResource("SettingsPrefabs", prefabs);
-    }
-
-    /// <summary>
-    /// Sets a serialized (possibly private or inherited) field, as the inspector would.
-    /// </summary>
-    public static void Set(object target, string field, object value)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance
-                | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
     }
 }

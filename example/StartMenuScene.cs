@@ -33,11 +33,11 @@ public static class StartMenuScene
         Transform canvas = new GameObject("MenuCanvas", typeof(RectTransform), typeof(Canvas)).transform;
         NamePlateHandler plates = GameHost.Ui<NamePlateHandler>(canvas, "NamePlateHandler");
         NamePlateUICell cell = GameHost.Ui<NamePlateUICell>(plates.transform, "NamePlateCell");
-        SettingsUi.Set(cell, "m_text", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Name"));
-        SettingsUi.Set(cell, "m_distanceText", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Distance"));
+        GameHost.Set(cell, "m_text", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Name"));
+        GameHost.Set(cell, "m_distanceText", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Distance"));
         cell.gameObject.SetActive(false);
-        SettingsUi.Set(plates, "m_cellPrefab", cell.gameObject);
-        SettingsUi.Set(plates, "m_sizeOverDistanceCurve", AnimationCurve.EaseInOut(0f, 1f, 100f, 0.5f));
+        GameHost.Set(plates, "m_cellPrefab", cell.gameObject);
+        GameHost.Set(plates, "m_sizeOverDistanceCurve", AnimationCurve.EaseInOut(0f, 1f, 100f, 0.5f));
 
         MainMenuPageHandler handler = GameHost.Ui<MainMenuPageHandler>(canvas, "MainMenuPageHandler");
         handler.m_backgroundAlphaGroup = GameHost.Ui<CanvasGroup>(handler.transform, "Background");
@@ -74,7 +74,7 @@ public static class StartMenuScene
 
         Button play = GameHost.Ui<Button>(main.transform, "PlayButton");
         PlayButton playButton = play.gameObject.AddComponent<PlayButton>();
-        SettingsUi.Set(playButton, "m_ConnectingText", GameHost.Ui<TextMeshProUGUI>(main.transform, "ConnectingText"));
+        GameHost.Set(playButton, "m_ConnectingText", GameHost.Ui<TextMeshProUGUI>(main.transform, "ConnectingText"));
         GameHost.Ui<PlayButtonSword>(play.transform, "Sword").PlayButton = playButton;
 
         SelectColorUI colorUI = BuildColorPicker(main.transform);
@@ -92,17 +92,17 @@ public static class StartMenuScene
         connector.localArmorKnight = local;
         connector.otherArmorKnight = friend;
         connector.teamColorables = new[] { local.GetComponent<TeamColorable>(), friend.GetComponent<TeamColorable>() };
-        SettingsUi.Set(connector, "headPosLocalPlayer", local.transform.Find("Head"));
-        SettingsUi.Set(connector, "headPosOtherPlayer", friend.transform.Find("Head"));
-        SettingsUi.Set(connector, "_pageHandler", handler);
-        SettingsUi.Set(connector, "m_PlayButton", play);
-        SettingsUi.Set(connector, "m_LeaveButton", GameHost.Ui<Button>(main.transform, "LeaveButton"));
-        SettingsUi.Set(connector, "m_InviteButton", main.m_inviteButton);
-        SettingsUi.Set(connector, "m_P1Image", GameHost.Ui<Image>(main.transform, "P1Image"));
-        SettingsUi.Set(connector, "m_P2Image", GameHost.Ui<Image>(main.transform, "P2Image"));
-        SettingsUi.Set(connector, "m_FriendGhostObject", ghost);
-        SettingsUi.Set(connector, "m_FriendJoinedObject", friend.gameObject);
-        SettingsUi.Set(connector, "m_P2NameText", GameHost.Ui<TextMeshProUGUI>(main.transform, "P2NameText"));
+        GameHost.Set(connector, "headPosLocalPlayer", local.transform.Find("Head"));
+        GameHost.Set(connector, "headPosOtherPlayer", friend.transform.Find("Head"));
+        GameHost.Set(connector, "_pageHandler", handler);
+        GameHost.Set(connector, "m_PlayButton", play);
+        GameHost.Set(connector, "m_LeaveButton", GameHost.Ui<Button>(main.transform, "LeaveButton"));
+        GameHost.Set(connector, "m_InviteButton", main.m_inviteButton);
+        GameHost.Set(connector, "m_P1Image", GameHost.Ui<Image>(main.transform, "P1Image"));
+        GameHost.Set(connector, "m_P2Image", GameHost.Ui<Image>(main.transform, "P2Image"));
+        GameHost.Set(connector, "m_FriendGhostObject", ghost);
+        GameHost.Set(connector, "m_FriendJoinedObject", friend.gameObject);
+        GameHost.Set(connector, "m_P2NameText", GameHost.Ui<TextMeshProUGUI>(main.transform, "P2NameText"));
     }
 
     /// <summary>
@@ -152,7 +152,7 @@ public static class StartMenuScene
         }
         GameHost.Child<TrackedBone>(knight.transform, "Spine");
         GameHost.Child<TrackedBone>(knight.transform, "Arm");
-        SettingsUi.Set(knight.GetComponent<Poseable>(), "m_Poses", Poses());
+        GameHost.Set(knight.GetComponent<Poseable>(), "m_Poses", Poses());
         return visuals;
     }
 
@@ -178,7 +178,7 @@ public static class StartMenuScene
     private static SelectColorUI BuildColorPicker(Transform parent)
     {
         SelectColorUI colorUI = GameHost.Ui<SelectColorUI>(parent, "SelectColorUI");
-        SettingsUi.Set(colorUI, "m_selectedGroup", GameHost.Ui<CanvasGroup>(colorUI.transform, "Hover"));
+        GameHost.Set(colorUI, "m_selectedGroup", GameHost.Ui<CanvasGroup>(colorUI.transform, "Hover"));
         colorUI.selectedColorImage = GameHost.Ui<Image>(colorUI.transform, "SelectedColor");
         SelectColorMenuUI menu = GameHost.Ui<SelectColorMenuUI>(parent, "SelectColorMenuUI");
         menu.ColorUI = colorUI;

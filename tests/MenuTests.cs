@@ -28,8 +28,6 @@ public class MenuTests
         Harness.Fresh();
         PlayFabHost.Reset();
         PlayFabHost.CurrentBuild = backendBuild;
-        // The party lobby is static game state that would outlive the engine reset.
-        typeof(PhotonServerConnector).GetProperty("SteamLobby").SetValue(null, null);
         PlayerPrefs.SetInt("HasReadStartupNotice", noticeRead ? 1 : 0);
         PlayerPrefs.SetInt("SelectedColor", 0);
         PlayerPrefs.SetInt("selectedArmorIndex", 0);
