@@ -141,6 +141,8 @@ public class PlayerTests
         // 25 damage, 50 m flown: halfway from MinRange 20 to MaxRange 80 towards the 0.5 multiplier.
         Assert.InRange(100f - dummy.hp, 18f, 19.5f);
         Assert.Equal(7, p.data.bulletsLoaded);
+        // The ammo counter on the gun in the hands shows the shots left.
+        Assert.Equal("7", p.refs.holding.held.GetComponentInChildren<TMPro.TextMeshPro>().text);
 
         Press(KeyCode.R);
         Assert.True(p.data.isReloading);
