@@ -111,22 +111,13 @@ public static class Hud
         header.sfx_Nightfall = Sfx("Nightfall");
         header.sfx_Dawn = Sfx("Dawn");
 
-        NotificationHandler notice = GameHost.Ui<NotificationHandler>(canvas, "NotificationHandler");
-        GameHost.Ui<TextMeshProUGUI>(notice.transform, "Text").enabled = false;
+        NoticesAndNamePlates(canvas);
 
         KillAnim kill = GameHost.Ui<KillAnim>(canvas, "KillAnim");
         GameHost.Ui<TextMeshProUGUI>(kill.transform, "Text");
         kill.gameObject.AddComponent<Animator>();
 
         GameHost.Ui<UI_Clock>(canvas, "UI_Clock");
-
-        NamePlateHandler plates = GameHost.Ui<NamePlateHandler>(canvas, "NamePlateHandler");
-        NamePlateUICell cell = GameHost.Ui<NamePlateUICell>(plates.transform, "NamePlateCell");
-        GameHost.Set(cell, "m_text", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Name"));
-        GameHost.Set(cell, "m_distanceText", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Distance"));
-        cell.gameObject.SetActive(false);
-        GameHost.Set(plates, "m_cellPrefab", cell.gameObject);
-        GameHost.Set(plates, "m_sizeOverDistanceCurve", AnimationCurve.EaseInOut(0f, 1f, 100f, 0.5f));
 
         // The lobby's waiting screen; every play scene has one so the menu's Back can close it.
         WaitingForPlayersUI waiting = GameHost.Ui<WaitingForPlayersUI>(canvas, "WaitingForPlayersUI");
@@ -137,6 +128,23 @@ public static class Hud
 
         BuildEscapeMenu(canvas);
         return canvas;
+    }
+
+    /// <summary>
+    /// The notification line and the name plates, which the menu has too.
+    /// </summary>
+    public static void NoticesAndNamePlates(Transform canvas)
+    {
+        NotificationHandler notice = GameHost.Ui<NotificationHandler>(canvas, "NotificationHandler");
+        GameHost.Ui<TextMeshProUGUI>(notice.transform, "Text").enabled = false;
+
+        NamePlateHandler plates = GameHost.Ui<NamePlateHandler>(canvas, "NamePlateHandler");
+        NamePlateUICell cell = GameHost.Ui<NamePlateUICell>(plates.transform, "NamePlateCell");
+        GameHost.Set(cell, "m_text", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Name"));
+        GameHost.Set(cell, "m_distanceText", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Distance"));
+        cell.gameObject.SetActive(false);
+        GameHost.Set(plates, "m_cellPrefab", cell.gameObject);
+        GameHost.Set(plates, "m_sizeOverDistanceCurve", AnimationCurve.EaseInOut(0f, 1f, 100f, 0.5f));
     }
 
     private static void BuildEscapeMenu(Transform canvas)

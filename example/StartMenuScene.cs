@@ -31,13 +31,7 @@ public static class StartMenuScene
         ghost.transform.position = new Vector3(1f, 0f, 5f);
 
         Transform canvas = new GameObject("MenuCanvas", typeof(RectTransform), typeof(Canvas)).transform;
-        NamePlateHandler plates = GameHost.Ui<NamePlateHandler>(canvas, "NamePlateHandler");
-        NamePlateUICell cell = GameHost.Ui<NamePlateUICell>(plates.transform, "NamePlateCell");
-        GameHost.Set(cell, "m_text", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Name"));
-        GameHost.Set(cell, "m_distanceText", GameHost.Ui<TextMeshProUGUI>(cell.transform, "Distance"));
-        cell.gameObject.SetActive(false);
-        GameHost.Set(plates, "m_cellPrefab", cell.gameObject);
-        GameHost.Set(plates, "m_sizeOverDistanceCurve", AnimationCurve.EaseInOut(0f, 1f, 100f, 0.5f));
+        Hud.NoticesAndNamePlates(canvas);
 
         MainMenuPageHandler handler = GameHost.Ui<MainMenuPageHandler>(canvas, "MainMenuPageHandler");
         handler.m_backgroundAlphaGroup = GameHost.Ui<CanvasGroup>(handler.transform, "Background");

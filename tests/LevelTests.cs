@@ -45,6 +45,8 @@ public class LevelTests
         {
             friend.SetCustomProperties(new Hashtable { [KnightFallKeys.HASH_GROUP_ID_KEY] = groupID });
         }
+        // Joining may fill the room and start the game; every client spawns its own knight then.
+        EngineLoop.Run(0.5f);
         return PhotonHost.InstantiateFor(friend, "Player", pos, Quaternion.identity).GetComponent<global::Player>();
     }
 
@@ -68,8 +70,8 @@ public class LevelTests
         Assert.Equal("WAITING FOR 1 PLAYERS...", Text("Waiting"));
         Assert.False(global::Player.localplayer);
 
-        global::Player friend = Remote("Friend", new Vector3(1000f, 0f, 0f));
-        EngineLoop.Run(1.5f);
+        Remote("Friend", new Vector3(1000f, 0f, 0f));
+        EngineLoop.Run(1f);
 
         Assert.NotNull(global::Player.localplayer);
         Assert.True(GM_Adventure.instance.gameHasStarted);
@@ -298,7 +300,7 @@ public class LevelTests
         Assert.False(PhotonNetwork.InRoom);
         Assert.Equal("StartMenu", SceneManager.GetActiveScene().name);
 
-        Harness.Load("Level");
+        Alone();
         Press(KeyCode.Escape);
         Assert.True(PointerHost.Click(GameHost.FindActive("QuitButton")));
         Assert.True(EngineLoop.QuitRequested);

@@ -209,6 +209,7 @@ public class MenuTests
         Assert.Equal(roomOpen, PhotonNetwork.CurrentRoom.Name == "Open");
         Assert.Equal(!roomOpen, Sent("creating_new_room"));
         Assert.True(Sent("searching_for_game"));
+        Assert.Equal(0, EngineLoop.ErrorCount);
     }
 
     [Fact]

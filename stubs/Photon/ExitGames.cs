@@ -26,7 +26,6 @@ namespace ExitGames.Client.Photon
     /// <summary>How an operation travels: reliable or not.</summary>
     public struct SendOptions
     {
-        public static readonly SendOptions SendReliable = new SendOptions { Reliability = true };
         public static readonly SendOptions SendUnreliable = new SendOptions { Reliability = false };
 
         public bool Reliability;

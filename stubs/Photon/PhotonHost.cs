@@ -82,12 +82,6 @@ namespace Photon.Pun
             PhotonNetwork.NetworkingClient.DeliverEvent(new EventData { Code = code, CustomData = content, Sender = senderActor });
         }
 
-        /// <summary>An RPC from another player arrives now and runs on the view's components.</summary>
-        public static void ReceiveRpc(PhotonView view, string methodName, Photon.Realtime.Player sender, params object[] args)
-        {
-            view.ExecuteRpc(methodName, args ?? new object[0], sender);
-        }
-
         /// <summary>The connection drops as a timeout would: OnDisconnected(cause) on the next frame.</summary>
         public static void DropConnection(DisconnectCause cause = DisconnectCause.ClientTimeout) => PhotonNetwork.DropConnection(cause);
 

@@ -39,7 +39,6 @@ namespace Photon.Pun
         /// <summary>Actor number of the owner; 0 for scene and room objects (controlled by the master client).</summary>
         public int OwnerActorNr { get => ownerActorNr; set => ownerActorNr = value; }
         public object[] InstantiationData { get; set; }
-        public bool IsRoomView => ownerActorNr == 0;
         public Photon.Realtime.Player Owner => PhotonNetwork.FindPlayer(ownerActorNr);
         public Photon.Realtime.Player Controller => Owner ?? PhotonNetwork.MasterClient;
         public bool IsMine => Owner != null ? Owner.IsLocal : PhotonNetwork.IsMasterClient;

@@ -25,7 +25,6 @@ namespace PlayFab.ClientModels
     {
         public string SteamTicket;
         public bool? CreateAccount;
-        public string TitleId;
     }
 
     public class LoginResult : PlayFabResultCommon

@@ -24,13 +24,11 @@ namespace Steamworks
             Random.Shared.NextBytes(pTicket.AsSpan(0, size));
             pcbTicket = (uint)size;
             HAuthTicket ticket = new HAuthTicket(++SteamHost.s_lastTicket);
-            SteamHost.s_tickets.Add(ticket.m_HAuthTicket);
             return ticket;
         }
 
         public static void CancelAuthTicket(HAuthTicket hAuthTicket)
         {
-            SteamHost.s_tickets.Remove(hAuthTicket.m_HAuthTicket);
         }
     }
 
@@ -91,11 +89,6 @@ namespace Steamworks
         {
             return SteamHost.FindFriend(steamIDFriend.m_SteamID)?.avatar ?? 0;
         }
-
-        public static int GetMediumFriendAvatar(CSteamID steamIDFriend)
-        {
-            return GetLargeFriendAvatar(steamIDFriend);
-        }
     }
 
     public static class SteamUtils
@@ -152,18 +145,6 @@ namespace Steamworks
         public static int GetFileSize(string pchFile)
         {
             return FileExists(pchFile) ? (int)new FileInfo(PathOf(pchFile)).Length : 0;
-        }
-
-        public static int FileRead(string pchFile, byte[] pvData, int cubDataToRead)
-        {
-            if (!FileExists(pchFile))
-            {
-                return 0;
-            }
-            byte[] bytes = File.ReadAllBytes(PathOf(pchFile));
-            int n = Math.Min(Math.Min(bytes.Length, cubDataToRead), pvData.Length);
-            Buffer.BlockCopy(bytes, 0, pvData, 0, n);
-            return n;
         }
 
         /// <summary>Reads now; the RemoteStorageFileReadAsyncComplete_t answer comes on the next RunCallbacks.</summary>

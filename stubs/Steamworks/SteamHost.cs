@@ -22,7 +22,6 @@ namespace Steamworks
             public ulong owner;
             public ELobbyType type;
             public int limit;
-            public bool joinable = true;
             public readonly List<ulong> members = new List<ulong>();
             public readonly Dictionary<string, string> data = new Dictionary<string, string>();
             public readonly Dictionary<ulong, Dictionary<string, string>> memberData = new Dictionary<ulong, Dictionary<string, string>>();
@@ -34,7 +33,6 @@ namespace Steamworks
         internal static readonly List<Friend> s_friends = new List<Friend>();
         internal static readonly Dictionary<int, (int size, byte[] rgba)> s_images = new Dictionary<int, (int size, byte[] rgba)>();
         internal static readonly Dictionary<ulong, Lobby> s_lobbies = new Dictionary<ulong, Lobby>();
-        internal static readonly HashSet<uint> s_tickets = new HashSet<uint>();
         internal static readonly Dictionary<ulong, byte[]> s_reads = new Dictionary<ulong, byte[]>();
         internal static uint s_lastTicket;
         static ulong s_lastLobby;
@@ -48,8 +46,6 @@ namespace Steamworks
         public static bool ClientRunning { get; set; } = true;
         /// <summary>Lobby invitations the local user sent: (lobby, friend).</summary>
         public static readonly List<(CSteamID lobby, CSteamID friend)> Invites = new List<(CSteamID lobby, CSteamID friend)>();
-        /// <summary>Auth tickets handed out and not cancelled.</summary>
-        public static int ActiveTickets => s_tickets.Count;
 
         public static void SetLocalUser(ulong id, string name)
         {
@@ -74,53 +70,16 @@ namespace Steamworks
             s_friends.Add(friend);
         }
 
-        /// <summary>A lobby owned by a friend, for the local user to join.</summary>
-        public static CSteamID CreateLobbyAs(ulong friendId, ELobbyType type, int maxMembers)
-        {
-            return new CSteamID(NewLobby(friendId, type, maxMembers).id);
-        }
-
         /// <summary>A friend enters the lobby; the local member gets LobbyChatUpdate_t.</summary>
         public static bool JoinLobbyAs(ulong friendId, CSteamID lobby)
         {
             return Enter(lobby.m_SteamID, friendId) == EChatRoomEnterResponse.k_EChatRoomEnterResponseSuccess;
         }
 
-        public static void LeaveLobbyAs(ulong friendId, CSteamID lobby)
-        {
-            Leave(lobby.m_SteamID, friendId);
-        }
-
         /// <summary>A member's own data; the local member gets LobbyDataUpdate_t.</summary>
         public static bool SetMemberData(ulong friendId, CSteamID lobby, string key, string value)
         {
             return SetMember(lobby.m_SteamID, friendId, key, value);
-        }
-
-        /// <summary>Lobby data set by the friend who owns the lobby.</summary>
-        public static bool SetLobbyDataAs(ulong friendId, CSteamID lobby, string key, string value)
-        {
-            Lobby l = Get(lobby);
-            if (l == null || l.owner != friendId)
-            {
-                return false;
-            }
-            l.data[key] = value ?? "";
-            DataChanged(l, l.id);
-            return true;
-        }
-
-        /// <summary>A friend invites the local user: LobbyInvite_t.</summary>
-        public static void SendInvite(ulong friendId, CSteamID lobby)
-        {
-            ulong game = FindFriend(friendId)?.appId ?? 0;
-            SteamAPI.Post(new LobbyInvite_t { m_ulSteamIDUser = friendId, m_ulSteamIDLobby = lobby.m_SteamID, m_ulGameID = game });
-        }
-
-        /// <summary>The local user accepts a friend's invitation in the overlay: GameLobbyJoinRequested_t.</summary>
-        public static void RequestJoin(ulong friendId, CSteamID lobby)
-        {
-            SteamAPI.Post(new GameLobbyJoinRequested_t { m_steamIDLobby = lobby, m_steamIDFriend = new CSteamID(friendId) });
         }
 
         /// <summary>Back to the default user with no friends, lobbies, invites or queued callbacks
@@ -133,7 +92,6 @@ namespace Steamworks
             s_friends.Clear();
             s_images.Clear();
             s_lobbies.Clear();
-            s_tickets.Clear();
             s_reads.Clear();
             Invites.Clear();
             SteamAPI.ClearQueue();
@@ -153,7 +111,7 @@ namespace Steamworks
         {
             foreach (Lobby l in s_lobbies.Values)
             {
-                if (l.members.Contains(user) && l.joinable && l.type != ELobbyType.k_ELobbyTypePrivate)
+                if (l.members.Contains(user) && l.type != ELobbyType.k_ELobbyTypePrivate)
                 {
                     return l.id;
                 }
@@ -179,10 +137,6 @@ namespace Steamworks
             if (lobby.members.Contains(user))
             {
                 return EChatRoomEnterResponse.k_EChatRoomEnterResponseSuccess;
-            }
-            if (!lobby.joinable)
-            {
-                return EChatRoomEnterResponse.k_EChatRoomEnterResponseNotAllowed;
             }
             if (lobby.limit > 0 && lobby.members.Count >= lobby.limit)
             {

@@ -63,17 +63,6 @@ namespace Steamworks
             return lobby != null && pchKey != null && lobby.data.TryGetValue(pchKey, out string v) ? v : "";
         }
 
-        public static bool DeleteLobbyData(CSteamID steamIDLobby, string pchKey)
-        {
-            SteamHost.Lobby lobby = SteamHost.Get(steamIDLobby);
-            if (lobby == null || lobby.owner != Me || !lobby.data.Remove(pchKey))
-            {
-                return false;
-            }
-            SteamHost.DataChanged(lobby, lobby.id);
-            return true;
-        }
-
         public static bool RequestLobbyData(CSteamID steamIDLobby)
         {
             SteamHost.Lobby lobby = SteamHost.Get(steamIDLobby);
@@ -118,18 +107,6 @@ namespace Steamworks
             return new CSteamID(SteamHost.Get(steamIDLobby)?.owner ?? 0);
         }
 
-        public static bool SetLobbyOwner(CSteamID steamIDLobby, CSteamID steamIDNewOwner)
-        {
-            SteamHost.Lobby lobby = SteamHost.Get(steamIDLobby);
-            if (lobby == null || lobby.owner != Me || !lobby.members.Contains(steamIDNewOwner.m_SteamID))
-            {
-                return false;
-            }
-            lobby.owner = steamIDNewOwner.m_SteamID;
-            SteamHost.DataChanged(lobby, lobby.id);
-            return true;
-        }
-
         /// <summary>Recorded in SteamHost.Invites.</summary>
         public static bool InviteUserToLobby(CSteamID steamIDLobby, CSteamID steamIDInvitee)
         {
@@ -140,44 +117,6 @@ namespace Steamworks
             }
             SteamHost.Invites.Add((steamIDLobby, steamIDInvitee));
             return true;
-        }
-
-        public static bool SetLobbyJoinable(CSteamID steamIDLobby, bool bLobbyJoinable)
-        {
-            SteamHost.Lobby lobby = SteamHost.Get(steamIDLobby);
-            if (lobby == null || lobby.owner != Me)
-            {
-                return false;
-            }
-            lobby.joinable = bLobbyJoinable;
-            return true;
-        }
-
-        public static bool SetLobbyType(CSteamID steamIDLobby, ELobbyType eLobbyType)
-        {
-            SteamHost.Lobby lobby = SteamHost.Get(steamIDLobby);
-            if (lobby == null || lobby.owner != Me)
-            {
-                return false;
-            }
-            lobby.type = eLobbyType;
-            return true;
-        }
-
-        public static bool SetLobbyMemberLimit(CSteamID steamIDLobby, int cMaxMembers)
-        {
-            SteamHost.Lobby lobby = SteamHost.Get(steamIDLobby);
-            if (lobby == null || lobby.owner != Me)
-            {
-                return false;
-            }
-            lobby.limit = cMaxMembers;
-            return true;
-        }
-
-        public static int GetLobbyMemberLimit(CSteamID steamIDLobby)
-        {
-            return SteamHost.Get(steamIDLobby)?.limit ?? 0;
         }
     }
 }

@@ -173,8 +173,6 @@ namespace Steamworks
     public struct LobbyEnter_t
     {
         public ulong m_ulSteamIDLobby;
-        public uint m_rgfChatPermissions;
-        public bool m_bLocked;
         public uint m_EChatRoomEnterResponse;
     }
 
@@ -191,13 +189,6 @@ namespace Steamworks
         public ulong m_ulSteamIDUserChanged;
         public ulong m_ulSteamIDMakingChange;
         public uint m_rgfChatMemberStateChange;
-    }
-
-    public struct LobbyInvite_t
-    {
-        public ulong m_ulSteamIDUser;
-        public ulong m_ulSteamIDLobby;
-        public ulong m_ulGameID;
     }
 
     public struct GameLobbyJoinRequested_t

@@ -40,11 +40,6 @@ namespace UnityEngine
             return gameObjectRef.GetComponent(type);
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            return gameObjectRef.TryGetComponent(out component);
-        }
-
         public T[] GetComponents<T>()
         {
             return gameObjectRef.GetComponents<T>();

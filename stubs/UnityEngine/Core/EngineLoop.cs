@@ -117,6 +117,8 @@ namespace UnityEngine
 
         public static void Tick(float dt)
         {
+            // A load or destroy asked for between frames (a host's click) is done before the next frame runs.
+            EndOfFrame();
             Time.BeginFrame(dt);
             Input.BeginFrame();
             RunStarts();
@@ -153,6 +155,8 @@ namespace UnityEngine
             RunStarts();
             Phase("Update");
             ResumeRoutines(Coroutine.WaitKind.Frame);
+            // Objects made during Update start before any LateUpdate runs.
+            RunStarts();
             Phase("LateUpdate");
             ResumeRoutines(Coroutine.WaitKind.EndOfFrame);
             EndOfFrame();
@@ -212,11 +216,6 @@ namespace UnityEngine
         public static void TypeText(string text)
         {
             Input.typed += text;
-        }
-
-        public static void SetMousePosition(Vector3 position)
-        {
-            Input.mousePosition = position;
         }
 
         internal static IEnumerable<T> LiveComponents<T>() where T : Component

@@ -7,12 +7,11 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), stagedPressed = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> released = new HashSet<KeyCode>(), stagedReleased = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static string typed = "";
         private static string frameText = "";
 
-        // Presses, releases and text fed between frames show up during the next frame only.
+        // Presses and text fed between frames show up during the next frame only.
         internal static void Press(KeyCode key)
         {
             if (held.Add(key))
@@ -23,10 +22,7 @@ namespace UnityEngine
 
         internal static void Release(KeyCode key)
         {
-            if (held.Remove(key))
-            {
-                stagedReleased.Add(key);
-            }
+            held.Remove(key);
         }
 
         internal static void BeginFrame()
@@ -34,9 +30,6 @@ namespace UnityEngine
             pressed.Clear();
             pressed.UnionWith(stagedPressed);
             stagedPressed.Clear();
-            released.Clear();
-            released.UnionWith(stagedReleased);
-            stagedReleased.Clear();
             frameText = typed;
             typed = "";
         }
@@ -53,7 +46,6 @@ namespace UnityEngine
         {
             held.Clear();
             stagedPressed.Clear();
-            stagedReleased.Clear();
             BeginFrame();
             axes.Clear();
             mousePosition = Vector3.zero;
@@ -69,34 +61,14 @@ namespace UnityEngine
             return pressed.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return released.Contains(key);
-        }
-
         public static bool GetMouseButton(int button)
         {
             return GetKey(KeyCode.Mouse0 + button);
         }
 
-        public static bool GetMouseButtonDown(int button)
-        {
-            return GetKeyDown(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return GetKeyUp(KeyCode.Mouse0 + button);
-        }
-
         public static float GetAxis(string axisName)
         {
             return axes.TryGetValue(axisName, out float v) ? v : 0f;
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            return GetAxis(axisName);
         }
 
         public static string inputString

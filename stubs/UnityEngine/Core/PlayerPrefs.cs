@@ -77,27 +77,11 @@ namespace UnityEngine
             Data.floats[key] = value;
         }
 
-        public static void SetString(string key, string value)
-        {
-            DeleteKey(key);
-            Data.strings[key] = value;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-        }
-
         public static void DeleteKey(string key)
         {
             Data.ints.Remove(key);
             Data.floats.Remove(key);
             Data.strings.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
         }
 
         public static void Save()

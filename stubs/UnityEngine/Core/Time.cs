@@ -66,11 +66,6 @@ namespace UnityEngine
 
         public static string version { get; internal set; } = "1.0";
 
-        public static string persistentDataPath
-        {
-            get { return PlayerPrefs.Folder; }
-        }
-
         public static void Quit()
         {
             EngineLoop.QuitRequested = true;

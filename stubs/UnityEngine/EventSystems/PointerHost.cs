@@ -70,27 +70,6 @@ namespace UnityEngine.EventSystems
             return handled;
         }
 
-        /// <summary>Pointer leaves target to empty space: every hovered object in its chain gets an exit.</summary>
-        public static bool Exit(GameObject target)
-        {
-            if (target == null)
-            {
-                return false;
-            }
-            List<GameObject> chain = Chain(target);
-            PointerEventData data = NewData(null, PointerEventData.InputButton.Left);
-            bool handled = false;
-            foreach (GameObject go in hovered.ToArray())
-            {
-                if (go == null || chain.Contains(go))
-                {
-                    hovered.Remove(go);
-                    handled |= SendExit(go, data);
-                }
-            }
-            return handled;
-        }
-
         /// <summary>
         /// A UI raycast reaches an object that is active, not under a disabled Canvas and not under a
         /// CanvasGroup that has blocksRaycasts off.

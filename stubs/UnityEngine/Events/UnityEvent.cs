@@ -35,17 +35,6 @@ namespace UnityEngine.Events
             }
         }
 
-        public void RemoveAllListeners()
-        {
-            Calls.Clear();
-        }
-
-        /// <summary>Number of listeners currently registered.</summary>
-        public int ListenerCount
-        {
-            get { return Calls.Count; }
-        }
-
         // A snapshot, so listeners may add or remove listeners while the event runs.
         protected Delegate[] Snapshot()
         {

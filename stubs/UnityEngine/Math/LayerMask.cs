@@ -41,15 +41,6 @@ namespace UnityEngine
             names[index] = string.IsNullOrEmpty(name) ? null : name;
         }
 
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer > 31)
-            {
-                return "";
-            }
-            return names[layer] ?? "";
-        }
-
         public static int NameToLayer(string layerName)
         {
             for (int i = 0; i < 32; i++)

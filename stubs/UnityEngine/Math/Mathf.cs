@@ -28,7 +28,6 @@ namespace UnityEngine
         public static float Log(float f, float b) { return MathF.Log(f, b); }
         public static float Log10(float f) { return MathF.Log10(f); }
         public static float Floor(float f) { return MathF.Floor(f); }
-        public static float Ceil(float f) { return MathF.Ceiling(f); }
         // The engine rounds halves to even.
         public static float Round(float f) { return MathF.Round(f, MidpointRounding.ToEven); }
         public static int FloorToInt(float f) { return (int)MathF.Floor(f); }

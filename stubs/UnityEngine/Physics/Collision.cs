@@ -40,30 +40,19 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        internal Collider m_ThisCollider;
-        internal Collider m_OtherCollider;
-
         public Vector3 point;
         public Vector3 normal;
-        public float separation;
-
-        public Collider thisCollider { get { return m_ThisCollider; } }
-        public Collider otherCollider { get { return m_OtherCollider; } }
     }
 
     public class Collision
     {
         internal ContactPoint[] m_Contacts = new ContactPoint[0];
         internal Collider m_Collider;
-        internal Vector3 m_RelativeVelocity;
 
         public Collider collider { get { return m_Collider; } }
         public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
         public Transform transform { get { return rigidbody != null ? rigidbody.transform : (m_Collider != null ? m_Collider.transform : null); } }
         public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
-        public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
         public ContactPoint[] contacts { get { return m_Contacts; } }
-        public int contactCount { get { return m_Contacts.Length; } }
-        public ContactPoint GetContact(int index) { return m_Contacts[index]; }
     }
 }

@@ -41,11 +41,6 @@ namespace UnityEngine
             set { m_CenterOfMass = value; }
         }
 
-        public void ResetCenterOfMass()
-        {
-            m_CenterOfMass = Vector3.zero;
-        }
-
         public Vector3 worldCenterOfMass
         {
             get { return transform.position + transform.rotation * m_CenterOfMass; }

@@ -1,49 +1,24 @@
 // Stand-in for the engine's Animator (UnityEngine): no clips are played; it keeps every parameter set on it
-// (bools, ints, floats with the engine's optional damping) and the state last asked for on each layer.
+// (bools, ints, floats with the engine's optional damping); Play only accepts the call.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public struct AnimatorStateInfo
-    {
-        internal string stateName;
-
-        public float normalizedTime { get; internal set; }
-
-        public bool IsName(string name)
-        {
-            return stateName == name;
-        }
-    }
-
     public class Animator : Behaviour
     {
         private Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         private Dictionary<string, int> m_Ints = new Dictionary<string, int>();
         private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         private Dictionary<string, float> m_FloatSpeeds = new Dictionary<string, float>();
-        private Dictionary<int, AnimatorStateInfo> m_States = new Dictionary<int, AnimatorStateInfo>();
 
         public void SetBool(string name, bool value)
         {
             m_Bools[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            bool value;
-            return m_Bools.TryGetValue(name, out value) && value;
-        }
-
         public void SetInteger(string name, int value)
         {
             m_Ints[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            int value;
-            return m_Ints.TryGetValue(name, out value) ? value : 0;
         }
 
         public void SetFloat(string name, float value)
@@ -79,20 +54,9 @@ namespace UnityEngine
             return m_Floats.TryGetValue(name, out value) ? value : 0f;
         }
 
-        // layer -1 stands for the base layer, as in the engine; normalizedTime below 0 keeps the state's start.
+        // layer -1 stands for the base layer, as in the engine; nothing reads the state back here.
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
-            AnimatorStateInfo info = new AnimatorStateInfo();
-            info.stateName = stateName;
-            info.normalizedTime = normalizedTime < 0f ? 0f : normalizedTime;
-            m_States[layer < 0 ? 0 : layer] = info;
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            AnimatorStateInfo info;
-            m_States.TryGetValue(layerIndex, out info);
-            return info;
         }
     }
 }

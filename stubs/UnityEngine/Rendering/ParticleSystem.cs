@@ -83,40 +83,21 @@ namespace UnityEngine
             }
         }
 
-        // A value that may be one constant or a range between two.
+        // A value that may be one constant or a range between two; only the range's upper end is kept here.
         [System.Serializable]
         public struct MinMaxCurve
         {
-            [SerializeField] private float m_ConstantMin;
             [SerializeField] private float m_ConstantMax;
 
             public MinMaxCurve(float constant)
             {
-                m_ConstantMin = constant;
                 m_ConstantMax = constant;
             }
 
-            public MinMaxCurve(float min, float max)
-            {
-                m_ConstantMin = min;
-                m_ConstantMax = max;
-            }
-
-            // Setting the constant sets both ends of the range.
             public float constant
             {
                 get { return m_ConstantMax; }
-                set
-                {
-                    m_ConstantMin = value;
-                    m_ConstantMax = value;
-                }
-            }
-
-            public float constantMin
-            {
-                get { return m_ConstantMin; }
-                set { m_ConstantMin = value; }
+                set { m_ConstantMax = value; }
             }
 
             public float constantMax

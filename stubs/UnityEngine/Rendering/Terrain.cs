@@ -133,40 +133,24 @@ namespace UnityEngine
         // Tiles of the same size that touch edge to edge connect on their own, as the engine's auto-connect does.
         public bool allowAutoConnect { get; set; } = true;
 
-        private Terrain m_Left;
-        private Terrain m_Top;
-        private Terrain m_Right;
-        private Terrain m_Bottom;
-        private bool m_NeighborsSet;
-
         public Terrain leftNeighbor
         {
-            get { return Neighbor(m_Left, -1, 0); }
+            get { return Neighbor(-1, 0); }
         }
 
         public Terrain rightNeighbor
         {
-            get { return Neighbor(m_Right, 1, 0); }
+            get { return Neighbor(1, 0); }
         }
 
         public Terrain topNeighbor
         {
-            get { return Neighbor(m_Top, 0, 1); }
+            get { return Neighbor(0, 1); }
         }
 
         public Terrain bottomNeighbor
         {
-            get { return Neighbor(m_Bottom, 0, -1); }
-        }
-
-        // Fixed neighbours, used instead of the placement-found ones.
-        public void SetNeighbors(Terrain left, Terrain top, Terrain right, Terrain bottom)
-        {
-            m_Left = left;
-            m_Top = top;
-            m_Right = right;
-            m_Bottom = bottom;
-            m_NeighborsSet = true;
+            get { return Neighbor(0, -1); }
         }
 
         // World-unit height of the surface under position, relative to the terrain's own height (bilinear).
@@ -181,12 +165,8 @@ namespace UnityEngine
             return terrainData.GetInterpolatedHeight(local.x / size.x, local.z / size.z);
         }
 
-        private Terrain Neighbor(Terrain fixedNeighbor, int dx, int dz)
+        private Terrain Neighbor(int dx, int dz)
         {
-            if (m_NeighborsSet)
-            {
-                return fixedNeighbor;
-            }
             if (!allowAutoConnect || terrainData == null)
             {
                 return null;
