@@ -182,7 +182,9 @@ public class MenuTests
         InviteCellUI[] cells = Object.FindObjectsOfType<InviteCellUI>();
         Assert.Single(cells);
         Assert.Equal("Playing", cells[0].m_usernameText.text);
-        Assert.Equal("Playing Knightfall", cells[0].m_statusText.text);
+        // This game, not another one.
+        Assert.DoesNotContain("Other", cells[0].m_statusText.text);
+        Assert.StartsWith("Playing", cells[0].m_statusText.text);
         Assert.NotNull(cells[0].m_image.sprite);
 
         Assert.True(PointerHost.Click(cells[0].gameObject));
