@@ -20,7 +20,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return m_Playing && (m_Loop || Time.time - m_StartedAt < m_Duration + m_StartLifetime.constantMax); }
+            get { return m_Playing && (m_Loop || Time.time - m_StartedAt < m_Duration + m_StartLifetime.constant); }
         }
 
         // Also plays the particle systems under this one unless told otherwise, as the engine does.
@@ -83,7 +83,7 @@ namespace UnityEngine
             }
         }
 
-        // A value that may be one constant or a range between two; only the range's upper end is kept here.
+        // A value that may be one constant or a range between two; only one constant is kept here.
         [System.Serializable]
         public struct MinMaxCurve
         {
@@ -95,12 +95,6 @@ namespace UnityEngine
             }
 
             public float constant
-            {
-                get { return m_ConstantMax; }
-                set { m_ConstantMax = value; }
-            }
-
-            public float constantMax
             {
                 get { return m_ConstantMax; }
                 set { m_ConstantMax = value; }
