@@ -36,7 +36,8 @@ public static class Program
             }
             else if (waitFor <= 0f && commands.IsCompleted)
             {
-                break;
+                // The end of the input quits as the quit command does, so what the game set is kept.
+                Application.Quit();
             }
             EngineLoop.Tick(FrameTime);
             waitFor -= FrameTime;

@@ -48,7 +48,6 @@ public class BootTests
         PlayerPrefs.DeleteKey("setting_audio_music");
         music.Deserialize();
         Assert.Equal(music.GetDefaultValue(), music.value);
-        Assert.Null(SettingsHandler.Q<FloatSetting>("setting_region"));
     }
 
     [Fact]

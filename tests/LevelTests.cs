@@ -188,7 +188,7 @@ public class LevelTests
         Pl_ChatHandler chat = me.GetComponent<Pl_ChatHandler>();
         Assert.Contains(PhotonHost.SentRpcs, r => r.Method == "RPCA_Chat" && (string)r.Args[0] == typed);
         Assert.Equal(shown, chat.textObj.text);
-        Assert.Null(GameHost.FindActive("UI_Chat").transform.GetChild(0).gameObject.activeSelf ? "open" : null);
+        Assert.False(GameHost.FindActive("UI_Chat").transform.GetChild(0).gameObject.activeSelf);
         EngineLoop.Run(1f);
         Assert.True(chat.chatObj.activeSelf);
         EngineLoop.Run(9f, 0.05f);

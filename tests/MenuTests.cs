@@ -1,4 +1,5 @@
 // Jobs 2-6 through the "StartMenu" scene: settings menu, login and pages, party lobby and looks, invites, matchmaking.
+using System.IO;
 using System.Linq;
 using Landfall;
 using Landfall.Network;
@@ -21,14 +22,18 @@ public class MenuTests
     private const ulong FriendId = 76561190000000002UL;
 
     /// <summary>
-    /// A fresh start into the main menu, logged in, in a lobby of one and connected.
+    /// A fresh start into the main menu, logged in, in a lobby of one and connected; the startup notice
+    /// read unless noticeRead is false (then as the prefs folder holds it).
     /// </summary>
     private static MainMenuPageHandler Menu(bool noticeRead = true, string backendBuild = null)
     {
         Harness.Fresh();
         PlayFabHost.Reset();
         PlayFabHost.CurrentBuild = backendBuild;
-        PlayerPrefs.SetInt("HasReadStartupNotice", noticeRead ? 1 : 0);
+        if (noticeRead)
+        {
+            PlayerPrefs.SetInt("HasReadStartupNotice", 1);
+        }
         PlayerPrefs.SetInt("SelectedColor", 0);
         PlayerPrefs.SetInt("selectedArmorIndex", 0);
         SettingsHandler.Q<RegionSetting>("setting_region").SetValue(0);
@@ -105,21 +110,20 @@ public class MenuTests
         Assert.Equal("ShootingRange", SceneManager.GetActiveScene().name);
     }
 
-    [Theory]
-    [InlineData(false, false, typeof(WrongVersionPage))]
-    [InlineData(true, false, typeof(MainMenuFirstStartupPage))]
-    [InlineData(true, true, typeof(MainMenuMainPage))]
-    public void Job3_LoginShowsWrongVersionOrTheNoticeOnlyTheFirstTime(bool rightBuild, bool noticeRead, System.Type page)
+    [Fact]
+    public void Job3_LoginShowsWrongVersionForAnOldBuild_TheNoticeOnlyOnTheFirstStart()
     {
-        MainMenuPageHandler pages = Menu(noticeRead, rightBuild ? null : "0.0-old");
-        Assert.IsType(page, pages.currentPage);
-        Assert.Equal(rightBuild ? 1 : 0, PlayerPrefs.GetInt("HasReadStartupNotice"));
+        // A new player: an empty prefs folder.
+        System.Environment.SetEnvironmentVariable("GAME_PREFS_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N")));
+        Assert.IsType<WrongVersionPage>(Menu(false, "0.0-old").currentPage);
+        MainMenuPageHandler pages = Menu(false);
+        Assert.IsType<MainMenuFirstStartupPage>(pages.currentPage);
+        Click("ContinueButton");
+        Assert.IsType<MainMenuMainPage>(pages.currentPage);
+        Application.Quit();
+
+        Assert.IsType<MainMenuMainPage>(Menu(false).currentPage);
         Assert.Equal(0, EngineLoop.ErrorCount);
-        if (page == typeof(MainMenuFirstStartupPage))
-        {
-            Click("ContinueButton");
-            Assert.IsType<MainMenuMainPage>(pages.currentPage);
-        }
     }
 
     [Fact]

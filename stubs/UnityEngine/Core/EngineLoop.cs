@@ -196,6 +196,7 @@ namespace UnityEngine
             Resources.ClearLoaded();
             Time.Reset();
             Input.Reset();
+            PlayerPrefs.Reset();
         }
 
         public static void KeyDown(KeyCode key)

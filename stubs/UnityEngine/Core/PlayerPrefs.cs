@@ -1,5 +1,5 @@
 // Stand-in for the engine's PlayerPrefs (UnityEngine): a key-value store kept in a JSON file.
-// Folder: env var GAME_PREFS_DIR, default <user-home>/.game-prefs; file prefs.json; written by Save.
+// Folder: env var GAME_PREFS_DIR, default <user-home>/.game-prefs; file prefs.json; written by Save and at Application.Quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,6 +48,14 @@ namespace UnityEngine
                 }
                 return store;
             }
+        }
+
+        /// <summary>
+        /// A fresh start: the next read loads the file again.
+        /// </summary>
+        internal static void Reset()
+        {
+            store = null;
         }
 
         public static int GetInt(string key, int defaultValue = 0)

@@ -68,6 +68,8 @@ namespace UnityEngine
 
         public static void Quit()
         {
+            // The engine writes PlayerPrefs to disk when the application quits.
+            PlayerPrefs.Save();
             EngineLoop.QuitRequested = true;
         }
     }
