@@ -37,6 +37,8 @@ public static class Hud
         Transform compositor = new GameObject("CameraOffsetCompositor", typeof(CameraOffsetCompositor)).transform;
         PositionSpring shake = GameHost.Child<PositionSpring>(GameHost.Child(compositor, "Shake").transform, "ShakeSpring");
         Headbob bob = GameHost.Child<Headbob>(GameHost.Child(compositor, "Bob").transform, "Headbob");
+        PlayerHeadTilt tilt = GameHost.Child<PlayerHeadTilt>(GameHost.Child(compositor, "Tilt").transform, "HeadTilt");
+        tilt.rotSpring = tilt.gameObject.AddComponent<RotationSpring>();
         bob.bombCurveUp = Wave(0f);
         bob.bombCurveSide = Wave(0.25f);
         bob.bombCurveRot = Wave(0.5f);
@@ -47,13 +49,7 @@ public static class Hud
         GameObject rig = new GameObject("MainCamera", typeof(MainCameraMovement), typeof(Gamefeel));
         Gamefeel feel = rig.GetComponent<Gamefeel>();
         feel.shakeSpring = shake;
-        GameObject cam = GameHost.Child(rig.transform, "ActiveCamera", typeof(Camera),
-            typeof(PostProcessLayer), typeof(PostProcessVolume), typeof(ActiveCamera));
-        cam.GetComponent<ActiveCamera>().fieldOfViewSetting = SettingsHandler.Q<FloatSetting>("setting_video_fov");
-        PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
-        profile.AddSettings<AmbientOcclusion>();
-        cam.GetComponent<PostProcessVolume>().sharedProfile = profile;
-        cam.AddComponent<MainPostVolumeConfigurator>();
+        GameObject cam = BuildActiveCamera(rig.transform, "ActiveCamera");
 
         // Held items ride on the camera, moved by the holding motion's grandchildren.
         Transform holding = GameHost.Child(cam.transform, "HoldingMotion", typeof(HoldingMotion)).transform;
@@ -61,6 +57,20 @@ public static class Hud
 
         // The ghost overlay Gamefeel shows under the key "DEAD".
         feel.keyedObjects.Add(new Gamefeel.KeyedObjects { key = "DEAD", objects = new[] { GameHost.Child(cam.transform, "DeadOverlay") } });
+    }
+
+    /// <summary>
+    /// The camera the game renders with, its post-processing and the volume the video settings configure.
+    /// </summary>
+    public static GameObject BuildActiveCamera(Transform parent, string name)
+    {
+        GameObject cam = GameHost.Child(parent, name, typeof(Camera), typeof(PostProcessLayer), typeof(PostProcessVolume),
+            typeof(MainPostVolumeConfigurator), typeof(ActiveCamera));
+        cam.GetComponent<ActiveCamera>().fieldOfViewSetting = SettingsHandler.Q<FloatSetting>("setting_video_fov");
+        PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
+        profile.AddSettings<AmbientOcclusion>();
+        cam.GetComponent<PostProcessVolume>().sharedProfile = profile;
+        return cam;
     }
 
     private static Transform BuildCanvas()
@@ -169,14 +179,15 @@ public static class Hud
     }
 
     /// <summary>
-    /// The screen fader, kept across scene loads (a second one removes itself).
+    /// The screen fader on a root of its own, kept across scene loads (a second one removes itself).
     /// </summary>
-    private static void BuildFader()
+    public static void BuildFader()
     {
         GameObject root = new GameObject("TransistionCanvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup));
-        root.GetComponent<CanvasGroup>().alpha = 0f;
         TransistionHandler fader = root.AddComponent<TransistionHandler>();
         fader.canvasGroup = root.GetComponent<CanvasGroup>();
+        fader.canvasGroup.alpha = 0f;
+        fader.canvasGroup.blocksRaycasts = false;
         fader.quouteText = GameHost.Ui<TextMeshProUGUI>(root.transform, "Quote");
         fader.fadeInCure = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
         fader.fadeOutCure = AnimationCurve.EaseInOut(0f, 1f, 1f, 0f);
@@ -197,7 +208,7 @@ public static class Hud
         return profile;
     }
 
-    private static AnimationCurve Wave(float phase)
+    public static AnimationCurve Wave(float phase)
     {
         return new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f + phase * 0.5f, 1f), new Keyframe(1f, 0f));
     }

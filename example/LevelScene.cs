@@ -31,7 +31,8 @@ public static class LevelScene
             adventure.spawnPos[i].position = new Vector3(-300f + i * 200f, 0f, -300f);
         }
         adventure.dayLength = 60f;
-        adventure.dayTimeCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
+        // Day, then a night of six seconds around 0.9 (TimeOfDay.IsNight), then on to midnight.
+        adventure.dayTimeCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.6f, 0.89f), new Keyframe(0.7f, 0.91f), new Keyframe(1f, 1f));
         adventure.winPos = GameHost.Child(adventureObj.transform, "WinPos").transform;
         adventure.winPos.position = new Vector3(0f, 0f, 300f);
         GameHost.Set(adventure, "m_WinRoseCutScene", Cutscene());
@@ -121,7 +122,10 @@ public static class LevelScene
         inside.size = new Vector3(60f, 20f, 60f);
         town.AddComponent<Farm>().townName = name;
         GameHost.Child<TextMeshPro>(town.transform, "Sign");
-        GameHost.Child<TownObject>(town.transform, "Lights");
+        TownObject lights = GameHost.Child<TownObject>(town.transform, "Lights");
+        GameObject lamp = GameHost.Child(lights.transform, "Light", typeof(Light));
+        lights.nightOn.AddListener(() => lamp.SetActive(true));
+        lights.nightOff.AddListener(() => lamp.SetActive(false));
         GameObject approach = GameHost.Child(town.transform, "ApproachTownTrigger", typeof(SphereCollider), typeof(ApproachTownTrigger));
         approach.GetComponent<SphereCollider>().isTrigger = true;
         approach.GetComponent<SphereCollider>().radius = 120f;

@@ -10,6 +10,8 @@ using UnityEngine.Rendering.PostProcessing;
 
 public static class Prefabs
 {
+    public const int ArmorCount = 3;
+
     /// <summary>
     /// LootDatabase.loot in order: H/J/K/L (DevCommanGiveGuns) drop 3 to 6, the weapons.
     /// </summary>
@@ -18,15 +20,17 @@ public static class Prefabs
     public static void Register()
     {
         GameObject flash = Effect("MuzzleFlash", 0.3f);
-        GameObject bullet = Bullet(Effect("BulletHit", 0.5f));
+        GameObject hitEffect = Effect("BulletHit", 0.5f);
+        hitEffect.AddComponent<SpawnedObjectColor>();
+        GameObject bullet = Bullet(hitEffect);
         GameObject bomb = Bomb(Explosion());
         GameObject kick = Kick();
         CardUpgrade[] cards =
         {
-            Card("Card_Pistol"),
-            Card("Card_Revolver", ("Damage", 25f), ("FireRate", 0.35f), ("Ammo", -2f)),
-            Card("Card_Shotgun", ("NrOfProjectiles", 5f), ("Spread", 6f), ("FireRate", 0.6f), ("Ammo", -4f), ("MaxRange", -40f)),
-            Card("Card_Sniper", ("Damage", 60f), ("FireRate", 1f), ("Ammo", -5f), ("ProjectileSpeed", 120f)),
+            Card("Card_Pistol", Color.black),
+            Card("Card_Revolver", Color.black, ("Damage", 25f), ("FireRate", 0.35f), ("Ammo", -2f)),
+            Card("Card_Shotgun", new Color(1f, 0.5f, 0.1f), ("NrOfProjectiles", 5f), ("Spread", 6f), ("FireRate", 0.6f), ("Ammo", -4f), ("MaxRange", -40f)),
+            Card("Card_Sniper", new Color(0.2f, 0.8f, 1f), ("Damage", 60f), ("FireRate", 1f), ("Ammo", -5f), ("ProjectileSpeed", 120f)),
         };
         Loot = new[]
         {
@@ -70,6 +74,12 @@ public static class Prefabs
         PlayerCameraYRotation head = GameHost.Child<PlayerCameraYRotation>(t, "CameraPivot");
         head.transform.localPosition = new Vector3(0f, 1.7f, 0f);
         Transform muzzle = Point(head.transform, "Muzzle", new Vector3(0.3f, -0.2f, 0.8f));
+        ParticleSystem.MainModule muzzleFlash = Particles(muzzle, "MuzzleParticles").main;
+        muzzleFlash.loop = false;
+        muzzleFlash.duration = 0.1f;
+        muzzleFlash.startLifetime = 0.1f;
+        muzzle.gameObject.AddComponent<Gun_Particles>();
+        muzzle.gameObject.AddComponent<Gun_Gamefeel>().effects.Add(new GameFeelEffect { worldShakeAmount = 3f });
         Transform throwPoint = Point(head.transform, "ThrowPoint", new Vector3(0.3f, 0f, 1f));
         Pl_Holding holding = GameHost.Child<Pl_Holding>(head.transform, "Holding");
         holding.switchCurve = AnimationCurve.EaseInOut(0f, 0f, 0.2f, 1f);
@@ -86,13 +96,13 @@ public static class Prefabs
         IKArm arm = GameHost.Child<IKArm>(head.transform, "Arm");
         arm.handTarget = GameHost.Child(arm.transform, "HandTarget").transform;
         Pl_Items items = root.AddComponent<Pl_Items>();
-        items.gun = Held("HeldGun", true);
-        items.bomb = Held("HeldBomb", false);
-        items.bandage = Held("HeldBandage", false);
+        items.gun = Held("HeldGun", true, typeof(ReloadRotation));
+        items.bomb = Held("HeldBomb", false, typeof(HideWhenThrown));
+        items.bandage = Held("HeldBandage", false, typeof(HideWhenHealed));
         Pl_Riding riding = root.AddComponent<Pl_Riding>();
         root.AddComponent<Damagable>();
         root.AddComponent<PL_Damagable>();
-        root.AddComponent(typeof(Player).Assembly.GetType("GhostHandler")); // an internal class of the game
+        GameHost.Set(root.AddComponent(typeof(Player).Assembly.GetType("GhostHandler")), "ghostMat", new Material(Shader.Find("Ghost"))); // an internal class of the game
         root.AddComponent<Pl_Revive>();
         root.AddComponent<Pl_Chanelling>();
         Pl_Kick kicking = root.AddComponent<Pl_Kick>();
@@ -129,6 +139,19 @@ public static class Prefabs
         sfx.killSound = Hud.Sfx("Kill");
         sfx.chatSound = Hud.Sfx("Chat");
         player.refs.rightHand = Point(visual.transform, "RightHand", new Vector3(0.4f, 1.1f, 0.4f));
+        Knight(visual.transform, "Knight", TeamColorable.TeamColor.Player01Color);
+
+        // The flag in the hand waves and turns with the motion; the arrow above the player shows on the map.
+        FlagWaving flag = GameHost.Child<FlagWaving>(player.refs.rightHand, "Flag");
+        Transform cloth = GameHost.Child(flag.transform, "Cloth", typeof(MeshRenderer), typeof(FlagRotation)).transform;
+        flag.bones = new[] { Point(cloth, "Bone0", new Vector3(0f, 0f, -0.3f)), Point(cloth, "Bone1", new Vector3(0f, 0f, -0.6f)) };
+        flag.curve = Hud.Wave(0f);
+        flag.amount = new Vector3(0f, 20f, 0f);
+        flag.offset = 0.2f;
+        flag.speed = 1f;
+        GameObject arrow = GameHost.Child(t, "MapArrow", typeof(MeshRenderer), typeof(PlayerMapArrowHandler), typeof(PlayerArrowSize));
+        arrow.transform.localPosition = Vector3.up * 30f;
+        arrow.GetComponent<PlayerMapArrowHandler>().rendererToShow = arrow.GetComponent<MeshRenderer>();
 
         // The animated rig; RigFollower shows a copy of it whose body parts are the hit colliders.
         Transform rig = GameHost.Child(visual.transform, "Rig").transform;
@@ -187,18 +210,37 @@ public static class Prefabs
     }
 
     /// <summary>
-    /// A bullet: flies and hits (Projectile), sparks where it hits, gone after a few seconds.
+    /// A knight model: a body tinted in the team colour, armour pieces, each renderer turning ghostly on death.
     /// </summary>
+    public static KnightVisuals Knight(Transform parent, string name, TeamColorable.TeamColor color)
+    {
+        GameObject knight = GameHost.Child(parent, name, typeof(KnightVisuals), typeof(TeamColorable));
+        MeshRenderer body = GameHost.Child(knight.transform, "Body", typeof(MeshRenderer), typeof(KnightRenderer)).GetComponent<MeshRenderer>();
+        body.sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+        knight.GetComponent<TeamColorable>().MaterialTargets = new[]
+        {
+            new TeamColorable.RendererTargets { TargetTeamColor = color, renderer = body, materialIndex = 0 }
+        };
+        KnightVisuals visuals = knight.GetComponent<KnightVisuals>();
+        visuals.armors = new Renderer[ArmorCount];
+        for (int i = 0; i < ArmorCount; i++)
+        {
+            visuals.armors[i] = GameHost.Child(knight.transform, "ArmorPiece" + i, typeof(MeshRenderer), typeof(KnightRenderer)).GetComponent<MeshRenderer>();
+        }
+        return visuals;
+    }
+
     /// <summary>
-    /// A model held in the hands (Pl_Holding); the gun's carries the ammo counter.
+    /// A model held in the hands (Pl_Holding) with its own motion; the gun's carries the ammo counter.
     /// </summary>
-    private static GameObject Held(string name, bool ammoCounter)
+    private static GameObject Held(string name, bool ammoCounter, System.Type motion)
     {
         return EngineLoop.CreatePrefab(name, root =>
         {
             Holdable held = root.AddComponent<Holdable>();
             held.handForward = Vector3.forward;
             held.handUp = Vector3.up;
+            GameHost.Child(root.transform, "Model", typeof(MeshRenderer), motion);
             if (ammoCounter)
             {
                 Transform counter = GameHost.Child<UI_AmmoCounter>(root.transform, "AmmoCounter").transform;
@@ -208,11 +250,16 @@ public static class Prefabs
         });
     }
 
+    /// <summary>
+    /// A bullet: flies, hits and pushes (Projectile), sparks where it hits, gone after a few seconds.
+    /// </summary>
     private static GameObject Bullet(GameObject hitEffect)
     {
         return EngineLoop.CreatePrefab("Bullet", go =>
         {
-            go.AddComponent<Projectile>().gravity = 0.2f;
+            Projectile projectile = go.AddComponent<Projectile>();
+            projectile.gravity = 0.2f;
+            projectile.knockback = 10f;
             go.AddComponent<RemoveAfterSeconds>().seconds = 3f;
             Projectile_HitEffects effects = go.AddComponent<Projectile_HitEffects>();
             effects.spawns_small = effects.spawns = effects.spawns_big = new List<ProjectileSpawn> { new ProjectileSpawn { toSpawn = hitEffect } };
@@ -252,6 +299,9 @@ public static class Prefabs
             go.AddComponent<AOE_Knockback>().force = 40f;
             go.AddComponent<AOE_Slow>();
             go.AddComponent<AOE_RadiusCurve>().curve = AnimationCurve.EaseInOut(0f, 0.2f, 0.15f, 1f);
+            AddGamefeel feel = go.AddComponent<AddGamefeel>();
+            feel.auto = true;
+            feel.effects.Add(new GameFeelEffect { effectType = GameFeelEffect.EffectType.Tremble, trembleDuration = 0.4f });
             go.AddComponent<ParticleSystem>();
             go.AddComponent<RemoveAfterSeconds>().seconds = 0.5f;
         });
@@ -292,14 +342,19 @@ public static class Prefabs
     }
 
     /// <summary>
-    /// A weapon card: stats added to the player's own (bases add, multipliers multiply).
+    /// A weapon card: stats added to the player's own (bases add, multipliers multiply), and the colour of its
+    /// projectiles (black: none).
     /// </summary>
-    private static CardUpgrade Card(string name, params (string stat, float value)[] stats)
+    private static CardUpgrade Card(string name, Color projectileColor, params (string stat, float value)[] stats)
     {
         GameObject card = EngineLoop.CreatePrefab(name, go =>
         {
             go.AddComponent<CardUpgrade>();
             Stats(go.AddComponent<Card_Stats>().stats, stats);
+            if (projectileColor != Color.black)
+            {
+                go.AddComponent<Card_ProjectileColor>().color = projectileColor;
+            }
         });
         return card.GetComponent<CardUpgrade>();
     }

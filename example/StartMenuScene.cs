@@ -12,7 +12,6 @@ using UnityEngine.UI;
 
 public static class StartMenuScene
 {
-    private const int ArmorCount = 3;
     private const int PoseCount = 6;
     private static GameObject inviteCellPrefab;
     private static PoseData[] poses;
@@ -21,8 +20,8 @@ public static class StartMenuScene
     {
         // First, so its Awake has set the instance the connector's Awake subscribes to.
         new GameObject("ConnectionDalvibexCopy", typeof(ConnectionDalvibexCopy));
-        BuildFader();
-        BuildCamera();
+        Hud.BuildFader();
+        Hud.BuildActiveCamera(null, "MenuCamera");
 
         KnightVisuals local = BuildKnight("LocalKnight", new Vector3(-1f, 0f, 5f), TeamColorable.TeamColor.Player01Color);
         KnightVisuals friend = BuildKnight("FriendKnight", new Vector3(1f, 0f, 5f), TeamColorable.TeamColor.Player02Color);
@@ -73,7 +72,7 @@ public static class StartMenuScene
 
         SelectColorUI colorUI = BuildColorPicker(main.transform);
         ArmorSelectionTABS tabs = GameHost.Ui<ArmorSelectionTABS>(main.transform, "ArmorSelectionTABS");
-        for (int i = 0; i < ArmorCount; i++)
+        for (int i = 0; i < Prefabs.ArmorCount; i++)
         {
             ArmorSelectionButton tab = GameHost.Ui<ArmorSelectionButton>(tabs.transform, "Armor" + i);
             tab.index = i;
@@ -100,53 +99,17 @@ public static class StartMenuScene
     }
 
     /// <summary>
-    /// The screen fader on a root of its own, as it outlives the scene.
-    /// </summary>
-    private static void BuildFader()
-    {
-        GameObject root = new GameObject("TransistionCanvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup));
-        TransistionHandler fader = root.AddComponent<TransistionHandler>();
-        fader.canvasGroup = root.GetComponent<CanvasGroup>();
-        fader.canvasGroup.alpha = 0f;
-        fader.canvasGroup.blocksRaycasts = false;
-        fader.quouteText = GameHost.Ui<TextMeshProUGUI>(root.transform, "Quote");
-        fader.fadeInCure = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
-        fader.fadeOutCure = AnimationCurve.EaseInOut(0f, 1f, 1f, 0f);
-    }
-
-    private static void BuildCamera()
-    {
-        GameObject cam = new GameObject("MenuCamera", typeof(Camera), typeof(PostProcessLayer), typeof(PostProcessVolume),
-            typeof(MainPostVolumeConfigurator), typeof(ActiveCamera));
-        cam.GetComponent<ActiveCamera>().fieldOfViewSetting = SettingsHandler.Q<FloatSetting>("setting_video_fov");
-        PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
-        profile.AddSettings<AmbientOcclusion>();
-        cam.GetComponent<PostProcessVolume>().sharedProfile = profile;
-    }
-
-    /// <summary>
     /// A preview knight: armour pieces, a tinted body, a head point and two posed bones.
     /// </summary>
     private static KnightVisuals BuildKnight(string name, Vector3 position, TeamColorable.TeamColor color)
     {
-        GameObject knight = new GameObject(name, typeof(KnightVisuals), typeof(Poseable), typeof(TeamColorable));
+        KnightVisuals visuals = Prefabs.Knight(null, name, color);
+        GameObject knight = visuals.gameObject;
         knight.transform.position = position;
         GameHost.Child(knight.transform, "Head").transform.localPosition = Vector3.up * 2f;
-        MeshRenderer body = GameHost.Child<MeshRenderer>(knight.transform, "Body");
-        body.sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
-        knight.GetComponent<TeamColorable>().MaterialTargets = new[]
-        {
-            new TeamColorable.RendererTargets { TargetTeamColor = color, renderer = body, materialIndex = 0 }
-        };
-        KnightVisuals visuals = knight.GetComponent<KnightVisuals>();
-        visuals.armors = new Renderer[ArmorCount];
-        for (int i = 0; i < ArmorCount; i++)
-        {
-            visuals.armors[i] = GameHost.Child<MeshRenderer>(knight.transform, "ArmorPiece" + i);
-        }
         GameHost.Child<TrackedBone>(knight.transform, "Spine");
         GameHost.Child<TrackedBone>(knight.transform, "Arm");
-        GameHost.Set(knight.GetComponent<Poseable>(), "m_Poses", Poses());
+        GameHost.Set(knight.AddComponent<Poseable>(), "m_Poses", Poses());
         return visuals;
     }
 

@@ -104,7 +104,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void AdventurePairsSoloPlayersSpawnsHorsesAndRunsTheDayToNightfallAndTheRoseWins()
+    public void AdventurePairsSoloPlayersSpawnsHorsesPlacesKnightsInTeamLooksAndRunsTheDayToAColdNightAndTheRoseWins()
     {
         InLevel(2, "11");
         global::Player friend = Remote("Friend", new Vector3(1000f, 0f, 0f), "22");
@@ -117,12 +117,21 @@ public class LevelTests
         Assert.Equal(me.data.ColourPrimary, friend.data.ColourPrimary);
         Assert.Equal(4, Object.FindObjectsOfType<Horse>().Length);
         Assert.InRange(Vector3.Distance(friend.transform.position, me.transform.position), 0f, 2f);
+        // The knight wears the team's colour, tinted, and its own armour.
+        Color.RGBToHSV(ColorDatabase.Instance.colors[me.data.ColourPrimary], out float h, out float s, out float v);
+        KnightVisuals knight = me.GetComponentInChildren<KnightVisuals>();
+        Assert.Equal(Color.HSVToRGB(h, s * 0.65f, v * 0.85f), knight.transform.Find("Body").GetComponent<Renderer>().sharedMaterials[0].GetColor("_Color1"));
+        Assert.Equal(knight.armors.Select((a, i) => i == me.data.armorIndex), knight.armors.Select(a => a.enabled));
 
-        GM_Adventure.instance.dayTime = 0.84f;
+        GM_Adventure.instance.dayTime = 0.66f;
         EngineLoop.Run(0.5f);
         Assert.Equal(GM_Adventure.DaySegment.Night, GM_Adventure.instance.daySegment);
         Assert.Equal("NIGHT FALLS", GameHost.FindActive("Header").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("Night", Text("NotificationHandler"));
+        // Out of town the cold of the night hurts.
+        float hp = me.data.currentHealthPercentage;
+        EngineLoop.Run(1.5f);
+        Assert.True(me.data.currentHealthPercentage < hp);
 
         GM_Adventure.instance.Win(me.TeamID);
         EngineLoop.Run(0.2f);

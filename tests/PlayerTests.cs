@@ -131,12 +131,15 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Gun_ShotHitsWithRangeFalloff_AmmoCountsDown_RReloads_ACardChangesTheDamage()
+    public void Gun_ShotFlashesHitsWithRangeFalloffAndPushes_AmmoCountsDown_RReloads_ACardChangesTheDamage()
     {
         Player p = Range();
         TargetPractice dummy = Find<TargetPractice>("TargetDummy1");
         Place(p, new Vector3(0f, 0f, -30f), dummy.transform.position + Vector3.up);
+        ParticleSystem muzzle = p.GetComponentInChildren<Gun_Particles>().GetComponentInChildren<ParticleSystem>();
+        Assert.False(muzzle.isPlaying);
         Press(KeyCode.Mouse0);
+        Assert.True(muzzle.isPlaying);
         EngineLoop.Run(0.5f);
         // 25 damage, 50 m flown: halfway from MinRange 20 to MaxRange 80 towards the 0.5 multiplier.
         Assert.InRange(100f - dummy.hp, 18f, 19.5f);
@@ -156,6 +159,13 @@ public class PlayerTests
         Press(KeyCode.Mouse0);
         EngineLoop.Run(0.5f);
         Assert.InRange(hp - dummy.hp, 60f, 66f);
+
+        // A knight of another team hit is pushed along the shot.
+        Player target = Mate("Target", new Vector3(0f, 0f, -15f));
+        PlayerHandler.instance.ChangePlayerTeam(target, 1);
+        EngineLoop.Run(1f);
+        Press(KeyCode.Mouse0);
+        Assert.True(target.refs.rig.velocity.z > 3f);
         Assert.Equal(0, EngineLoop.ErrorCount);
     }
 
