@@ -25,9 +25,6 @@ namespace Photon.Pun
         /// <summary>Every event raised, oldest first (past 10000 the oldest half is dropped).</summary>
         public static readonly List<SentEvent> SentEvents = new List<SentEvent>();
 
-        /// <summary>The rooms the in-process server holds (not an offline room).</summary>
-        public static IReadOnlyList<Room> Rooms => PhotonNetwork.rooms;
-
         /// <summary>Adds a room held by other players, for JoinRoom / JoinRandomRoom to find.</summary>
         public static Room AddRoom(string name, int maxPlayers, bool isOpen = true, bool isVisible = true, params string[] playerNickNames)
         {
@@ -48,32 +45,14 @@ namespace Photon.Pun
             return player;
         }
 
-        /// <summary>A remote player leaves now: its network objects go, OnPlayerLeftRoom, and OnMasterClientSwitched
-        /// when it was the master client.</summary>
-        public static void RemovePlayer(Photon.Realtime.Player player)
-        {
-            if (player == null || player.IsLocal) throw new ArgumentException("RemovePlayer takes a remote player; the local one uses PhotonNetwork.LeaveRoom.");
-            Room room = player.RoomReference;
-            if (room == null) return;
-            Photon.Realtime.Player newMaster = room.RemovePlayer(player);
-            if (room != PhotonNetwork.CurrentRoom)
-            {
-                if (room.Players.Count == 0) PhotonNetwork.rooms.Remove(room);
-                return;
-            }
-            PhotonNetwork.DestroyInstantiated(player);
-            PhotonNetwork.Raise(t => t.OnPlayerLeftRoom(player));
-            if (newMaster != null) PhotonNetwork.Raise(t => t.OnMasterClientSwitched(newMaster));
-        }
-
         /// <summary>A copy of a registered prefab whose views the given remote player owns (IsMine false here).</summary>
-        public static GameObject InstantiateFor(Photon.Realtime.Player owner, string prefabName, Vector3 position, Quaternion rotation, object[] data = null)
+        public static GameObject InstantiateFor(Photon.Realtime.Player owner, string prefabName, Vector3 position, Quaternion rotation)
         {
             if (owner == null || owner.RoomReference == null || owner.RoomReference != PhotonNetwork.CurrentRoom)
             {
                 throw new InvalidOperationException("InstantiateFor: the owner must be a player of the local client's room.");
             }
-            return PhotonNetwork.Spawn(prefabName, position, rotation, owner.ActorNumber, data);
+            return PhotonNetwork.Spawn(prefabName, position, rotation, owner.ActorNumber);
         }
 
         /// <summary>An event from another actor arrives now (NetworkingClient.EventReceived).</summary>

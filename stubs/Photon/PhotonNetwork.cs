@@ -46,8 +46,7 @@ namespace Photon.Pun
 
         public static LoadBalancingClient NetworkingClient { get; private set; } = new LoadBalancingClient();
         public static ServerSettings PhotonServerSettings { get; private set; } = new ServerSettings();
-        public static string GameVersion { get; set; }
-        public static string AppVersion => GameVersion ?? PhotonServerSettings.AppSettings.AppVersion;
+        public static string AppVersion => PhotonServerSettings.AppSettings.AppVersion;
         public static PhotonPortDefinition ServerPortOverrides { get; set; }
         public static bool CrcCheckEnabled { get; set; }
         public static int SendRate { get; set; } = 30;
@@ -139,10 +138,10 @@ namespace Photon.Pun
             Defer(() => Raise(t => t.OnDisconnected(cause)));
         }
 
-        /// <summary>Creates and joins the room (OnCreatedRoom, OnJoinedRoom), or OnCreateRoomFailed when the name is taken.</summary>
+        /// <summary>Creates and joins the room (OnJoinedRoom), or OnCreateRoomFailed when the name is taken.</summary>
         public static bool CreateRoom(string roomName, RoomOptions roomOptions = null, TypedLobby typedLobby = null, string[] expectedUsers = null)
         {
-            return Matchmake("CreateRoom", roomName, roomOptions, true, () =>
+            return Matchmake("CreateRoom", roomName, roomOptions, () =>
             {
                 if (roomName != null && rooms.Any(r => r.Name == roomName))
                 {
@@ -151,13 +150,13 @@ namespace Photon.Pun
                 }
                 Room room = new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions, expectedUsers);
                 rooms.Add(room);
-                EnterRoom(room, true);
+                EnterRoom(room);
             });
         }
 
         public static bool JoinRoom(string roomName, string[] expectedUsers = null)
         {
-            return Matchmake("JoinRoom", roomName, null, false, () =>
+            return Matchmake("JoinRoom", roomName, null, () =>
             {
                 Room room = rooms.FirstOrDefault(r => r.Name == roomName);
                 string message = "Game does not exist";
@@ -171,7 +170,7 @@ namespace Photon.Pun
                 {
                     room.SetExpectedUsers((room.ExpectedUsers ?? new string[0]).Union(expectedUsers).ToArray());
                 }
-                EnterRoom(room, false);
+                EnterRoom(room);
             });
         }
 
@@ -181,17 +180,17 @@ namespace Photon.Pun
         /// take the oldest), else OnJoinRandomFailed.</summary>
         public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, int expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
         {
-            return Matchmake("JoinRandomRoom", null, null, false, () =>
+            return Matchmake("JoinRandomRoom", null, null, () =>
             {
                 List<Room> fits = rooms.Where(r => r.IsOpen && r.IsVisible && r.CheckJoin(localPlayer.UserId, out _) == 0
                     && (expectedMaxPlayers <= 0 || r.MaxPlayers == expectedMaxPlayers)
                     && (expectedCustomRoomProperties == null || expectedCustomRoomProperties.All(p => Equals(r.CustomProperties[p.Key], p.Value)))).ToList();
                 if (fits.Count == 0) MatchFailed(t => t.OnJoinRandomFailed(32760, "No match found"));
-                else EnterRoom(fits[matchingType == MatchmakingMode.RandomMatching ? random.Next(fits.Count) : 0], false);
+                else EnterRoom(fits[matchingType == MatchmakingMode.RandomMatching ? random.Next(fits.Count) : 0]);
             });
         }
 
-        /// <summary>OnLeftRoom, then back on the master server (OnConnectedToMaster), on the next frame.</summary>
+        /// <summary>Back on the master server (OnConnectedToMaster), on the next frame.</summary>
         public static bool LeaveRoom(bool becomeInactive = true)
         {
             if (currentRoom == null || NetworkingClient.State == ClientState.Leaving)
@@ -203,7 +202,6 @@ namespace Photon.Pun
             {
                 LeaveCurrentRoom();
                 NetworkingClient.State = ClientState.ConnectedToMasterServer;
-                Raise(t => t.OnLeftRoom());
                 Raise(t => t.OnConnectedToMaster());
             };
             if (offlineMode)
@@ -220,14 +218,14 @@ namespace Photon.Pun
 
         public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group = 0, object[] data = null)
         {
-            if (InRoom) return Spawn(prefabName, position, rotation, localPlayer.ActorNumber, data);
+            if (InRoom) return Spawn(prefabName, position, rotation, localPlayer.ActorNumber);
             Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. State: " + NetworkingClient.State);
             return null;
         }
 
         public static GameObject InstantiateRoomObject(string prefabName, Vector3 position, Quaternion rotation, byte group = 0, object[] data = null)
         {
-            if (InRoom && IsMasterClient) return Spawn(prefabName, position, rotation, 0, data);
+            if (InRoom && IsMasterClient) return Spawn(prefabName, position, rotation, 0);
             Debug.LogError("Failed to InstantiateRoomObject prefab: " + prefabName + ". Client must be the master client in a room.");
             return null;
         }
@@ -292,7 +290,7 @@ namespace Photon.Pun
 
         /// <summary>Copies the registered prefab inactive, gives its views ids and owner, then activates it, so
         /// that every Awake already sees them.</summary>
-        internal static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, int ownerActor, object[] data)
+        internal static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, int ownerActor)
         {
             GameObject prefab = Resources.Load<GameObject>(prefabName);
             if (prefab == null)
@@ -307,7 +305,6 @@ namespace Photon.Pun
             foreach (PhotonView view in copy.GetComponentsInChildren<PhotonView>(true))
             {
                 view.OwnerActorNr = ownerActor;
-                view.InstantiationData = data;
                 view.instantiated = true;
                 view.ViewID = AllocateViewId(ownerActor);
             }
@@ -381,12 +378,6 @@ namespace Photon.Pun
             }
         }
 
-        /// <summary>Raises a room's callback on the next frame if the local client is in that room.</summary>
-        internal static void RaiseLater(Action<MonoBehaviourPunCallbacks> callback, Room room)
-        {
-            if (room == currentRoom) Defer(() => Raise(callback));
-        }
-
         /// <summary>Queues work for the next frame (a server round trip). Work queued before a disconnect is dropped.</summary>
         internal static void Defer(Action work)
         {
@@ -421,7 +412,6 @@ namespace Photon.Pun
             localPlayer = NewLocalPlayer();
             NetworkingClient = new LoadBalancingClient();
             PhotonServerSettings = new ServerSettings();
-            GameVersion = null;
             ServerPortOverrides = default(PhotonPortDefinition);
             CrcCheckEnabled = false;
             SendRate = 30;
@@ -436,7 +426,7 @@ namespace Photon.Pun
 
         /// <summary>Offline, enters a local room at once; online, checks the client is on the master server and
         /// runs the server's side on the next frame.</summary>
-        private static bool Matchmake(string operation, string roomName, RoomOptions options, bool create, Action serverSide)
+        private static bool Matchmake(string operation, string roomName, RoomOptions options, Action serverSide)
         {
             if (offlineMode)
             {
@@ -445,7 +435,7 @@ namespace Photon.Pun
                     Debug.LogError(operation + " failed: in offline mode a room must be left before entering another.");
                     return false;
                 }
-                EnterRoom(new Room(roomName ?? Guid.NewGuid().ToString(), options, null) { isOffline = true }, create);
+                EnterRoom(new Room(roomName ?? Guid.NewGuid().ToString(), options, null) { isOffline = true });
                 return true;
             }
             if (NetworkingClient.State != ClientState.ConnectedToMasterServer)
@@ -464,12 +454,11 @@ namespace Photon.Pun
             Raise(callback);
         }
 
-        private static void EnterRoom(Room room, bool created)
+        private static void EnterRoom(Room room)
         {
             room.AddPlayer(localPlayer);
             currentRoom = room;
             NetworkingClient.State = ClientState.Joined;
-            if (created) Raise(t => t.OnCreatedRoom());
             Raise(t => t.OnJoinedRoom());
         }
 

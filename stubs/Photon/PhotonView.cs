@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
-using ExitGames.Client.Photon;
 using Photon.Realtime;
 using UnityEngine;
 
@@ -38,7 +37,6 @@ namespace Photon.Pun
 
         /// <summary>Actor number of the owner; 0 for scene and room objects (controlled by the master client).</summary>
         public int OwnerActorNr { get => ownerActorNr; set => ownerActorNr = value; }
-        public object[] InstantiationData { get; set; }
         public Photon.Realtime.Player Owner => PhotonNetwork.FindPlayer(ownerActorNr);
         public Photon.Realtime.Player Controller => Owner ?? PhotonNetwork.MasterClient;
         public bool IsMine => Owner != null ? Owner.IsLocal : PhotonNetwork.IsMasterClient;
@@ -135,16 +133,10 @@ namespace Photon.Pun
         public virtual void OnDisconnected(DisconnectCause cause) { }
         public virtual void OnJoinedLobby() { }
         public virtual void OnRoomListUpdate(List<RoomInfo> roomList) { }
-        public virtual void OnCreatedRoom() { }
         public virtual void OnCreateRoomFailed(short returnCode, string message) { }
         public virtual void OnJoinedRoom() { }
         public virtual void OnJoinRoomFailed(short returnCode, string message) { }
         public virtual void OnJoinRandomFailed(short returnCode, string message) { }
-        public virtual void OnLeftRoom() { }
         public virtual void OnPlayerEnteredRoom(Photon.Realtime.Player newPlayer) { }
-        public virtual void OnPlayerLeftRoom(Photon.Realtime.Player otherPlayer) { }
-        public virtual void OnPlayerPropertiesUpdate(Photon.Realtime.Player targetPlayer, Hashtable changedProps) { }
-        public virtual void OnRoomPropertiesUpdate(Hashtable propertiesThatChanged) { }
-        public virtual void OnMasterClientSwitched(Photon.Realtime.Player newMasterClient) { }
     }
 }

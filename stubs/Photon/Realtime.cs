@@ -31,15 +31,13 @@ namespace Photon.Realtime
         public string NickName { get; set; }
         public string UserId { get; set; }
         public bool IsLocal { get; }
-        public bool IsMasterClient => RoomReference != null && RoomReference.MasterClientId == ActorNumber;
         public Hashtable CustomProperties { get; } = new Hashtable();
 
-        /// <summary>Merges the keys in (a null value removes one); in a room OnPlayerPropertiesUpdate follows.</summary>
+        /// <summary>Merges the keys in (a null value removes one).</summary>
         public bool SetCustomProperties(Hashtable propertiesToSet)
         {
             if (propertiesToSet == null || propertiesToSet.Count == 0) return false;
-            Hashtable changed = Extensions.MergeInto(CustomProperties, propertiesToSet);
-            if (RoomReference != null) Pun.PhotonNetwork.RaiseLater(t => t.OnPlayerPropertiesUpdate(this, changed), RoomReference);
+            Extensions.MergeInto(CustomProperties, propertiesToSet);
             return true;
         }
 
@@ -86,14 +84,6 @@ namespace Photon.Realtime
         public int MasterClientId { get; internal set; }
 
         public Player GetPlayer(int id) => Players.TryGetValue(id, out Player p) ? p : null;
-
-        public bool SetCustomProperties(Hashtable propertiesToSet)
-        {
-            if (propertiesToSet == null || propertiesToSet.Count == 0) return false;
-            Hashtable changed = Extensions.MergeInto(CustomProperties, propertiesToSet);
-            Pun.PhotonNetwork.RaiseLater(t => t.OnRoomPropertiesUpdate(changed), this);
-            return true;
-        }
 
         public bool SetExpectedUsers(string[] newExpectedUsers)
         {
@@ -152,7 +142,6 @@ namespace Photon.Realtime
 
     public class TypedLobby
     {
-        public string Name;
     }
 
     public class RaiseEventOptions
@@ -170,8 +159,7 @@ namespace Photon.Realtime
 
     public struct PhotonPortDefinition
     {
-        public static readonly PhotonPortDefinition AlternativeUdpPorts = new PhotonPortDefinition { NameServerPort = 27000, MasterServerPort = 27001, GameServerPort = 27002 };
-        public ushort NameServerPort, MasterServerPort, GameServerPort;
+        public static readonly PhotonPortDefinition AlternativeUdpPorts = new PhotonPortDefinition();
     }
 
     public class LoadBalancingPeer
@@ -206,17 +194,14 @@ namespace Photon.Realtime
             return sb.Append('}').ToString();
         }
 
-        /// <summary>Copies source's keys into target (a null value removes the key); returns what changed.</summary>
-        internal static Hashtable MergeInto(Hashtable target, Hashtable source)
+        /// <summary>Copies source's keys into target (a null value removes the key).</summary>
+        internal static void MergeInto(Hashtable target, Hashtable source)
         {
-            Hashtable changed = new Hashtable();
             foreach (KeyValuePair<object, object> pair in source)
             {
                 if (pair.Value == null) target.Remove(pair.Key);
                 else target[pair.Key] = pair.Value;
-                changed[pair.Key] = pair.Value;
             }
-            return changed;
         }
     }
 }

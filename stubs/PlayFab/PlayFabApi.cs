@@ -24,17 +24,13 @@ namespace PlayFab
     public class PlayFabError
     {
         public string ApiEndpoint;
-        public int HttpCode;
-        public string HttpStatus;
         public PlayFabErrorCode Error;
         public string ErrorMessage;
         public Dictionary<string, List<string>> ErrorDetails;
 
-        internal PlayFabError(string endpoint, int httpCode, PlayFabErrorCode error, string message)
+        internal PlayFabError(string endpoint, PlayFabErrorCode error, string message)
         {
             ApiEndpoint = endpoint;
-            HttpCode = httpCode;
-            HttpStatus = httpCode == 401 ? "Unauthorized" : httpCode == 404 ? "NotFound" : "BadRequest";
             Error = error;
             ErrorMessage = message;
         }
@@ -91,7 +87,7 @@ namespace PlayFab
             const string endpoint = "/Client/LoginWithSteam";
             if (string.IsNullOrEmpty(request.SteamTicket))
             {
-                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, 400, PlayFabErrorCode.InvalidSteamTicket,
+                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, PlayFabErrorCode.InvalidSteamTicket,
                     "Steam API AuthenticateUserTicket error response: invalid or empty ticket"));
                 return;
             }
@@ -100,7 +96,7 @@ namespace PlayFab
             if (created && request.CreateAccount != true)
             {
                 PlayFabHost.s_accounts.Remove(playFabId);
-                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, 400, PlayFabErrorCode.AccountNotFound,
+                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, PlayFabErrorCode.AccountNotFound,
                     "User not found"));
                 return;
             }
@@ -108,7 +104,6 @@ namespace PlayFab
             {
                 PlayFabId = playFabId,
                 SessionTicket = PlayFabHost.Hash("session:" + Guid.NewGuid()),
-                NewlyCreated = created,
             };
             PlayFabHost.Answer(() =>
             {
@@ -128,18 +123,18 @@ namespace PlayFab
             const string endpoint = "/Client/WritePlayerEvent";
             if (!PlayFabSettings.staticPlayer.IsClientLoggedIn())
             {
-                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, 401, PlayFabErrorCode.NotAuthenticated,
+                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, PlayFabErrorCode.NotAuthenticated,
                     "Must be logged in to call this method"));
                 return;
             }
             if (string.IsNullOrEmpty(request.EventName))
             {
-                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, 400, PlayFabErrorCode.Unknown, "EventName is required"));
+                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, PlayFabErrorCode.Unknown, "EventName is required"));
                 return;
             }
             PlayFabHost.Events.Add(request);
             UnityEngine.Debug.Log($"PlayFab event {request.EventName} {JsonText.Write(request.CustomTags)}");
-            WriteEventResponse response = new WriteEventResponse { EventId = Guid.NewGuid().ToString("N") };
+            WriteEventResponse response = new WriteEventResponse();
             PlayFabHost.Answer(() => resultCallback?.Invoke(response));
         }
     }
@@ -154,13 +149,13 @@ namespace PlayFab
             PlayFabAuthenticationContext player = PlayFabSettings.staticPlayer;
             if (!player.IsEntityLoggedIn())
             {
-                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, 401, PlayFabErrorCode.NotAuthenticated,
+                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, PlayFabErrorCode.NotAuthenticated,
                     "Must be logged in to call this method"));
                 return;
             }
             if (request.Entity != null && request.Entity.Id != player.EntityId)
             {
-                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, 403, PlayFabErrorCode.NotAuthorized,
+                PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, PlayFabErrorCode.NotAuthorized,
                     "The entity is not the logged-in player"));
                 return;
             }
@@ -174,7 +169,7 @@ namespace PlayFab
                     functionResult = new JsonObject { ["correctBuild"] = sent != null && sent == PlayFabHost.CurrentBuild };
                     break;
                 default:
-                    PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, 404, PlayFabErrorCode.CloudScriptNotFound,
+                    PlayFabHost.Answer(errorCallback, new PlayFabError(endpoint, PlayFabErrorCode.CloudScriptNotFound,
                         $"Cloud function {request.FunctionName} not found"));
                     return;
             }

@@ -31,19 +31,16 @@ namespace PlayFab.ClientModels
     {
         public string PlayFabId;
         public string SessionTicket;
-        public bool NewlyCreated;
     }
 
     public class WriteClientPlayerEventRequest : PlayFabRequestCommon
     {
         public string EventName;
         public Dictionary<string, string> CustomTags;
-        public Dictionary<string, object> Body;
     }
 
     public class WriteEventResponse : PlayFabResultCommon
     {
-        public string EventId;
     }
 }
 

@@ -154,7 +154,6 @@ namespace Steamworks
             RemoteStorageFileReadAsyncComplete_t answer = new RemoteStorageFileReadAsyncComplete_t
             {
                 m_hFileReadAsync = call,
-                m_nOffset = nOffset,
                 m_eResult = EResult.k_EResultFileNotFound,
             };
             if (FileExists(pchFile))

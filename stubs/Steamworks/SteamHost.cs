@@ -38,20 +38,14 @@ namespace Steamworks
         static ulong s_lastLobby;
         static int s_lastImage;
 
-        public static ulong LocalId { get; private set; } = DefaultUserId;
-        public static string LocalName { get; private set; } = "Player";
+        public static ulong LocalId { get; } = DefaultUserId;
+        public static string LocalName { get; } = "Player";
         /// <summary>BLoggedOn(); lobbies cannot be created while false.</summary>
         public static bool LoggedOn { get; set; } = true;
         /// <summary>Whether SteamAPI.Init (and so SteamManager.Initialized) succeeds.</summary>
         public static bool ClientRunning { get; set; } = true;
         /// <summary>Lobby invitations the local user sent: (lobby, friend).</summary>
         public static readonly List<(CSteamID lobby, CSteamID friend)> Invites = new List<(CSteamID lobby, CSteamID friend)>();
-
-        public static void SetLocalUser(ulong id, string name)
-        {
-            LocalId = id;
-            LocalName = name;
-        }
 
         /// <summary>Adds (or replaces) a friend; avatarRgba is avatarSize x avatarSize RGBA pixels, or null for none.</summary>
         public static void AddFriend(ulong id, string name, EPersonaState state, uint appIdPlaying, byte[] avatarRgba, int avatarSize)
@@ -86,7 +80,6 @@ namespace Steamworks
         /// (registered Callback listeners stay, as the objects holding them may outlive a reset).</summary>
         public static void Reset()
         {
-            SetLocalUser(DefaultUserId, "Player");
             LoggedOn = true;
             ClientRunning = true;
             s_friends.Clear();
@@ -164,7 +157,7 @@ namespace Steamworks
             if (lobby.owner == user)
             {
                 lobby.owner = lobby.members[0];
-                DataChanged(lobby, lobby.id);
+                DataChanged(lobby);
             }
         }
 
@@ -176,16 +169,16 @@ namespace Steamworks
                 return false;
             }
             data[key] = value ?? "";
-            DataChanged(lobby, user);
+            DataChanged(lobby);
             return true;
         }
 
-        /// <summary>LobbyDataUpdate_t to the local user if it is a member (member = lobby id for lobby data).</summary>
-        internal static void DataChanged(Lobby lobby, ulong member)
+        /// <summary>LobbyDataUpdate_t to the local user if it is a member.</summary>
+        internal static void DataChanged(Lobby lobby)
         {
             if (lobby.members.Contains(LocalId))
             {
-                SteamAPI.Post(new LobbyDataUpdate_t { m_ulSteamIDLobby = lobby.id, m_ulSteamIDMember = member, m_bSuccess = 1 });
+                SteamAPI.Post(new LobbyDataUpdate_t { m_ulSteamIDLobby = lobby.id, m_bSuccess = 1 });
             }
         }
 
@@ -197,7 +190,6 @@ namespace Steamworks
                 {
                     m_ulSteamIDLobby = lobby.id,
                     m_ulSteamIDUserChanged = user,
-                    m_ulSteamIDMakingChange = user,
                     m_rgfChatMemberStateChange = (uint)change,
                 });
             }

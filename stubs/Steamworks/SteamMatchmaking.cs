@@ -18,7 +18,7 @@ namespace Steamworks
                 return call;
             }
             SteamHost.Lobby lobby = SteamHost.NewLobby(Me, eLobbyType, cMaxMembers);
-            SteamAPI.Post(new LobbyCreated_t { m_eResult = EResult.k_EResultOK, m_ulSteamIDLobby = lobby.id }, call, true);
+            SteamAPI.Post(new LobbyCreated_t { m_eResult = EResult.k_EResultOK }, call, true);
             SteamAPI.Post(new LobbyEnter_t
             {
                 m_ulSteamIDLobby = lobby.id,
@@ -53,7 +53,7 @@ namespace Steamworks
                 return false;
             }
             lobby.data[pchKey] = pchValue ?? "";
-            SteamHost.DataChanged(lobby, lobby.id);
+            SteamHost.DataChanged(lobby);
             return true;
         }
 
@@ -69,7 +69,6 @@ namespace Steamworks
             SteamAPI.Post(new LobbyDataUpdate_t
             {
                 m_ulSteamIDLobby = steamIDLobby.m_SteamID,
-                m_ulSteamIDMember = steamIDLobby.m_SteamID,
                 m_bSuccess = (byte)(lobby != null ? 1 : 0),
             });
             return true;

@@ -22,14 +22,10 @@ namespace Steamworks
         {
             return m_SteamID.ToString();
         }
-
-        public static explicit operator ulong(CSteamID id) => id.m_SteamID;
-        public static explicit operator CSteamID(ulong id) => new CSteamID(id);
     }
 
     public record struct AppId_t
     {
-        public static readonly AppId_t Invalid = new AppId_t(0);
         public uint m_AppId;
 
         public AppId_t(uint id)
@@ -41,9 +37,6 @@ namespace Steamworks
         {
             return m_AppId.ToString();
         }
-
-        public static explicit operator uint(AppId_t id) => id.m_AppId;
-        public static explicit operator AppId_t(uint id) => new AppId_t(id);
     }
 
     public record struct CGameID
@@ -69,7 +62,6 @@ namespace Steamworks
 
     public record struct HAuthTicket
     {
-        public static readonly HAuthTicket Invalid = new HAuthTicket(0);
         public uint m_HAuthTicket;
 
         public HAuthTicket(uint value)
@@ -160,14 +152,12 @@ namespace Steamworks
     {
         public SteamAPICall_t m_hFileReadAsync;
         public EResult m_eResult;
-        public uint m_nOffset;
         public uint m_cubRead;
     }
 
     public struct LobbyCreated_t
     {
         public EResult m_eResult;
-        public ulong m_ulSteamIDLobby;
     }
 
     public struct LobbyEnter_t
@@ -179,7 +169,6 @@ namespace Steamworks
     public struct LobbyDataUpdate_t
     {
         public ulong m_ulSteamIDLobby;
-        public ulong m_ulSteamIDMember;
         public byte m_bSuccess;
     }
 
@@ -187,7 +176,6 @@ namespace Steamworks
     {
         public ulong m_ulSteamIDLobby;
         public ulong m_ulSteamIDUserChanged;
-        public ulong m_ulSteamIDMakingChange;
         public uint m_rgfChatMemberStateChange;
     }
 

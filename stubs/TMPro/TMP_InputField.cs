@@ -39,8 +39,6 @@ namespace TMPro
             set { m_OnEndEdit = value; }
         }
 
-        public bool isFocused { get; private set; }
-
         /// <summary>Assigning different text (as typing does) raises onValueChanged.</summary>
         public string text
         {
@@ -55,13 +53,11 @@ namespace TMPro
 
         public void ActivateInputField()
         {
-            isFocused = true;
         }
 
         /// <summary>Ends editing (focus lost): raises onEndEdit with the text.</summary>
         public void DeactivateInputField()
         {
-            isFocused = false;
             m_OnEndEdit.Invoke(m_Text);
         }
 

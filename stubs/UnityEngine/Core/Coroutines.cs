@@ -1,5 +1,4 @@
 // Stand-in for the engine's coroutine types (UnityEngine): Coroutine and the yield instructions.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -126,36 +125,6 @@ namespace UnityEngine
                 until = -1f;
                 return false;
             }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
         }
     }
 }

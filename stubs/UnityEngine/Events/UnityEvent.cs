@@ -26,16 +26,7 @@ namespace UnityEngine.Events
             }
         }
 
-        protected void RemoveCall(Delegate call)
-        {
-            int index = Calls.IndexOf(call);
-            if (index >= 0)
-            {
-                Calls.RemoveAt(index);
-            }
-        }
-
-        // A snapshot, so listeners may add or remove listeners while the event runs.
+        // A snapshot, so listeners may add listeners while the event runs.
         protected Delegate[] Snapshot()
         {
             return Calls.ToArray();
@@ -62,11 +53,6 @@ namespace UnityEngine.Events
             AddCall(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
-        }
-
         public void Invoke()
         {
             foreach (Delegate call in Snapshot())
@@ -82,11 +68,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveCall(call);
         }
 
         public void Invoke(T0 arg0)

@@ -21,11 +21,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
-        }
-
         /// <summary>Marks the geometry for a rebuild; subclasses that derive geometry state recompute it here.</summary>
         public virtual void SetVerticesDirty()
         {
