@@ -2,7 +2,6 @@
 // answered by an in-process backend on the next frame as network answers would be.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Text;
 using PlayFab.ClientModels;
 using PlayFab.CloudScriptModels;
@@ -159,7 +158,6 @@ namespace PlayFab
                     "The entity is not the logged-in player"));
                 return;
             }
-            Stopwatch watch = Stopwatch.StartNew();
             object functionResult;
             switch (request.FunctionName)
             {
@@ -177,7 +175,6 @@ namespace PlayFab
             {
                 FunctionName = request.FunctionName,
                 FunctionResult = functionResult,
-                ExecutionTimeMilliseconds = (int)watch.ElapsedMilliseconds,
             };
             PlayFabHost.Answer(() => resultCallback?.Invoke(result));
         }

@@ -67,6 +67,5 @@ namespace PlayFab.CloudScriptModels
     {
         public string FunctionName;
         public object FunctionResult;
-        public int ExecutionTimeMilliseconds;
     }
 }
