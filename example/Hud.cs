@@ -37,14 +37,14 @@ public static class Hud
         Transform compositor = new GameObject("CameraOffsetCompositor", typeof(CameraOffsetCompositor)).transform;
         PositionSpring shake = GameHost.Child<PositionSpring>(GameHost.Child(compositor, "Shake").transform, "ShakeSpring");
         Headbob bob = GameHost.Child<Headbob>(GameHost.Child(compositor, "Bob").transform, "Headbob");
-        PlayerHeadTilt tilt = GameHost.Child<PlayerHeadTilt>(GameHost.Child(compositor, "Tilt").transform, "HeadTilt");
-        tilt.rotSpring = tilt.gameObject.AddComponent<RotationSpring>();
         bob.bombCurveUp = Wave(0f);
         bob.bombCurveSide = Wave(0.25f);
         bob.bombCurveRot = Wave(0.5f);
         bob.up = 0.5f;
         bob.side = 0.5f;
         bob.rot = 0.5f;
+        PlayerHeadTilt tilt = GameHost.Child<PlayerHeadTilt>(GameHost.Child(compositor, "Tilt").transform, "HeadTilt");
+        tilt.rotSpring = tilt.gameObject.AddComponent<RotationSpring>();
 
         GameObject rig = new GameObject("MainCamera", typeof(MainCameraMovement), typeof(Gamefeel));
         Gamefeel feel = rig.GetComponent<Gamefeel>();

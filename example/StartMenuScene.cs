@@ -1,13 +1,11 @@
 // The "StartMenu" scene (build index 0): connection, party lobby, knight previews and the menu pages, built in code.
 using Landfall;
 using Landfall.Poses;
-using Landfall.Settings;
 using Landfall.UI;
 using Landfall.UI.MainMenu;
 using Landfall.UI.SettingsUI;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 
 public static class StartMenuScene
