@@ -338,13 +338,13 @@ namespace Photon.Pun
             if (views.TryGetValue(view.ViewID, out PhotonView old) && ReferenceEquals(old, view)) views.Remove(view.ViewID);
         }
 
-        /// <summary>Removes what a player (null: anyone) instantiated over the network.</summary>
-        internal static void DestroyInstantiated(Photon.Realtime.Player owner)
+        /// <summary>Removes what was instantiated over the network.</summary>
+        private static void DestroyInstantiated()
         {
             foreach (KeyValuePair<int, PhotonView> pair in views.ToArray())
             {
                 PhotonView view = pair.Value;
-                if (view != null && !(view.instantiated && (owner == null || view.OwnerActorNr == owner.ActorNumber))) continue;
+                if (view != null && !view.instantiated) continue;
                 views.Remove(pair.Key);
                 if (view != null) UnityEngine.Object.Destroy(view.gameObject);
             }
@@ -473,7 +473,7 @@ namespace Photon.Pun
             localPlayer.ActorNumber = -1;
             lastViewNumber.Clear();
             if (room.isOffline || room.Players.Count == 0) rooms.Remove(room);
-            DestroyInstantiated(null);
+            DestroyInstantiated();
         }
     }
 }

@@ -120,15 +120,16 @@ namespace Photon.Realtime
             if (ExpectedUsers != null) ExpectedUsers = ExpectedUsers.Where(u => u != player.UserId).ToArray();
         }
 
-        /// <summary>Removes the player; returns the new master client when the master left.</summary>
-        internal Player RemovePlayer(Player player)
+        /// <summary>Removes the player; the lowest actor left becomes master client when the master left.</summary>
+        internal void RemovePlayer(Player player)
         {
             Players.Remove(player.ActorNumber);
             player.RoomReference = null;
             PlayerCount = Players.Count;
-            if (player.ActorNumber != MasterClientId) return null;
-            MasterClientId = Players.Count == 0 ? 0 : Players.Keys.Min();
-            return GetPlayer(MasterClientId);
+            if (player.ActorNumber == MasterClientId)
+            {
+                MasterClientId = Players.Count == 0 ? 0 : Players.Keys.Min();
+            }
         }
     }
 
