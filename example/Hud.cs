@@ -54,6 +54,8 @@ public static class Hud
         // Held items ride on the camera, moved by the holding motion's grandchildren.
         Transform holding = GameHost.Child(cam.transform, "HoldingMotion", typeof(HoldingMotion)).transform;
         GameHost.Child(GameHost.Child(holding, "Motion").transform, "Sway", typeof(LocalPlayerDeltaOffset), typeof(PositionSpring));
+        // The map the local player holds in slot 3.
+        GameHost.Child<MapHandler>(holding, "Map");
 
         // The ghost overlay Gamefeel shows under the key "DEAD".
         feel.keyedObjects.Add(new Gamefeel.KeyedObjects { key = "DEAD", objects = new[] { GameHost.Child(cam.transform, "DeadOverlay") } });

@@ -108,6 +108,9 @@ public static class LevelScene
         cycle.sunColor = Fade(Color.white, new Color(0.2f, 0.2f, 0.4f));
         cycle.fog = Fade(new Color(0.8f, 0.85f, 0.9f), new Color(0.05f, 0.05f, 0.1f));
         cycle.outlineFarColor = Fade(Color.grey, Color.black);
+
+        // The cold of the night on the local player, and its post effect.
+        new GameObject("Cold", typeof(PostProcessVolume), typeof(ColdHandler));
     }
 
     /// <summary>

@@ -6,7 +6,6 @@ using Landfall.Settings;
 using Photon.Pun;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
 
 public static class Prefabs
 {
@@ -70,7 +69,7 @@ public static class Prefabs
         move.rays = new[] { GameHost.Child(t, "FootRay").transform };
         move.rays[0].localPosition = Vector3.up;
 
-        // The head: look pivot, muzzle, throw point, held items and the map the player holds in slot 3.
+        // The head: look pivot, muzzle, throw point and held items.
         PlayerCameraYRotation head = GameHost.Child<PlayerCameraYRotation>(t, "CameraPivot");
         head.transform.localPosition = new Vector3(0f, 1.7f, 0f);
         Transform muzzle = Point(head.transform, "Muzzle", new Vector3(0.3f, -0.2f, 0.8f));
@@ -84,7 +83,6 @@ public static class Prefabs
         Pl_Holding holding = GameHost.Child<Pl_Holding>(head.transform, "Holding");
         holding.switchCurve = AnimationCurve.EaseInOut(0f, 0f, 0.2f, 1f);
         holding.upCurve = AnimationCurve.EaseInOut(0f, 0f, 0.2f, 1f);
-        GameHost.Child<MapHandler>(head.transform, "Map");
         GameHost.Child<CameraPosition>(head.transform, "CameraPosition");
 
         Gun gun = root.AddComponent<Gun>();
@@ -166,7 +164,6 @@ public static class Prefabs
         chat.chatObj = Point(t, "ChatBubble", new Vector3(0f, 2.6f, 0f)).gameObject;
         chat.textObj = GameHost.Child<TextMeshPro>(chat.chatObj.transform, "Text");
         chat.chatObj.SetActive(false);
-        GameHost.Child(t, "Cold", typeof(PostProcessVolume), typeof(ColdHandler));
     }
 
     private static void BuildHorse(GameObject root)

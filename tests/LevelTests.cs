@@ -128,10 +128,10 @@ public class LevelTests
         Assert.Equal(GM_Adventure.DaySegment.Night, GM_Adventure.instance.daySegment);
         Assert.Equal("NIGHT FALLS", GameHost.FindActive("Header").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("Night", Text("NotificationHandler"));
-        // Out of town the cold of the night hurts.
+        // Out of town the cold of the night hurts: 1.8 s in it deal one blow of 5, however many knights are in the room.
         float hp = me.data.currentHealthPercentage;
-        EngineLoop.Run(1.5f);
-        Assert.True(me.data.currentHealthPercentage < hp);
+        EngineLoop.Run(1.3f);
+        Assert.Equal(hp - 5f, me.data.currentHealthPercentage);
 
         GM_Adventure.instance.Win(me.TeamID);
         EngineLoop.Run(0.2f);

@@ -217,7 +217,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Items_KeysSwitch_BombHurtsAround_BandageHeals25_EPicksUpAmmoAndAWeaponCard_FKicks()
+    public void Items_KeysSwitch_BombHurtsAround_BandageHeals25_MapTakesTheLook_EPicksUpAmmoAndAWeaponCard_FKicks()
     {
         Player p = Range();
         TargetPractice dummy = Find<TargetPractice>("TargetDummy1");
@@ -234,6 +234,16 @@ public class PlayerTests
         Press(KeyCode.Mouse0, 1.3f);
         Assert.Equal(75f, p.data.currentHealthPercentage, 3);
         Assert.Equal(2, Get<int>(p.data, "currentBandage"));
+
+        // With the map out the look moves the finger, not the camera, also once a knight joins.
+        Press(KeyCode.Alpha4);
+        Mate("Friend", new Vector3(20f, 0f, 0f));
+        float yaw = p.refs.cameraRot.x;
+        EngineLoop.SetAxis("Mouse X", 2f);
+        EngineLoop.Run(0.1f);
+        EngineLoop.SetAxis("Mouse X", 0f);
+        Assert.Equal(yaw, p.refs.cameraRot.x);
+        Assert.True(MapHandler.instance.fingerPos.x > 0f);
 
         Press(KeyCode.Alpha1);
         Vector3 front = p.GetHeadPos() + Vector3.forward * 2f;
