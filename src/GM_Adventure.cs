@@ -70,7 +70,7 @@ public class GM_Adventure : MonoBehaviour
 					this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
 					{
 						3,
-						TimeOfDay.timeOfDay
+						this.dayTime
 					});
 					return;
 				}
@@ -82,7 +82,7 @@ public class GM_Adventure : MonoBehaviour
 					this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
 					{
 						2,
-						TimeOfDay.timeOfDay
+						this.dayTime
 					});
 					return;
 				}
@@ -94,7 +94,7 @@ public class GM_Adventure : MonoBehaviour
 					this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
 					{
 						1,
-						TimeOfDay.timeOfDay
+						this.dayTime
 					});
 					return;
 				}
@@ -104,7 +104,7 @@ public class GM_Adventure : MonoBehaviour
 				this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
 				{
 					0,
-					TimeOfDay.timeOfDay
+					this.dayTime
 				});
 			}
 		}
@@ -114,7 +114,8 @@ public class GM_Adventure : MonoBehaviour
 	[PunRPC]
 	public void EnterDaySegment(int newDaySeg, float setTime)
 	{
-		// setTime realigns each client's time of day to the master's at every segment change.
+		// setTime, the master's day progress, realigns each client's day to the master's at every
+		// segment change.
 		this.daySegment = (GM_Adventure.DaySegment)newDaySeg;
 		if (this.daySegment == GM_Adventure.DaySegment.Morning)
 		{
@@ -124,7 +125,8 @@ public class GM_Adventure : MonoBehaviour
 		{
 			HeaderHandler.instance.PlayerHeader(HeaderType.Nightfall, "");
 		}
-		TimeOfDay.timeOfDay = setTime;
+		this.dayTime = setTime;
+		TimeOfDay.timeOfDay = this.dayTimeCurve.Evaluate(setTime);
 		// The notification text is the enum name, so renaming a DaySegment member changes what
 		// players see.
 		NotificationHandler.instance.PlayNotification(this.daySegment.ToString(), 1f);

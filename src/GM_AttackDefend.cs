@@ -73,16 +73,6 @@ public class GM_AttackDefend : MonoBehaviour
 				});
 			}
 		}
-		// Only the owner sends its own spawn position, so each player is placed once.
-		if (obj.IsLocalPlayer())
-		{
-			this.view.RPC("RPCA_SetPlayerPos", RpcTarget.All, new object[]
-			{
-				obj.refs.view.ViewID,
-				this.GetRanomSpawnPoint(obj),
-				0f
-			});
-		}
 	}
 
 	// Token: 0x06000A50 RID: 2640 RVA: 0x0004BB95 File Offset: 0x00049D95
@@ -102,9 +92,22 @@ public class GM_AttackDefend : MonoBehaviour
 		if (attacker)
 		{
 			this.attackers.Add(player);
-			return;
 		}
-		this.defenders.Add(player);
+		else
+		{
+			this.defenders.Add(player);
+		}
+		// Only the owner sends its own spawn position, once its team is known, so each player is
+		// placed once and at its team's spawn.
+		if (player.IsLocalPlayer())
+		{
+			this.view.RPC("RPCA_SetPlayerPos", RpcTarget.All, new object[]
+			{
+				player.refs.view.ViewID,
+				this.GetRanomSpawnPoint(player),
+				0f
+			});
+		}
 	}
 
 	// Token: 0x06000A51 RID: 2641 RVA: 0x0004BBCA File Offset: 0x00049DCA
@@ -190,8 +193,7 @@ public class GM_AttackDefend : MonoBehaviour
 	private Vector3 GetRanomSpawnPoint(Player player)
 	{
 		Vector3 vector = this.GetDefenderPos();
-		// Players in neither list, for example before their team RPC arrives, spawn at the
-		// defender position.
+		// Players in neither list spawn at the defender position.
 		if (this.attackers.Contains(player))
 		{
 			vector = this.GetAttackerPos();

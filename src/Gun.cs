@@ -133,7 +133,7 @@ public class Gun : MonoBehaviour
                 yield break;
             }
             player.data.reloadingProgress = t / duration;
-            t += Time.deltaTime / player.stats.ReloadSpeed.GetValue();
+            t += Time.deltaTime * player.stats.ReloadSpeed.GetValue();
             if (t > 0.7f && !gotAmmo)
             {
                 gotAmmo = true;

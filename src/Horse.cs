@@ -408,10 +408,11 @@ public class Horse : MonoBehaviour, IInteractible
 			});
 			return;
 		}
-		// If the wanted seat was taken meanwhile, the other seat is tried; if both are full the
-		// request is dropped silently.
+		// If the wanted seat was taken meanwhile, the other seat is tried, but never the driver's
+		// seat for a ghost; if none is left the request is dropped silently.
 		Horse.Seat seat = this.OtherSeat(this.seats[seatID]);
-		if (seat.occupant == null)
+		PhotonView requester = PhotonNetwork.GetPhotonView(requesterID);
+		if (seat.occupant == null && (seat.seatID != 0 || (requester != null && !requester.GetComponent<Player>().data.isGhost)))
 		{
 			this.view.RPC("RPCA_EnterSeat", RpcTarget.All, new object[]
 			{

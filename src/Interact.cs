@@ -43,8 +43,10 @@ public class Interact : MonoBehaviour
 		}
 		Transform transform = ActiveCamera.instance.transform;
 		Ray ray = new Ray(transform.position, transform.forward);
-		// Sphere of radius 0.5 cast 5 units; SphereCastAll results are not sorted by distance.
+		// Sphere of radius 0.5 cast 5 units; SphereCastAll results are not sorted by distance, so
+		// they are sorted here and the nearest valid hit is used.
 		RaycastHit[] hits = Physics.SphereCastAll(ray, 0.5f, 5f);
+		System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 		Debug.DrawRay(ray.origin, ray.direction.normalized * 4.5f, Color.red);
 		for (int i = 0; i < hits.Length; i++)
 		{

@@ -8,6 +8,7 @@ public class LocalPlayerDeltaOffset : MonoBehaviour
     private Vector3 lastFramePos;
     private Vector3 lastForward;
     private Vector3 deltaToRemove;
+    private bool hasLastFramePos;
 
     void Start()
     {
@@ -24,14 +25,18 @@ public class LocalPlayerDeltaOffset : MonoBehaviour
     }
     /// <summary>
     /// Shifts opposite to player movement in camera space and rotates with look input, giving a
-    /// lagging sway. On the first frame lastFramePos is zero, so the whole position counts as
-    /// movement.
+    /// lagging sway. The first frame with a local player only records its position.
     /// </summary>
     private void LateUpdate()
     {
         if (!Player.localplayer)
         {
             return;
+        }
+        if (!hasLastFramePos)
+        {
+            lastFramePos = Player.localplayer.transform.position;
+            hasLastFramePos = true;
         }
         Vector3 delta = Player.localplayer.transform.position - lastFramePos;
         delta -= deltaToRemove;

@@ -42,8 +42,8 @@ public class OnlyOneEdgeModifier : ProceduralImageModifier
 		}
 		set
 		{
-			// Unlike Radius, changing the side does not mark the vertices dirty.
 			side = value;
+			_Graphic.SetVerticesDirty();
 		}
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Landfall.Network;
 using Photon.Pun;
 using TMPro;
@@ -165,35 +166,44 @@ public class Pl_ChatHandler : MonoBehaviour
 		string text = inputMessage;
 		for (int i = 0; i < racialSlurs.Length; i++)
 		{
-			// A substring test that ignores case, so a listed word inside a longer word also
-			// triggers. The first list that matches decides which canned line replaces the whole
+			// A listed word standing on its own, ignoring case; inside a longer word it does not
+			// trigger. The first list that matches decides which canned line replaces the whole
 			// message.
-			if (inputMessage.ToUpper().Contains(racialSlurs[i].ToUpper()))
+			if (ContainsWord(inputMessage, racialSlurs[i]))
 			{
 				return "I'm a bit racist to be honest";
 			}
 		}
 		for (int j = 0; j < homophobicSlurs.Length; j++)
 		{
-			if (inputMessage.ToUpper().Contains(homophobicSlurs[j].ToUpper()))
+			if (ContainsWord(inputMessage, homophobicSlurs[j]))
 			{
 				return "Its great that people can chose who to love";
 			}
 		}
 		for (int k = 0; k < sexistSlurs.Length; k++)
 		{
-			if (inputMessage.ToUpper().Contains(sexistSlurs[k].ToUpper()))
+			if (ContainsWord(inputMessage, sexistSlurs[k]))
 			{
 				return "I'm a bit sexist to be honset";
 			}
 		}
 		for (int l = 0; l < ablistAndMiscSlurs.Length; l++)
 		{
-			if (inputMessage.ToUpper().Contains(ablistAndMiscSlurs[l].ToUpper()))
+			if (ContainsWord(inputMessage, ablistAndMiscSlurs[l]))
 			{
 				return "I say mean things online. Sorry about that";
 			}
 		}
 		return text;
+	}
+
+	/// <summary>
+	/// The word or phrase with no letter or digit on either side, ignoring case: "tard" is in
+	/// "you tard" but not in "tardy".
+	/// </summary>
+	private static bool ContainsWord(string message, string word)
+	{
+		return Regex.IsMatch(message, "(?<![A-Za-z0-9])" + Regex.Escape(word) + "(?![A-Za-z0-9])", RegexOptions.IgnoreCase);
 	}
 }

@@ -156,8 +156,9 @@ public class Pl_Movement : MonoBehaviour
 		{
 			return;
 		}
-		// Colliders on the player's own body never count as ground.
-		if (collision.transf.root == base.transform.root)
+		// Colliders on the player's own body never count as ground; a contact with no transform
+		// (leaving a seat) does.
+		if (collision.transf && collision.transf.root == base.transform.root)
 		{
 			return;
 		}

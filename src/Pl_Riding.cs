@@ -81,7 +81,6 @@ public class Pl_Riding : MonoBehaviour
 		player.refs.rig.angularVelocity *= 0f;
 		player.data.sinceGrounded = 0f;
 		player.data.sinceGroundedOrJumped = 0f;
-		player.refs.movement.Collide(new ColData(base.transform.position, Vector3.up, null));
 		player.refs.mainCollider.enabled = true;
 		// Moves the player out of the seat and 1 unit to the horse's right.
 		base.transform.position += player.data.currentSeat.seatPos.position - player.refs.horsePivot.transform.position + player.data.currentSeat.horse.transform.right * 1f;
@@ -89,6 +88,8 @@ public class Pl_Riding : MonoBehaviour
 		// seat is reached.
 		player.data.currentSeat.occupant = null;
 		player.data.currentSeat = null;
+		// Once out of the seat, the player stands on the ground: grounded, with its jumps back.
+		player.refs.movement.Collide(new ColData(base.transform.position, Vector3.up, null));
 		player.refs.rig.isKinematic = false;
 		player.data.isDriver = false;
 		followPositionAndRotation.localRotation = Quaternion.identity;

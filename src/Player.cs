@@ -231,6 +231,7 @@ public class Player : MonoBehaviour
 		cards.Clear();
 
 		StatsWereUpdated();
+		CalculateCardStacks();
 
 	}
 
@@ -422,7 +423,7 @@ public class Player : MonoBehaviour
 
 	public float GetCurrentHealth()
 	{
-		return data.currentHealthPercentage * stats.Health.GetValue();
+		return data.currentHealthPercentage * 0.01f * stats.Health.GetValue();
 	}
 
 	internal void ProjectileHit(ProjectileHitData hit)

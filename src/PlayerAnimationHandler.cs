@@ -26,6 +26,8 @@ public class PlayerAnimationHandler : MonoBehaviour
 
 	private float lastSeatPos;
 
+	private bool wasSeated;
+
 	public PlayerCameraYRotation yRot;
 
 	private void Update()
@@ -58,7 +60,13 @@ public class PlayerAnimationHandler : MonoBehaviour
 			anim.SetFloat("Local Velocity Side", vector.x);
 			anim.SetFloat("Local Velocity Up", vector.y);
 			// Seat bounce relative to the horse: the horse's own vertical move is subtracted,
-			// leaving only the seat's movement.
+			// leaving only the seat's movement. The first seated frame starts from where it is.
+			if (!wasSeated)
+			{
+				lastSeatPos = player.data.currentSeat.seatPos.position.y;
+				lastHorsePos = horse.transform.position.y;
+				wasSeated = true;
+			}
 			float num = horse.transform.position.y - lastHorsePos;
 			float num2 = player.data.currentSeat.seatPos.position.y - lastSeatPos - num;
 			// Scaled by 80 and damped over 0.4 s; a 0.01 rise in one frame gives a target of 0.8.
@@ -69,6 +77,7 @@ public class PlayerAnimationHandler : MonoBehaviour
 		else
 		{
 			anim.SetBool("On Horse", value: false);
+			wasSeated = false;
 		}
 		anim.SetFloat("Joystick X", player.refs.input.movementInput.x, 0.15f, Time.deltaTime);
 		anim.SetFloat("Joystick Y", player.refs.input.movementInput.y, 0.15f, Time.deltaTime);

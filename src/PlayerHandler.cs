@@ -121,13 +121,17 @@ public class PlayerHandler : MonoBehaviour
 
 	public void ChangePlayerTeam(Player p, ulong newTeam)
 	{
-		// Nothing happens when the team is unchanged; the player is added to the new team before
-		// AssignTeam changes its ID.
+		// Nothing happens when the team is unchanged; the player leaves its old team, which is
+		// removed once empty, and is added to the new team before AssignTeam changes its ID.
 		if (p.TeamID != newTeam)
 		{
 			if (CurrentTeams.ContainsKey(p.TeamID))
 			{
-				CurrentTeams.Remove(p.TeamID);
+				CurrentTeams[p.TeamID].Players.Remove(p);
+				if (CurrentTeams[p.TeamID].Players.Count == 0)
+				{
+					CurrentTeams.Remove(p.TeamID);
+				}
 			}
 			if (CurrentTeams.ContainsKey(newTeam))
 			{

@@ -67,6 +67,11 @@ public class PlayerWeaponHandler : MonoBehaviour
 	internal void Switch(Pickup toPickUp)
 	{
 		WeaponInstance weapon = GetWeapon(toPickUp);
+		// A pickup that matches no weapon switches nothing, and the current weapon is kept.
+		if (weapon == null)
+		{
+			return;
+		}
 		// The current weapon is dropped at the right hand first, then every client is told to
 		// switch.
 		LootDatabase.instance.DropItem(LootDatabase.instance.GetItemID(currentWeapon.weaponPickup), player.refs.rightHand.position, base.transform.rotation, 0f);

@@ -55,13 +55,13 @@ public class RopeBounce : MonoBehaviour {
 
 	private void Update() {
 		t += Time.deltaTime;
-		// After 10 seconds the line snaps back to its two endpoints; the loop below still runs
-		// once on those two points.
+		// After 10 seconds the line snaps back to its two endpoints and rests there.
 		if (t > 10f) {
 			lineRenderer.positionCount = 2;
 			lineRenderer.SetPosition(0, s);
 			lineRenderer.SetPosition(1, e);
 			base.enabled = false;
+			return;
 		}
 		// Point 0 never moves; a segment longer than 0.5 also pulls toward the previous point.
 		for (int i = 1; i < lineRenderer.positionCount; i++) {

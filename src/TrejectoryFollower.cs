@@ -83,10 +83,10 @@ public class TrejectoryFollower : MonoBehaviour
         currentTime += Time.deltaTime;
         FollowPath(target, currentTime);
         Vector3 speed = transform.position - lastPos;
-        // Rolls the object around the axis sideways to its motion, 100 degrees per unit moved, so
-        // 0.05 units gives 5 degrees. FollowPath may disable the component in this frame, and then
-        // there is no roll.
-        if (enabled) transform.Rotate(100.0f * Vector3.Cross(Vector3.up, speed).normalized * speed.magnitude);
+        // Rolls the object around the world axis sideways to its motion, 100 degrees per unit
+        // moved, so 0.05 units gives 5 degrees. FollowPath may disable the component in this
+        // frame, and then there is no roll.
+        if (enabled) transform.rotation = Quaternion.AngleAxis(100.0f * speed.magnitude, Vector3.Cross(Vector3.up, speed)) * transform.rotation;
         lastPos = transform.position;
     }
     

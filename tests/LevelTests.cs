@@ -173,6 +173,30 @@ public class LevelTests
         Assert.Equal(0, EngineLoop.ErrorCount);
     }
 
+    [Fact]
+    public void AttackDefendPlacesANonMasterAtItsTeamsSpawnOnceTheMasterNamesTheTeam()
+    {
+        Harness.Fresh();
+        PhotonNetwork.ConnectUsingSettings();
+        EngineLoop.Run(0.1f);
+        PhotonHost.AddRoom("room", 4, true, true, "Host");
+        PhotonNetwork.JoinRoom("room");
+        EngineLoop.Run(0.1f);
+        Harness.Load("Level");
+        GameObject modeObj = GameObject.Find("GameModes").transform.Find("GM_AttackDefend").gameObject;
+        modeObj.SetActive(true);
+        EngineLoop.Run(0.1f);
+        GM_AttackDefend mode = GM_AttackDefend.instance;
+
+        PlayerHandler.instance.SpawnPlayer(Vector3.zero);
+        EngineLoop.Run(0.2f);
+        global::Player me = global::Player.localplayer;
+        // The master's buffered team call, as it arrives here.
+        modeObj.GetComponent<PhotonView>().RPC("RPCA_AddPlayerToTeam", RpcTarget.All, me.refs.view.ViewID, true);
+        EngineLoop.Run(0.2f);
+        Assert.InRange(Vector3.Distance(me.transform.position, mode.attackDefendSpawns[0].GetChild(0).position), 0f, 6f);
+    }
+
     private static global::Player Alone()
     {
         InLevel(4);
@@ -184,6 +208,7 @@ public class LevelTests
     [Theory]
     [InlineData("hello there", "hello there")]
     [InlineData("you tard", "I say mean things online. Sorry about that")]
+    [InlineData("a tardy start", "a tardy start")]
     public void ChatTypedAfterReturnIsSentOnReturnFilteredAndShownAsABubbleThatFades(string typed, string shown)
     {
         global::Player me = Alone();
@@ -253,12 +278,18 @@ public class LevelTests
         {
             Assert.Equal(range >= expected, PlayerMovementSyncer.Instance.GetPlayersInRPCRange(range).Contains(owner));
         }
+        // A player who has left is in no bucket.
+        Object.Destroy(friend.gameObject);
+        EngineLoop.Run(0.1f);
+        Assert.DoesNotContain(owner, PlayerMovementSyncer.Instance.GetPlayersInRPCRange(LandfallRPC.RPCRange.All));
     }
 
     [Fact]
     public void HudShowsHealthTownHeadersAndNotifications()
     {
         global::Player me = Alone();
+        // Spawned far from the origin, the held items' sway stays at the hands.
+        Assert.InRange(GameObject.Find("Sway").transform.localPosition.magnitude, 0f, 0.5f);
         me.GetComponent<Damagable>().RPCA_TakeDamage(60f, Vector3.zero, me.transform.position, -1, (int)CauseOfDeathType.BULLET);
         EngineLoop.Run(1.5f);
         Assert.Equal(0.4f, GameHost.FindActive("Fill").GetComponent<ProceduralImage>().fillAmount, 1);

@@ -180,7 +180,8 @@ public class MenuTests
     public void Job5_InvitePageListsOnlineFriendsAndAClickInvites()
     {
         MainMenuPageHandler pages = Menu();
-        SteamHost.AddFriend(FriendId, "Playing", EPersonaState.k_EPersonaStateOnline, 480, new byte[16], 2);
+        // A 2x2 avatar whose top-left pixel is red.
+        SteamHost.AddFriend(FriendId, "Playing", EPersonaState.k_EPersonaStateOnline, 480, new byte[] { 255, 0, 0, 255, 0, 0, 0, 255, 0, 0, 0, 255, 0, 0, 0, 255 }, 2);
         SteamHost.AddFriend(FriendId + 1, "Away", EPersonaState.k_EPersonaStateOffline, 0, null, 0);
         Click("InviteButton");
         InviteCellUI[] cells = Object.FindObjectsOfType<InviteCellUI>();
@@ -189,7 +190,7 @@ public class MenuTests
         // This game, not another one.
         Assert.DoesNotContain("Other", cells[0].m_statusText.text);
         Assert.StartsWith("Playing", cells[0].m_statusText.text);
-        Assert.NotNull(cells[0].m_image.sprite);
+        Assert.Equal(Color.red, cells[0].m_image.sprite.texture.GetPixel(0, 1));
 
         Assert.True(PointerHost.Click(cells[0].gameObject));
         EngineLoop.Run(0.1f);

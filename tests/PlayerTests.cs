@@ -163,6 +163,9 @@ public class PlayerTests
         // A knight of another team hit is pushed along the shot.
         Player target = Mate("Target", new Vector3(0f, 0f, -15f));
         PlayerHandler.instance.ChangePlayerTeam(target, 1);
+        // It leaves the shooter's team, which keeps the shooter.
+        Assert.True(PlayerHandler.TryGetTeam(p.TeamID, out Team mine));
+        Assert.Equal(new[] { p }, mine.Players);
         EngineLoop.Run(1f);
         Press(KeyCode.Mouse0);
         Assert.True(target.refs.rig.velocity.z > 3f);
@@ -176,9 +179,11 @@ public class PlayerTests
         Press(KeyCode.R);
         Assert.False(p.data.isReloading);
 
+        // At ReloadSpeed 2 the magazine is full within half a second.
+        p.stats.ReloadSpeed.baseValue = 2f;
         p.data.bulletsLoaded = 0;
         p.data.totalAmmo = 3;
-        EngineLoop.Run(1.2f);
+        EngineLoop.Run(0.6f);
         Assert.Equal(3, p.data.bulletsLoaded);
         Assert.Equal(0, p.data.totalAmmo);
 
@@ -198,8 +203,13 @@ public class PlayerTests
         Press(KeyCode.E);
         Assert.False(Get<bool>(p.data, "isChanneling"));
 
+        // Life steal heals a share of the damage dealt.
+        p.stats.LifeSteal.baseValue = 0.1f;
+        p.data.currentHealthPercentage = 50f;
         Hurt(mate, 60f, p.refs.view.ViewID, CauseOfDeathType.BOMB);
         Assert.Equal(40f, mate.data.currentHealthPercentage, 3);
+        Assert.Equal(40f, mate.GetCurrentHealth(), 3);
+        Assert.Equal(56f, p.data.currentHealthPercentage, 3);
         Hurt(mate, 60f, p.refs.view.ViewID, CauseOfDeathType.BOMB);
         Hurt(mate, 60f, p.refs.view.ViewID, CauseOfDeathType.KICK);
         EngineLoop.Run(0.1f);
@@ -228,6 +238,15 @@ public class PlayerTests
         EngineLoop.Run(2f);
         Assert.Equal(1, Get<int>(p.data, "currentBombs"));
         Assert.True(dummy.hp < 100f);
+        // Thrown along +x once the 3 s cooldown is over, the bomb rolls about the world z axis, so
+        // its right stays along z.
+        Place(p, new Vector3(0f, 0f, 1f), new Vector3(10f, 1.7f, 1f));
+        EngineLoop.Run(0.6f);
+        Press(KeyCode.Mouse0);
+        EngineLoop.Run(0.2f);
+        Assert.Equal(-1f, Object.FindObjectOfType<TrejectoryFollower>().transform.right.z, 1);
+        EngineLoop.Run(2f);
+        Place(p, new Vector3(0f, 0f, 1f));
 
         Hurt(p, 50f, -1, CauseOfDeathType.KICK);
         Press(KeyCode.Alpha3);
@@ -268,14 +287,24 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Pickups_StopAtTheCap_AndAFullPlayerLeavesThePickupLying()
+    public void Pickups_AnUnknownWeaponKeepsTheGun_TheNearestInViewIsTaken_StopAtTheCap_AndAFullPlayerLeavesThePickupLying()
     {
         Player p = Range();
         Place(p, Vector3.zero);
+        LootDatabase.instance.DropItem(4, p.GetHeadPos() + Vector3.forward * 2f, Quaternion.identity);
+        Pickups().Single().weaponID = 9;
+        Press(KeyCode.E);
+        EngineLoop.Run(0.6f);
+        Assert.Empty(Pickups());
+        Assert.Equal(0, EngineLoop.ErrorCount);
+
+        // The farther pickup comes first in the cast; the nearer one is taken.
+        LootDatabase.instance.DropItem(2, p.GetHeadPos() + Vector3.forward * 4f, Quaternion.identity);
         p.data.totalAmmo = 38;
         LootDatabase.instance.DropItem(0, p.GetHeadPos() + Vector3.forward * 2f, Quaternion.identity);
         Press(KeyCode.E);
         Assert.Equal(40, p.data.totalAmmo);
+        Assert.Equal(2, Get<int>(p.data, "currentBombs"));
         LootDatabase.instance.DropItem(0, p.GetHeadPos() + Vector3.forward * 2f, Quaternion.identity);
         Press(KeyCode.E);
         Assert.Equal(40, p.data.totalAmmo);

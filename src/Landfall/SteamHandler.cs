@@ -80,7 +80,15 @@ namespace Landfall
                             name = $"{steamID}({height}x{width})"
                         };
 
-                        texture.LoadRawTextureData(imageData);
+                        // Steam's rows run top-down and the texture's bottom-up, so the rows are
+                        // loaded in reverse order.
+                        byte[] flipped = new byte[imageData.Length];
+                        int rowLength = (int)width * 4;
+                        for (int row = 0; row < height; row++)
+                        {
+                            Buffer.BlockCopy(imageData, row * rowLength, flipped, ((int)height - 1 - row) * rowLength, rowLength);
+                        }
+                        texture.LoadRawTextureData(flipped);
 
                         texture.Apply();
                         Debug.Log($"Getting image for {steamID}: ({width}, {height})");

@@ -68,6 +68,8 @@ public class TransistionHandler : MonoBehaviour
 		if (flag)
 		{
 			quouteText.text = text;
+			// A death screen before may have left the text faded out.
+			quouteText.alpha = 1f;
 		}
 		// The fade uses unscaled time, so it still runs when timeScale is 0.
 		float fadeInLength = 0.3f;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Landfall.Poses;
 
-[CreateAssetMenu(fileName = "Landfall/Pose Data")]
+[CreateAssetMenu(menuName = "Landfall/Pose Data")]
 public class PoseData : ScriptableObject
 {
     public Quaternion[] localRotations;

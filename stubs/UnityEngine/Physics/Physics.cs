@@ -112,7 +112,8 @@ namespace UnityEngine
             return list;
         }
 
-        // Every hit along the cast, nearest first.
+        // Every hit along the cast, in the colliders' order: the engine leaves the order of the *All queries
+        // undefined.
         private static List<RaycastHit> Cast(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction qti, bool includeStartOverlaps)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
@@ -134,7 +135,6 @@ namespace UnityEngine
                     hits.Add(new RaycastHit { m_Collider = c, point = centre - normal * radius, normal = normal, distance = distance });
                 }
             }
-            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits;
         }
 
@@ -146,6 +146,13 @@ namespace UnityEngine
                 return false;
             }
             hitInfo = hits[0];
+            foreach (RaycastHit hit in hits)
+            {
+                if (hit.distance < hitInfo.distance)
+                {
+                    hitInfo = hit;
+                }
+            }
             return true;
         }
 

@@ -10,9 +10,8 @@ public class QuitToMenu : MonoBehaviour
 {
     public void Quit()
     {
-        // Needs a current room. If there is none, CurrentRoom is null and this throws before the
-        // disconnect.
-        PhotonServerConnector.SteamLobby.LeftRoom(PhotonNetwork.CurrentRoom.Name);
+        // With no current room (the connection dropped) the lobby is told all the same.
+        PhotonServerConnector.SteamLobby.LeftRoom(PhotonNetwork.CurrentRoom?.Name);
 
         PhotonNetwork.Disconnect();
         WaitingForPlayersUI.CloseUI();
