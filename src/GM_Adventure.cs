@@ -9,10 +9,8 @@ using Sirenix.Utilities;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// Token: 0x0200055C RID: 1372
 public class GM_Adventure : MonoBehaviour
 {
-	// Token: 0x06001CBB RID: 7355 RVA: 0x00097DE8 File Offset: 0x00095FE8
 	private void Awake()
 	{
 		// Single scene-wide instance; a second GM_Adventure replaces the first reference.
@@ -21,7 +19,6 @@ public class GM_Adventure : MonoBehaviour
 		this.view = base.GetComponent<PhotonView>();
 	}
 
-	// Token: 0x06001CBD RID: 7357 RVA: 0x00097DFE File Offset: 0x00095FFE
 	public void Commence()
 	{
 		// Every client sets Evening here, but only the master client starts the game and sends the
@@ -33,13 +30,11 @@ public class GM_Adventure : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001CBE RID: 7358 RVA: 0x00097E16 File Offset: 0x00096016
 	public void Update()
 	{
 		this.DayAndNight();
 	}
 
-	// Token: 0x06001CBF RID: 7359 RVA: 0x00097E20 File Offset: 0x00096020
 	private void DayAndNight()
 	{
 		if (!this.gameHasStarted)
@@ -110,7 +105,6 @@ public class GM_Adventure : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001CC0 RID: 7360 RVA: 0x00097F1C File Offset: 0x0009611C
 	[PunRPC]
 	public void EnterDaySegment(int newDaySeg, float setTime)
 	{
@@ -132,7 +126,6 @@ public class GM_Adventure : MonoBehaviour
 		NotificationHandler.instance.PlayNotification(this.daySegment.ToString(), 1f);
 	}
 
-	// Token: 0x06001CC1 RID: 7361 RVA: 0x00097F88 File Offset: 0x00096188
 	private void StartGame()
 	{
 		// Horses are room objects so they outlive the master client leaving.
@@ -199,7 +192,6 @@ public class GM_Adventure : MonoBehaviour
 		this.view.RPC("RPCA_StartGame", RpcTarget.All, Array.Empty<object>());
 	}
 
-	// Token: 0x06001CC2 RID: 7362 RVA: 0x00098160 File Offset: 0x00096360
 	private void InitPlayer(int i, int j, Team currTeam)
 	{
 		int[] teamColours = currTeam.GetTeamColours();
@@ -217,7 +209,6 @@ public class GM_Adventure : MonoBehaviour
 		});
 	}
 
-	// Token: 0x06001CC3 RID: 7363 RVA: 0x00098223 File Offset: 0x00096423
 	[PunRPC]
 	public void RPCA_StartGame()
 	{
@@ -229,7 +220,6 @@ public class GM_Adventure : MonoBehaviour
 		TimeOfDay.timeOfDay = 0f;
 	}
 
-	// Token: 0x06001CC4 RID: 7364 RVA: 0x00098250 File Offset: 0x00096450
 	private void PlayerDied(Player obj)
 	{
 		global::UnityEngine.Debug.Log("PLayer: " + obj.TeamID.ToString() + " Died in Adventure!");
@@ -264,7 +254,6 @@ public class GM_Adventure : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001CC5 RID: 7365 RVA: 0x0009837C File Offset: 0x0009657C
 	private void LeaveRoomSequenced(float t)
 	{
 		Action action = delegate
@@ -275,7 +264,6 @@ public class GM_Adventure : MonoBehaviour
 		base.StartCoroutine(this.WaitThen(action, t));
 	}
 
-	// Token: 0x06001CC6 RID: 7366 RVA: 0x000983B0 File Offset: 0x000965B0
 	private IEnumerator WaitThen(Action a, float t = 2f)
 	{
 		yield return new WaitForSecondsRealtime(t);
@@ -286,7 +274,6 @@ public class GM_Adventure : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x06001CC7 RID: 7367 RVA: 0x000983C8 File Offset: 0x000965C8
 	[PunRPC]
 	private void RPCA_InitPlayer(int targetPlayer, int spawnID, string teamID, int c1, int c2, int armorIndex)
 	{
@@ -335,7 +322,6 @@ public class GM_Adventure : MonoBehaviour
 		this.spawnPos[spawnID].GetComponent<SpawnPoint>().ColorColorables(c1, c2);
 	}
 
-	// Token: 0x06001CC8 RID: 7368 RVA: 0x00098527 File Offset: 0x00096727
 	public void Win(ulong team)
 	{
 		// Sends the local player's ViewID so that only the player who triggered the win is marked
@@ -347,7 +333,6 @@ public class GM_Adventure : MonoBehaviour
 		});
 	}
 
-	// Token: 0x06001CC9 RID: 7369 RVA: 0x00098564 File Offset: 0x00096764
 	[PunRPC]
 	private void RPC_WIN(string teamID, int roseGiverID)
 	{
@@ -408,50 +393,34 @@ public class GM_Adventure : MonoBehaviour
 		}, CauseOfDeath.GetFlavourText(CauseOfDeathType.HEARTBREAK_ROSE, null));
 	}
 
-	// Token: 0x0400210D RID: 8461
 	private PhotonView view;
 
-	// Token: 0x0400210E RID: 8462
 	public Transform[] spawnPos;
 
-	// Token: 0x04002111 RID: 8465
 	public float dayLength = 60f;
 
-	// Token: 0x04002112 RID: 8466
 	public AnimationCurve dayTimeCurve;
 
-	// Token: 0x04002113 RID: 8467
 	public bool gameHasStarted;
 
-	// Token: 0x04002114 RID: 8468
 	[SerializeField]
 	private GameObject m_WinRoseCutScene;
 
-	// Token: 0x04002115 RID: 8469
 	public static GM_Adventure instance;
 
-	// Token: 0x04002116 RID: 8470
 	public GM_Adventure.DaySegment daySegment;
 
-	// Token: 0x04002117 RID: 8471
 	public float dayTime;
 
-	// Token: 0x04002118 RID: 8472
 	public GameObject roseObject;
 
-	// Token: 0x04002119 RID: 8473
 	public Transform winPos;
 
-	// Token: 0x0200055D RID: 1373
 	public enum DaySegment
 	{
-		// Token: 0x0400211B RID: 8475
 		Morning,
-		// Token: 0x0400211C RID: 8476
 		Day,
-		// Token: 0x0400211D RID: 8477
 		Evening,
-		// Token: 0x0400211E RID: 8478
 		Night
 	}
 }

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Photon.Pun;
 
-// Token: 0x02000142 RID: 322
 public class GM_AttackDefend : MonoBehaviour
 {
-	// Token: 0x06000A4B RID: 2635 RVA: 0x0004B968 File Offset: 0x00049B68
 	private void Awake()
 	{
 		GM_AttackDefend.instance = this;
@@ -25,7 +23,6 @@ public class GM_AttackDefend : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06000A4C RID: 2636 RVA: 0x0004B9F4 File Offset: 0x00049BF4
 	private void Start()
 	{
 		if (this.attackHorse)
@@ -37,7 +34,6 @@ public class GM_AttackDefend : MonoBehaviour
 		PlayerHandler.instance.AddPlayerDeadAction(new Action<Player>(this.PlayerDied));
 	}
 
-	// Token: 0x06000A4D RID: 2637 RVA: 0x0004BA57 File Offset: 0x00049C57
 	[PunRPC]
 	public void RPCA_StartGame()
 	{
@@ -48,7 +44,6 @@ public class GM_AttackDefend : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06000A4F RID: 2639 RVA: 0x0004BA98 File Offset: 0x00049C98
 	private void PlayerSpawned(Player obj)
 	{
 		if (PhotonNetwork.IsMasterClient)
@@ -75,7 +70,6 @@ public class GM_AttackDefend : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06000A50 RID: 2640 RVA: 0x0004BB95 File Offset: 0x00049D95
 	[PunRPC]
 	public void RPCA_AddPlayerToTeam(int playerID, bool attacker)
 	{
@@ -110,7 +104,6 @@ public class GM_AttackDefend : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06000A51 RID: 2641 RVA: 0x0004BBCA File Offset: 0x00049DCA
 	[PunRPC]
 	private void RPCA_SetPlayerPos(int playerID, Vector3 pos, float delay = 0f)
 	{
@@ -128,12 +121,10 @@ public class GM_AttackDefend : MonoBehaviour
 		base.StartCoroutine(GM_AttackDefend.cw(playerID, pos, delay));
 	}
 
-	// Token: 0x06000A52 RID: 2642 RVA: 0x00002FE6 File Offset: 0x000011E6
 	private void PlayerDied(Player obj)
 	{
 	}
 
-	// Token: 0x06000A53 RID: 2643 RVA: 0x0004BBF9 File Offset: 0x00049DF9
 	[PunRPC]
 	public void RPCA_GameOver(bool attackersWin, int spawnsToUse)
 	{
@@ -166,19 +157,16 @@ public class GM_AttackDefend : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06000A54 RID: 2644 RVA: 0x0004BC3D File Offset: 0x00049E3D
 	private Vector3 GetAttackerPos()
 	{
 		return this.attackDefendSpawns[this.currentSpawnID].GetChild(0).position;
 	}
 
-	// Token: 0x06000A55 RID: 2645 RVA: 0x0004BC5A File Offset: 0x00049E5A
 	private Vector3 GetDefenderPos()
 	{
 		return this.attackDefendSpawns[this.currentSpawnID].position;
 	}
 
-	// Token: 0x06000A56 RID: 2646 RVA: 0x0004BC72 File Offset: 0x00049E72
 	private IEnumerator RespawnPlayer(Player obj)
 	{
 		yield return new WaitForSeconds(1f);
@@ -189,7 +177,6 @@ public class GM_AttackDefend : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x06000A57 RID: 2647 RVA: 0x0004BC88 File Offset: 0x00049E88
 	private Vector3 GetRanomSpawnPoint(Player player)
 	{
 		Vector3 vector = this.GetDefenderPos();
@@ -205,7 +192,6 @@ public class GM_AttackDefend : MonoBehaviour
 		return PhysicsFunctions.GetGroundPos(vector, true);
 	}
 
-	// Token: 0x06000A5B RID: 2651 RVA: 0x0004BD39 File Offset: 0x00049F39
 	internal static IEnumerator cw(int playerID, Vector3 pos, float delay)
 	{
 		yield return new WaitForSeconds(delay);
@@ -217,45 +203,31 @@ public class GM_AttackDefend : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x0400091D RID: 2333
 	private PhotonView view;
 
-	// Token: 0x0400091E RID: 2334
 	public List<Transform> attackDefendSpawns = new List<Transform>();
 
-	// Token: 0x0400091F RID: 2335
 	public List<Player> attackers = new List<Player>();
 
-	// Token: 0x04000920 RID: 2336
 	public List<Player> defenders = new List<Player>();
 
-	// Token: 0x04000921 RID: 2337
 	private int currentSpawnID;
 
-	// Token: 0x04000922 RID: 2338
 	public Material blue;
 
-	// Token: 0x04000923 RID: 2339
 	public Material yellow;
 
-	// Token: 0x04000924 RID: 2340
 	public static GM_AttackDefend instance;
 
-	// Token: 0x04000925 RID: 2341
 	public GameObject guns;
 
-	// Token: 0x04000926 RID: 2342
 	private Vector3 horsePos;
 
-	// Token: 0x04000927 RID: 2343
 	public Action startGameAction;
 
-	// Token: 0x04000928 RID: 2344
 	public Transform startPosAttack;
 
-	// Token: 0x04000929 RID: 2345
 	public Transform startPosDefend;
 
-	// Token: 0x0400092A RID: 2346
 	public GameObject attackHorse;
 }

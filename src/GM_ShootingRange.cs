@@ -4,10 +4,8 @@ using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;
 
-// Token: 0x020001BF RID: 447
 public class GM_ShootingRange : MonoBehaviourPunCallbacks
 {
-	// Token: 0x06000CEA RID: 3306 RVA: 0x0005A978 File Offset: 0x00058B78
 	private IEnumerator Start()
 	{
 		// Fixed midday lighting; this scene does not run a day cycle.
@@ -49,7 +47,6 @@ public class GM_ShootingRange : MonoBehaviourPunCallbacks
 		yield break;
 	}
 
-	// Token: 0x06000CEB RID: 3307 RVA: 0x0005A980 File Offset: 0x00058B80
 	public override void OnJoinRoomFailed(short returnCode, string message)
 	{
 		base.OnJoinRoomFailed(returnCode, message);
@@ -61,14 +58,12 @@ public class GM_ShootingRange : MonoBehaviourPunCallbacks
 		}, null, null);
 	}
 
-	// Token: 0x06000CEC RID: 3308 RVA: 0x0005A9AD File Offset: 0x00058BAD
 	public override void OnJoinedRoom()
 	{
 		base.OnJoinedLobby();
 		this.Connected();
 	}
 
-	// Token: 0x06000CED RID: 3309 RVA: 0x0005A9BC File Offset: 0x00058BBC
 	private void Connected()
 	{
 		PlayerHandler.instance.SpawnPlayer(default(Vector3));

@@ -3,16 +3,13 @@ using Landfall;
 using Sirenix.Utilities;
 using UnityEngine;
 
-// Token: 0x02000139 RID: 313
 internal class GhostHandler : MonoBehaviour
 {
-	// Token: 0x060009EC RID: 2540 RVA: 0x0004973B File Offset: 0x0004793B
 	private void Start()
 	{
 		this.player = base.GetComponent<Player>();
 	}
 
-	// Token: 0x060009ED RID: 2541 RVA: 0x00049749 File Offset: 0x00047949
 	private void Update()
 	{
 		if (this.player.IsLocalPlayer() && this.player.data.isGhost)
@@ -23,7 +20,6 @@ internal class GhostHandler : MonoBehaviour
 		}
 	}
 
-	// Token: 0x060009EE RID: 2542 RVA: 0x00049788 File Offset: 0x00047988
 	public void UnGhost()
 	{
 		// Revived players come back at 25% health, not full.
@@ -50,14 +46,12 @@ internal class GhostHandler : MonoBehaviour
 		base.StartCoroutine(this.db());
 	}
 
-	// Token: 0x060009EF RID: 2543 RVA: 0x000498B5 File Offset: 0x00047AB5
 	public void GetGhost()
 	{
 		this.player.data.isGhost = true;
 		base.StartCoroutine(this.GetGhostNextFrame());
 	}
 
-	// Token: 0x060009F0 RID: 2544 RVA: 0x000498D6 File Offset: 0x00047AD6
 	private IEnumerator GetGhostNextFrame()
 	{
 		// Waits one frame so that isGhost is already set before the items and visuals change.
@@ -74,7 +68,6 @@ internal class GhostHandler : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x060009F1 RID: 2545 RVA: 0x000498E5 File Offset: 0x00047AE5
 	private IEnumerator db()
 	{
 		yield return 2;
@@ -82,9 +75,7 @@ internal class GhostHandler : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x040008A8 RID: 2216
 	public Material ghostMat;
 
-	// Token: 0x040008A9 RID: 2217
 	private Player player;
 }
