@@ -271,7 +271,6 @@ public class GM_Adventure : MonoBehaviour
 		{
 			a();
 		}
-		yield break;
 	}
 
 	[PunRPC]

@@ -174,7 +174,6 @@ public class GM_AttackDefend : MonoBehaviour
 		obj.data.currentHealthPercentage = 100f;
 		obj.data.ResetItems();
 		obj.transform.position = this.GetRanomSpawnPoint(obj);
-		yield break;
 	}
 
 	private Vector3 GetRanomSpawnPoint(Player player)
@@ -200,7 +199,6 @@ public class GM_AttackDefend : MonoBehaviour
 		{
 			playerView.transform.position = pos;
 		}
-		yield break;
 	}
 
 	private PhotonView view;

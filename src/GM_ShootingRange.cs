@@ -44,7 +44,6 @@ public class GM_ShootingRange : MonoBehaviourPunCallbacks
 			// Creating the offline room joins it at once, and OnJoinedRoom spawns the player.
 			PhotonNetwork.CreateRoom("Some Name", null, null, null);
 		}
-		yield break;
 	}
 
 	public override void OnJoinRoomFailed(short returnCode, string message)

@@ -65,14 +65,12 @@ internal class GhostHandler : MonoBehaviour
 		{
 			knightRenderer.SetGhostMat(this.ghostMat);
 		}
-		yield break;
 	}
 
 	private IEnumerator db()
 	{
 		yield return 2;
 		base.GetComponent<Pl_Items>().UnGhost();
-		yield break;
 	}
 
 	public Material ghostMat;

@@ -59,7 +59,6 @@ public class Healing : MonoBehaviour
 		// Short cooldown before the next heal can start.
 		yield return new WaitForSeconds(0.2f);
 		this.healing = false;
-		yield break;
 	}
 
 	[PunRPC]
