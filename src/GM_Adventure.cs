@@ -140,7 +140,7 @@ public class GM_Adventure : MonoBehaviour
 		List<int> list2 = new List<int>();
 		List<Team> list3 = new List<Team>();
 		List<Team> list4 = Enumerable.ToList<Team>(PlayerHandler.instance.CurrentTeams.Values);
-		global::UnityEngine.Debug.Log("Start Game, Number of Teams: " + list4.Count.ToString());
+		Debug.Log("Start Game, Number of Teams: " + list4.Count.ToString());
 		for (int j = 0; j < list4.Count; j++)
 		{
 			Team team = list4[j];
@@ -152,7 +152,7 @@ public class GM_Adventure : MonoBehaviour
 				list2.Add(j);
 			}
 		}
-		global::UnityEngine.Debug.Log("Lonley Teams: " + list.Count.ToString());
+		Debug.Log("Lonley Teams: " + list.Count.ToString());
 		// Solo teams are paired two at a time: the second team's player joins the first team. With
 		// an odd count, the last solo team stays alone; the break stops k + 1 from running past
 		// the end.
@@ -176,7 +176,7 @@ public class GM_Adventure : MonoBehaviour
 		{
 			list4.Remove(list3[l]);
 		}
-		global::UnityEngine.Debug.Log("Correct Number of Teams: " + list4.Count.ToString());
+		Debug.Log("Correct Number of Teams: " + list4.Count.ToString());
 		// The team's index m becomes its spawn point, so there must be at least as many spawnPos
 		// entries as teams, or RPCA_InitPlayer ignores the player.
 		for (int m = 0; m < list4.Count; m++)
@@ -222,7 +222,7 @@ public class GM_Adventure : MonoBehaviour
 
 	private void PlayerDied(Player obj)
 	{
-		global::UnityEngine.Debug.Log("PLayer: " + obj.TeamID.ToString() + " Died in Adventure!");
+		Debug.Log("PLayer: " + obj.TeamID.ToString() + " Died in Adventure!");
 		// Only deaths on the local player's team matter; the death screen shows when nobody on
 		// that team is left alive.
 		if (Player.localplayer.TeamID == obj.TeamID)
@@ -238,7 +238,7 @@ public class GM_Adventure : MonoBehaviour
 					text = player.data.playerName;
 				}
 			}
-			global::UnityEngine.Debug.Log("Is Local Team! Alive: " + num.ToString());
+			Debug.Log("Is Local Team! Alive: " + num.ToString());
 			if (num == 0)
 			{
 				TransistionHandler.ShowDeathScreen(delegate
@@ -295,7 +295,7 @@ public class GM_Adventure : MonoBehaviour
 		// term is multiplied by 0, so it has no effect.
 		photonView.transform.position = PhysicsFunctions.GetGroundPos(this.spawnPos[spawnID].position + Vector3.up * 10f + Vector3.right * 0f * 10f, false);
 		PlayerHandler.instance.ChangePlayerTeam(player, teamNumber);
-		global::UnityEngine.Debug.Log(string.Concat(new string[]
+		Debug.Log(string.Concat(new string[]
 		{
 			"Initing PLayer: ",
 			targetPlayer.ToString(),
@@ -342,10 +342,10 @@ public class GM_Adventure : MonoBehaviour
 		{
 			return;
 		}
-		global::UnityEngine.Debug.Log("Team: " + num.ToString() + " Wins!");
+		Debug.Log("Team: " + num.ToString() + " Wins!");
 		if (Player.localplayer.TeamID == num)
 		{
-			global::UnityEngine.Debug.Log("YOU WIN!!");
+			Debug.Log("YOU WIN!!");
 			PhotonServerConnector.AddProgressForFriend();
 			GameObject gameObject = global::UnityEngine.Object.Instantiate<GameObject>(this.m_WinRoseCutScene, this.winPos.position, this.winPos.rotation);
 			int num2 = 0;
@@ -380,7 +380,7 @@ public class GM_Adventure : MonoBehaviour
 			this.LeaveRoomSequenced((float)((num2 == 2) ? 20 : 15));
 			return;
 		}
-		global::UnityEngine.Debug.Log("YOU LOSE!!");
+		Debug.Log("YOU LOSE!!");
 		TransistionHandler.ShowDeathScreen(delegate
 		{
 			base.StartCoroutine(this.WaitThen(delegate
