@@ -214,7 +214,7 @@ public class GM_Adventure : MonoBehaviour
 	{
 		// The death handler is registered on every client when the game starts, so deaths before
 		// the start are not handled here.
-		PlayerHandler.instance.AddPlayerDeadAction(new Action<Player>(this.PlayerDied));
+		PlayerHandler.instance.AddPlayerDeadAction(this.PlayerDied);
 		this.gameHasStarted = true;
 		// Resets the time of day so the first frame starts from the beginning of the curve.
 		TimeOfDay.timeOfDay = 0f;

@@ -30,8 +30,8 @@ public class GM_AttackDefend : MonoBehaviour
 			this.horsePos = this.attackHorse.transform.position;
 		}
 		this.view = base.GetComponent<PhotonView>();
-		PlayerHandler.instance.AddPlayerSpawnAction(new Action<Player>(this.PlayerSpawned));
-		PlayerHandler.instance.AddPlayerDeadAction(new Action<Player>(this.PlayerDied));
+		PlayerHandler.instance.AddPlayerSpawnAction(this.PlayerSpawned);
+		PlayerHandler.instance.AddPlayerDeadAction(this.PlayerDied);
 	}
 
 	[PunRPC]
