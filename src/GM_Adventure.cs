@@ -347,7 +347,7 @@ public class GM_Adventure : MonoBehaviour
 		{
 			Debug.Log("YOU WIN!!");
 			PhotonServerConnector.AddProgressForFriend();
-			GameObject gameObject = global::UnityEngine.Object.Instantiate<GameObject>(this.m_WinRoseCutScene, this.winPos.position, this.winPos.rotation);
+			GameObject gameObject = Instantiate(this.m_WinRoseCutScene, this.winPos.position, this.winPos.rotation);
 			int num2 = 0;
 			Team team;
 			if (PlayerHandler.TryGetTeam(num, out team))

@@ -15,8 +15,8 @@ public class GM_AttackDefend : MonoBehaviour
 		{
 			for (int i = 0; i < this.attackDefendSpawns.Count; i++)
 			{
-				GameObject gameObject = Instantiate<GameObject>(this.guns, this.attackDefendSpawns[i].transform.position, Quaternion.identity);
-				GameObject gameObject2 = Instantiate<GameObject>(this.guns, this.attackDefendSpawns[i].transform.GetChild(0).position, Quaternion.identity);
+				GameObject gameObject = Instantiate(this.guns, this.attackDefendSpawns[i].transform.position, Quaternion.identity);
+				GameObject gameObject2 = Instantiate(this.guns, this.attackDefendSpawns[i].transform.GetChild(0).position, Quaternion.identity);
 				gameObject.SetActive(true);
 				gameObject2.SetActive(true);
 			}
