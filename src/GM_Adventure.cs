@@ -45,7 +45,7 @@ public class GM_Adventure : MonoBehaviour
 		// takes 60 seconds of scaled time.
 		this.dayTime += Time.deltaTime / this.dayLength;
 		// Wraps to 0 once past 1, so the curve is always sampled in [0, 1].
-		if ((double)this.dayTime > 1.0)
+		if (this.dayTime > 1f)
 		{
 			this.dayTime = 0f;
 		}
@@ -377,7 +377,7 @@ public class GM_Adventure : MonoBehaviour
 			});
 			PlayfabHandler.SendPlaystreamEvent("won_game", null);
 			// WaitThen uses realtime seconds, so the exit delay ignores Time.timeScale.
-			this.LeaveRoomSequenced((float)((num2 == 2) ? 20 : 15));
+			this.LeaveRoomSequenced((num2 == 2) ? 20f : 15f);
 			return;
 		}
 		Debug.Log("YOU LOSE!!");
