@@ -220,26 +220,26 @@ public class GM_Adventure : MonoBehaviour
 		TimeOfDay.timeOfDay = 0f;
 	}
 
-	private void PlayerDied(Player obj)
+	private void PlayerDied(Player deadPlayer)
 	{
-		Debug.Log("PLayer: " + obj.TeamID.ToString() + " Died in Adventure!");
+		Debug.Log("PLayer: " + deadPlayer.TeamID.ToString() + " Died in Adventure!");
 		// Only deaths on the local player's team matter; the death screen shows when nobody on
 		// that team is left alive.
-		if (Player.localplayer.TeamID == obj.TeamID)
+		if (Player.localplayer.TeamID == deadPlayer.TeamID)
 		{
 			Team team;
-			int num = PlayerHandler.instance.CheckPlayersAlive(obj.TeamID, out team);
+			int aliveCount = PlayerHandler.instance.CheckPlayersAlive(deadPlayer.TeamID, out team);
 			// "Partner" stays as the name if the team has no other player.
-			string text = "Partner";
+			string partnerName = "Partner";
 			foreach (Player player in team.Players)
 			{
 				if (player != Player.localplayer)
 				{
-					text = player.data.playerName;
+					partnerName = player.data.playerName;
 				}
 			}
-			Debug.Log("Is Local Team! Alive: " + num.ToString());
-			if (num == 0)
+			Debug.Log("Is Local Team! Alive: " + aliveCount.ToString());
+			if (aliveCount == 0)
 			{
 				TransistionHandler.ShowDeathScreen(delegate
 				{
@@ -249,7 +249,7 @@ public class GM_Adventure : MonoBehaviour
 						SceneManager.LoadScene(0);
 						TransistionHandler.FadeOut(null);
 					}, 3.5f));
-				}, CauseOfDeath.GetFlavourText(Player.localplayer.data.causeOfDeath, text));
+				}, CauseOfDeath.GetFlavourText(Player.localplayer.data.causeOfDeath, partnerName));
 			}
 		}
 	}
@@ -337,20 +337,20 @@ public class GM_Adventure : MonoBehaviour
 	{
 		// The rose is hidden on every client before the team check, including when parsing fails.
 		this.roseObject.SetActive(false);
-		ulong num;
-		if (!ulong.TryParse(teamID, out num))
+		ulong winningTeam;
+		if (!ulong.TryParse(teamID, out winningTeam))
 		{
 			return;
 		}
-		Debug.Log("Team: " + num.ToString() + " Wins!");
-		if (Player.localplayer.TeamID == num)
+		Debug.Log("Team: " + winningTeam.ToString() + " Wins!");
+		if (Player.localplayer.TeamID == winningTeam)
 		{
 			Debug.Log("YOU WIN!!");
 			PhotonServerConnector.AddProgressForFriend();
-			GameObject gameObject = Instantiate(this.m_WinRoseCutScene, this.winPos.position, this.winPos.rotation);
-			int num2 = 0;
+			GameObject cutscene = Instantiate(this.m_WinRoseCutScene, this.winPos.position, this.winPos.rotation);
+			int winCondition = 0;
 			Team team;
-			if (PlayerHandler.TryGetTeam(num, out team))
+			if (PlayerHandler.TryGetTeam(winningTeam, out team))
 			{
 				Player teamMate = PlayerHandler.GetTeamMate();
 				if (teamMate)
@@ -358,26 +358,26 @@ public class GM_Adventure : MonoBehaviour
 					// WinCondition is 0 when both teammates are alive, 1 when either one is a
 					// ghost, and 2 when no teammate is found. The value 2 gets a 20 s exit delay
 					// instead of 15.
-					num2 = 0;
+					winCondition = 0;
 					if (teamMate.data.isGhost || Player.localplayer.data.isGhost)
 					{
-						num2 = 1;
+						winCondition = 1;
 					}
 				}
 				else
 				{
-					num2 = 2;
+					winCondition = 2;
 				}
 			}
-			gameObject.GetComponent<Animator>().SetInteger("WinCondition", num2);
-			gameObject.GetComponent<EndingCutscene>().isActivePlayer = (Player.localplayer.refs.view.ViewID == roseGiverID);
-			gameObject.GetComponentsInChildren<TeamColorable>(true).ForEach(delegate(TeamColorable c)
+			cutscene.GetComponent<Animator>().SetInteger("WinCondition", winCondition);
+			cutscene.GetComponent<EndingCutscene>().isActivePlayer = (Player.localplayer.refs.view.ViewID == roseGiverID);
+			cutscene.GetComponentsInChildren<TeamColorable>(true).ForEach(delegate(TeamColorable c)
 			{
 				c.SetColor(Player.localplayer.data.ColourPrimary, Player.localplayer.data.ColourSecondary);
 			});
 			PlayfabHandler.SendPlaystreamEvent("won_game", null);
 			// WaitThen uses realtime seconds, so the exit delay ignores Time.timeScale.
-			this.LeaveRoomSequenced((num2 == 2) ? 20f : 15f);
+			this.LeaveRoomSequenced((winCondition == 2) ? 20f : 15f);
 			return;
 		}
 		Debug.Log("YOU LOSE!!");
