@@ -15,10 +15,10 @@ public class GM_AttackDefend : MonoBehaviour
 		{
 			for (int i = 0; i < this.attackDefendSpawns.Count; i++)
 			{
-				GameObject gameObject = Instantiate(this.guns, this.attackDefendSpawns[i].transform.position, Quaternion.identity);
-				GameObject gameObject2 = Instantiate(this.guns, this.attackDefendSpawns[i].transform.GetChild(0).position, Quaternion.identity);
-				gameObject.SetActive(true);
-				gameObject2.SetActive(true);
+				GameObject defenderGun = Instantiate(this.guns, this.attackDefendSpawns[i].transform.position, Quaternion.identity);
+				GameObject attackerGun = Instantiate(this.guns, this.attackDefendSpawns[i].transform.GetChild(0).position, Quaternion.identity);
+				defenderGun.SetActive(true);
+				attackerGun.SetActive(true);
 			}
 		}
 	}
@@ -44,7 +44,7 @@ public class GM_AttackDefend : MonoBehaviour
 		}
 	}
 
-	private void PlayerSpawned(Player obj)
+	private void PlayerSpawned(Player player)
 	{
 		if (PhotonNetwork.IsMasterClient)
 		{
@@ -55,7 +55,7 @@ public class GM_AttackDefend : MonoBehaviour
 			{
 				this.view.RPC("RPCA_AddPlayerToTeam", RpcTarget.AllBuffered, new object[]
 				{
-					obj.refs.view.ViewID,
+					player.refs.view.ViewID,
 					true
 				});
 			}
@@ -63,7 +63,7 @@ public class GM_AttackDefend : MonoBehaviour
 			{
 				this.view.RPC("RPCA_AddPlayerToTeam", RpcTarget.AllBuffered, new object[]
 				{
-					obj.refs.view.ViewID,
+					player.refs.view.ViewID,
 					false
 				});
 			}
@@ -121,7 +121,7 @@ public class GM_AttackDefend : MonoBehaviour
 		base.StartCoroutine(GM_AttackDefend.cw(playerID, pos, delay));
 	}
 
-	private void PlayerDied(Player obj)
+	private void PlayerDied(Player player)
 	{
 	}
 
@@ -167,28 +167,28 @@ public class GM_AttackDefend : MonoBehaviour
 		return this.attackDefendSpawns[this.currentSpawnID].position;
 	}
 
-	private IEnumerator RespawnPlayer(Player obj)
+	private IEnumerator RespawnPlayer(Player player)
 	{
 		yield return new WaitForSeconds(1f);
-		obj.GetComponent<Pl_Revive>().RPCA_Revive();
-		obj.data.currentHealthPercentage = 100f;
-		obj.data.ResetItems();
-		obj.transform.position = this.GetRanomSpawnPoint(obj);
+		player.GetComponent<Pl_Revive>().RPCA_Revive();
+		player.data.currentHealthPercentage = 100f;
+		player.data.ResetItems();
+		player.transform.position = this.GetRanomSpawnPoint(player);
 	}
 
 	private Vector3 GetRanomSpawnPoint(Player player)
 	{
-		Vector3 vector = this.GetDefenderPos();
+		Vector3 spawnPos = this.GetDefenderPos();
 		// Players in neither list spawn at the defender position.
 		if (this.attackers.Contains(player))
 		{
-			vector = this.GetAttackerPos();
+			spawnPos = this.GetAttackerPos();
 		}
-		vector += UnityEngine.Random.onUnitSphere * 5f;
+		spawnPos += UnityEngine.Random.onUnitSphere * 5f;
 		// Start 500 units above a random point within 5 units of the spawn, then find the ground
 		// below it.
-		vector += Vector3.up * 500f;
-		return PhysicsFunctions.GetGroundPos(vector, true);
+		spawnPos += Vector3.up * 500f;
+		return PhysicsFunctions.GetGroundPos(spawnPos, true);
 	}
 
 	internal static IEnumerator cw(int playerID, Vector3 pos, float delay)
