@@ -38,8 +38,8 @@ public class Horse : MonoBehaviour, IInteractible
 			{
 				// drift is -1, 0 or 1, so the effect sits 1.5 units to the side opposite the drift
 				// and faces outward.
-				this.driftPart1.transform.rotation = Quaternion.LookRotation(base.transform.right * (float)(-(float)this.drift));
-				this.driftPart1.transform.localPosition = new Vector3(1.5f * (float)(-(float)this.drift), 0f, -0.5f);
+				this.driftPart1.transform.rotation = Quaternion.LookRotation(base.transform.right * -(float)this.drift);
+				this.driftPart1.transform.localPosition = new Vector3(1.5f * -(float)this.drift, 0f, -0.5f);
 				if (!this.driftPart1.isPlaying)
 				{
 					this.driftPart1.Play();
@@ -52,8 +52,8 @@ public class Horse : MonoBehaviour, IInteractible
 			}
 			else
 			{
-				this.driftPart2.transform.rotation = Quaternion.LookRotation(base.transform.right * (float)(-(float)this.drift));
-				this.driftPart2.transform.localPosition = new Vector3(1.5f * (float)(-(float)this.drift), 0f, -0.5f);
+				this.driftPart2.transform.rotation = Quaternion.LookRotation(base.transform.right * -(float)this.drift);
+				this.driftPart2.transform.localPosition = new Vector3(1.5f * -(float)this.drift, 0f, -0.5f);
 				if (this.driftPart1.isPlaying)
 				{
 					this.driftPart1.Stop();
@@ -117,7 +117,7 @@ public class Horse : MonoBehaviour, IInteractible
 				{
 					// With a passenger, each non-weapon pickup in the 5-unit sphere goes to either
 					// rider at even odds.
-					if (this.seats[1].occupant && global::UnityEngine.Random.value < 0.5f)
+					if (this.seats[1].occupant && UnityEngine.Random.value < 0.5f)
 					{
 						pickup.Interact(this.seats[1].occupant);
 					}
@@ -173,7 +173,7 @@ public class Horse : MonoBehaviour, IInteractible
 		int rayCount = this.rayTrans.Length;
 		// Each ray carries 1/rayCount of the forces, so totals stay the same whatever the ray
 		// count; an empty rayTrans makes this infinite but the loop never runs.
-		float rayWeight = 1f / (float)rayCount;
+		float rayWeight = 1f / rayCount;
 		this.speedBoost -= Time.deltaTime;
 		if (this.speedBoost < 0f && this.lines.isPlaying)
 		{
@@ -185,7 +185,7 @@ public class Horse : MonoBehaviour, IInteractible
 		{
 			// While drifting, movement leans sideways toward the drift; steering into the drift
 			// widens it, e.g. drift 1 with input 1 gives a side weight of (1.5+1)*0.08 = 0.2.
-			moveDirection = base.transform.forward + base.transform.right * (1.5f + this.movementInput.x * (float)this.drift) * 0.08f * (float)this.drift;
+			moveDirection = base.transform.forward + base.transform.right * (1.5f + this.movementInput.x * this.drift) * 0.08f * this.drift;
 			moveDirection = moveDirection.normalized;
 		}
 		this.isGrounded = false;
@@ -320,7 +320,7 @@ public class Horse : MonoBehaviour, IInteractible
 		// both divide by size.x.
 		point -= target.transform.position;
 		point /= terrain.terrainData.size.x;
-		point *= (float)terrain.terrainData.alphamapResolution;
+		point *= terrain.terrainData.alphamapResolution;
 		// Reads only the first alphamap texture; this requires the texture to be CPU-readable.
 		return terrain.terrainData.alphamapTextures[0].GetPixel((int)point.x, (int)point.z).g;
 	}
