@@ -192,14 +192,14 @@ public class Horse : MonoBehaviour, IInteractible
 		this.isEating = false;
 		for (int i = 0; i < rayCount; i++)
 		{
-			Transform transform = this.rayTrans[i];
+			Transform rayOrigin = this.rayTrans[i];
 			RaycastHit hit = default(RaycastHit);
-			Physics.Raycast(new Ray(transform.position, Vector3.down), out hit, this.rayLength, this.mask);
+			Physics.Raycast(new Ray(rayOrigin.position, Vector3.down), out hit, this.rayLength, this.mask);
 			if (hit.transform)
 			{
 				this.isGrounded = true;
 				float standAmount = this.standCurve.Evaluate(hit.distance) * this.standForce;
-				this.rig.AddForceAtPosition(Vector3.up * rayWeight * standAmount, transform.position, ForceMode.Acceleration);
+				this.rig.AddForceAtPosition(Vector3.up * rayWeight * standAmount, rayOrigin.position, ForceMode.Acceleration);
 				// Drag is applied once per grounded ray, so more touching rays slow the horse
 				// more.
 				this.rig.velocity *= this.drag;

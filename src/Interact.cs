@@ -41,8 +41,8 @@ public class Interact : MonoBehaviour
 			}
 			return;
 		}
-		Transform transform = ActiveCamera.instance.transform;
-		Ray ray = new Ray(transform.position, transform.forward);
+		Transform cameraTransform = ActiveCamera.instance.transform;
+		Ray ray = new Ray(cameraTransform.position, cameraTransform.forward);
 		// Sphere of radius 0.5 cast 5 units; SphereCastAll results are not sorted by distance, so
 		// they are sorted here and the nearest valid hit is used.
 		RaycastHit[] hits = Physics.SphereCastAll(ray, 0.5f, 5f);
