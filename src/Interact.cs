@@ -57,7 +57,7 @@ public class Interact : MonoBehaviour
 			if (!(hitPlayer != null) || hitPlayer.TeamID == Player.localplayer.TeamID)
 			{
 				// Disabled components and the local player's own colliders are ignored.
-				if (interactible != null && ((MonoBehaviour)((object)interactible)).enabled && !(hits[i].transform.root == Player.localplayer.transform))
+				if (interactible != null && ((MonoBehaviour)interactible).enabled && !(hits[i].transform.root == Player.localplayer.transform))
 				{
 					if (InputHandler.Interact.GetKeyDown())
 					{

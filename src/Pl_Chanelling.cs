@@ -28,7 +28,7 @@ public class Pl_Chanelling : MonoBehaviour
 		// as "no target".
 		channelTargetID = -1;
 		PhotonView componentInParent = referenceTransform.GetComponentInParent<PhotonView>();
-		if ((bool)componentInParent)
+		if (componentInParent)
 		{
 			channelTargetID = componentInParent.ViewID;
 		}
@@ -51,7 +51,7 @@ public class Pl_Chanelling : MonoBehaviour
 		PhotonView photonView = PhotonNetwork.GetPhotonView(targetID);
 		// Only the client that owns the target starts its progress coroutine, so a target's
 		// progress is driven from one place.
-		if ((bool)photonView && photonView.IsMine)
+		if (photonView && photonView.IsMine)
 		{
 			photonView.GetComponent<Pl_Chanelling>().StartIBeChanneled(cTime, actionName);
 		}
@@ -130,11 +130,11 @@ public class Pl_Chanelling : MonoBehaviour
 		if (channelTargetID != -1)
 		{
 			PhotonView photonView = PhotonNetwork.GetPhotonView(channelTargetID);
-			if ((bool)photonView && success)
+			if (photonView && success)
 			{
 				photonView.GetComponent<Player>().refs.animationHandler.DidRevive();
 			}
-			if ((bool)photonView && photonView.IsMine)
+			if (photonView && photonView.IsMine)
 			{
 				photonView.GetComponent<Pl_Chanelling>().StopBeingChanelled();
 			}

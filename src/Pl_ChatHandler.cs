@@ -59,7 +59,7 @@ public class Pl_ChatHandler : MonoBehaviour
 
 	public static bool IsChatting()
 	{
-		if ((bool)Player.localplayer && Player.localplayer.data.isChatting)
+		if (Player.localplayer && Player.localplayer.data.isChatting)
 		{
 			return true;
 		}

@@ -131,7 +131,7 @@ public class Pl_Riding : MonoBehaviour
 				foreach (Collider collider in array)
 				{
 					Horse componentInParent = collider.GetComponentInParent<Horse>();
-					if ((bool)componentInParent)
+					if (componentInParent)
 					{
 						player.refs.view.RPC("RPCA_SetBelovedHorse", RpcTarget.All, componentInParent.view.ViewID);
 						break;
