@@ -27,10 +27,10 @@ public class Pl_Chanelling : MonoBehaviour
 		// Reset first so a target that has no PhotonView is sent as -1, which every receiver reads
 		// as "no target".
 		channelTargetID = -1;
-		PhotonView componentInParent = referenceTransform.GetComponentInParent<PhotonView>();
-		if (componentInParent)
+		PhotonView targetView = referenceTransform.GetComponentInParent<PhotonView>();
+		if (targetView)
 		{
-			channelTargetID = componentInParent.ViewID;
+			channelTargetID = targetView.ViewID;
 		}
 		player.refs.view.RPC("RPCA_StartChanneling", RpcTarget.All, channelTargetID, channelTime, actionName);
 		// Only the channeller runs the timer and the cancel checks; the other clients just get the

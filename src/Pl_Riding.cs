@@ -110,13 +110,13 @@ public class Pl_Riding : MonoBehaviour
 		{
 			return;
 		}
-		Horse component = horseView.GetComponent<Horse>();
-		if (!component)
+		Horse horse = horseView.GetComponent<Horse>();
+		if (!horse)
 		{
 			return;
 		}
-		player.data.belovedHorse = component;
-		component.transform.GetComponentInChildren<TeamColorable>().SetColor(player.data.ColourPrimary, player.data.ColourSecondary);
+		player.data.belovedHorse = horse;
+		horse.transform.GetComponentInChildren<TeamColorable>().SetColor(player.data.ColourPrimary, player.data.ColourSecondary);
 	}
 
 	private void LateUpdate()
@@ -127,13 +127,13 @@ public class Pl_Riding : MonoBehaviour
 			{
 				// Binds to the first horse found within 20 units. Because this is sent over RPC,
 				// all clients agree on the same horse.
-				Collider[] array = Physics.OverlapSphere(base.transform.position, 20f);
-				foreach (Collider collider in array)
+				Collider[] nearby = Physics.OverlapSphere(base.transform.position, 20f);
+				foreach (Collider collider in nearby)
 				{
-					Horse componentInParent = collider.GetComponentInParent<Horse>();
-					if (componentInParent)
+					Horse horse = collider.GetComponentInParent<Horse>();
+					if (horse)
 					{
-						player.refs.view.RPC("RPCA_SetBelovedHorse", RpcTarget.All, componentInParent.view.ViewID);
+						player.refs.view.RPC("RPCA_SetBelovedHorse", RpcTarget.All, horse.view.ViewID);
 						break;
 					}
 				}
@@ -164,9 +164,9 @@ public class Pl_Riding : MonoBehaviour
 		base.transform.position += player.data.currentSeat.seatPos.position - player.refs.horsePivot.position;
 		// A Lerp with t at 1 gives the seat rotation and with t at 0 gives the horse rotation. The
 		// two transforms then ease toward these at rates of 10 and 3.
-		Quaternion b = Quaternion.Lerp(player.data.currentSeat.horse.transform.rotation, player.data.currentSeat.seatPos.rotation, 1f);
-		Quaternion b2 = Quaternion.Lerp(player.data.currentSeat.horse.transform.rotation, player.data.currentSeat.seatPos.rotation, 0f);
-		followPositionAndRotation.rotation = Quaternion.Lerp(followPositionAndRotation.rotation, b, 10f * Time.deltaTime);
-		onlyFollowPosition.rotation = Quaternion.Lerp(onlyFollowPosition.rotation, b2, 3f * Time.deltaTime);
+		Quaternion seatRotation = Quaternion.Lerp(player.data.currentSeat.horse.transform.rotation, player.data.currentSeat.seatPos.rotation, 1f);
+		Quaternion horseRotation = Quaternion.Lerp(player.data.currentSeat.horse.transform.rotation, player.data.currentSeat.seatPos.rotation, 0f);
+		followPositionAndRotation.rotation = Quaternion.Lerp(followPositionAndRotation.rotation, seatRotation, 10f * Time.deltaTime);
+		onlyFollowPosition.rotation = Quaternion.Lerp(onlyFollowPosition.rotation, horseRotation, 3f * Time.deltaTime);
 	}
 }
