@@ -20,7 +20,7 @@ public class Pl_Riding : MonoBehaviour
 
 	public Transform followPositionAndRotation;
 
-	private float chd;
+	private float heartbreakCounter;
 
 	private void Start()
 	{
@@ -140,12 +140,12 @@ public class Pl_Riding : MonoBehaviour
 			}
 			else if (Vector3.Distance(base.transform.position, player.data.belovedHorse.transform.position) > 200f && player.data.playerActive && !player.data.isGhost)
 			{
-				chd += Time.deltaTime;
+				heartbreakCounter += Time.deltaTime;
 				// More than 200 units from the horse deals 5 damage every 0.5 seconds, about 10
 				// damage per second.
-				if (chd > 0.5f)
+				if (heartbreakCounter > 0.5f)
 				{
-					chd = 0f;
+					heartbreakCounter = 0f;
 					TextSplash.instance.PlaySplash("MissMyHorse");
 					player.refs.damagable.Call_TakeDamage(new DamageData(5f, Vector3.up, base.transform.position, player.refs.view.ViewID, CauseOfDeathType.HEARTBREAK_HORSE));
 				}
