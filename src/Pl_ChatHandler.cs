@@ -163,7 +163,6 @@ public class Pl_ChatHandler : MonoBehaviour
 
 	private string GetFilteredChatMessage(string inputMessage)
 	{
-		string text = inputMessage;
 		for (int i = 0; i < racialSlurs.Length; i++)
 		{
 			// A listed word standing on its own, ignoring case; inside a longer word it does not
@@ -195,7 +194,7 @@ public class Pl_ChatHandler : MonoBehaviour
 				return "I say mean things online. Sorry about that";
 			}
 		}
-		return text;
+		return inputMessage;
 	}
 
 	/// <summary>
