@@ -111,6 +111,5 @@ public class Pl_Holding : MonoBehaviour
 			yield return null;
 		}
 		this.switchCor = null;
-		yield break;
 	}
 }

@@ -133,7 +133,6 @@ public class Pl_Movement : MonoBehaviour
 		yield return new WaitForSeconds(sec);
 		yield return 1;
 		this.TryToJump();
-		yield break;
 	}
 
 	private void OnCollisionEnter(Collision collision)
@@ -234,7 +233,6 @@ public class Pl_Movement : MonoBehaviour
 		this.player.data.Jumped();
 		this.player.data.sinceGroundedOrJumped = 0f;
 		yield return null;
-		yield break;
 	}
 
 	public float gravity = 10f;
