@@ -99,7 +99,7 @@ public class Pl_Holding : MonoBehaviour
 			this.switchCor = null;
 			yield break;
 		}
-		this.held = UnityEngine.Object.Instantiate<GameObject>(spawn).GetComponent<Holdable>();
+		this.held = UnityEngine.Object.Instantiate(spawn).GetComponent<Holdable>();
 		this.held.holder = base.GetComponentInParent<Player>();
 		SpawnedObject.ConfigureNewObject(this.held.gameObject, base.gameObject.transform.root.gameObject);
 		// Raising plays the up curve backwards, from its last key down to zero.
