@@ -59,9 +59,9 @@ public class Pl_Input : MonoBehaviour
 		{
 			// Mouse deltas are scaled by sens, the user setting and one half. For example, a
 			// setting of 2 gives a factor of 1.
-			float num = this.sens * this.sensitivitySetting.value * 0.5f;
-			this.lookInput.x = Input.GetAxis("Mouse X") * num;
-			this.lookInput.y = Input.GetAxis("Mouse Y") * num;
+			float lookScale = this.sens * this.sensitivitySetting.value * 0.5f;
+			this.lookInput.x = Input.GetAxis("Mouse X") * lookScale;
+			this.lookInput.y = Input.GetAxis("Mouse Y") * lookScale;
 		}
 		else
 		{
@@ -139,7 +139,7 @@ public class Pl_Input : MonoBehaviour
 		}
 		// Crossing with up gives the sideways axis, and crossing that with the normal lays the
 		// direction along the slope while keeping the input length.
-		Vector3 normalized = Vector3.Cross(this.player.data.groundNormal, Vector3.Cross(this.movementDirection, Vector3.up)).normalized;
-		return normalized * this.movementDirection.magnitude;
+		Vector3 slopeDirection = Vector3.Cross(this.player.data.groundNormal, Vector3.Cross(this.movementDirection, Vector3.up)).normalized;
+		return slopeDirection * this.movementDirection.magnitude;
 	}
 }
