@@ -79,27 +79,19 @@ public class Pl_Input : MonoBehaviour
 		this.movementInput = Vector2.zero;
 		if (InputHandler.WalkLeft.GetKey())
 		{
-			Vector2 vector = this.movementInput;
-			vector.x -= 1f;
-			this.movementInput = vector;
+			this.movementInput.x -= 1f;
 		}
 		if (InputHandler.WalkRight.GetKey())
 		{
-			Vector2 vector2 = this.movementInput;
-			vector2.x += 1f;
-			this.movementInput = vector2;
+			this.movementInput.x += 1f;
 		}
 		if (InputHandler.WalkForward.GetKey())
 		{
-			Vector2 vector3 = this.movementInput;
-			vector3.y += 1f;
-			this.movementInput = vector3;
+			this.movementInput.y += 1f;
 		}
 		if (InputHandler.WalkBack.GetKey())
 		{
-			Vector2 vector4 = this.movementInput;
-			vector4.y -= 1f;
-			this.movementInput = vector4;
+			this.movementInput.y -= 1f;
 		}
 		this.SetMove();
 		this.jumpWasPressed = InputHandler.Jump.GetKeyDown();
