@@ -46,10 +46,10 @@ public class Pl_Movement : MonoBehaviour
 		{
 			return;
 		}
-		float num = 1f;
+		float airControlM = 1f;
 		if (!this.player.data.isGrounded)
 		{
-			num = this.airControl;
+			airControlM = this.airControl;
 		}
 		// currentSlow from 0 to 2 maps the speed factor from 1 down to 0.1. For example, a slow of
 		// 1 gives 0.55.
@@ -62,11 +62,11 @@ public class Pl_Movement : MonoBehaviour
 		{
 			this.movementSpeedM *= 0.5f;
 		}
-		Vector3 vector = this.input.GroundedMovementDirection();
+		Vector3 moveDirection = this.input.GroundedMovementDirection();
 		// Uphill travel (positive y) slows movement, so y of 0.4 gives 0.8. Downhill stays at 1.
-		this.slopeM = 1f - Mathf.Clamp(vector.y * 0.5f, -0f, 1f);
+		this.slopeM = 1f - Mathf.Clamp(moveDirection.y * 0.5f, -0f, 1f);
 		this.movementSpeedM *= this.slopeM;
-		this.rig.AddForce(vector * this.player.stats.Speed.GetValue() * this.movementSpeedM * num, ForceMode.Acceleration);
+		this.rig.AddForce(moveDirection * this.player.stats.Speed.GetValue() * this.movementSpeedM * airControlM, ForceMode.Acceleration);
 		if (this.player.data.playerActive)
 		{
 			// Extra gravity grows with air time, capped at 4. At the default gravity of 10 that
@@ -74,36 +74,36 @@ public class Pl_Movement : MonoBehaviour
 			this.rig.AddForce(Vector3.down * this.gravity * Mathf.Clamp(this.player.data.sinceGroundedOrJumped, 0f, 4f) * 0.02f, ForceMode.Acceleration);
 		}
 		// At the defaults, drag removes 10% of velocity per step on the ground and 3% in the air.
-		this.rig.velocity -= this.drag * this.rig.velocity * num;
+		this.rig.velocity -= this.drag * this.rig.velocity * airControlM;
 		this.Stand();
 	}
 
 	private void Stand()
 	{
-		RaycastHit raycastHit = default(RaycastHit);
-		RaycastHit raycastHit2 = default(RaycastHit);
+		RaycastHit closestHit = default(RaycastHit);
+		RaycastHit hit = default(RaycastHit);
 		// Keeps the nearest hit among all foot rays.
 		for (int i = 0; i < this.rays.Length; i++)
 		{
-			Physics.Raycast(new Ray(this.rays[i].position, Vector3.down), out raycastHit2, this.rayL, this.mask);
-			if (raycastHit2.transform && (raycastHit.transform == null || raycastHit2.distance < raycastHit.distance))
+			Physics.Raycast(new Ray(this.rays[i].position, Vector3.down), out hit, this.rayL, this.mask);
+			if (hit.transform && (closestHit.transform == null || hit.distance < closestHit.distance))
 			{
-				raycastHit = raycastHit2;
+				closestHit = hit;
 			}
 		}
 		// The spring waits 0.1 s after a jump so it doesn't cancel the jump. Ground steeper than
 		// 60° gives no support.
-		if (raycastHit.transform && this.player.data.sinceJump > 0.1f)
+		if (closestHit.transform && this.player.data.sinceJump > 0.1f)
 		{
-			if (Vector3.Angle(Vector3.up, raycastHit.normal) > 60f)
+			if (Vector3.Angle(Vector3.up, closestHit.normal) > 60f)
 			{
 				return;
 			}
-			this.Collide(new ColData(raycastHit.point, raycastHit.normal, raycastHit.transform));
-			float num = this.rig.velocity.y;
-			num *= Mathf.Lerp(1f, this.standYDrag, this.standCurve.Evaluate(raycastHit.distance));
-			this.rig.velocity = new Vector3(this.rig.velocity.x, num, this.rig.velocity.z);
-			this.rig.AddForce(Vector3.up * this.standCurve.Evaluate(raycastHit.distance) * this.standForce, ForceMode.Acceleration);
+			this.Collide(new ColData(closestHit.point, closestHit.normal, closestHit.transform));
+			float yVelocity = this.rig.velocity.y;
+			yVelocity *= Mathf.Lerp(1f, this.standYDrag, this.standCurve.Evaluate(closestHit.distance));
+			this.rig.velocity = new Vector3(this.rig.velocity.x, yVelocity, this.rig.velocity.z);
+			this.rig.AddForce(Vector3.up * this.standCurve.Evaluate(closestHit.distance) * this.standForce, ForceMode.Acceleration);
 		}
 	}
 
@@ -167,12 +167,12 @@ public class Pl_Movement : MonoBehaviour
 		}
 		// Air time is capped at 2. Shake needs more than 0.2 and happens only locally, while the
 		// land action needs more than 0.5.
-		float num = Mathf.Clamp(this.player.data.sinceGroundedOrJumped, 0f, 2f);
-		if (this.player.IsLocalPlayer() && num > 0.2f)
+		float airTime = Mathf.Clamp(this.player.data.sinceGroundedOrJumped, 0f, 2f);
+		if (this.player.IsLocalPlayer() && airTime > 0.2f)
 		{
-			Gamefeel.instance.AddPositonShake(Vector3.down * 3f * num);
+			Gamefeel.instance.AddPositonShake(Vector3.down * 3f * airTime);
 		}
-		if ((double)num > 0.5)
+		if ((double)airTime > 0.5)
 		{
 			Action action = this.landAction;
 			if (action != null)
