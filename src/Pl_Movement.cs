@@ -172,7 +172,7 @@ public class Pl_Movement : MonoBehaviour
 		{
 			Gamefeel.instance.AddPositonShake(Vector3.down * 3f * airTime);
 		}
-		if ((double)airTime > 0.5)
+		if (airTime > 0.5f)
 		{
 			Action action = this.landAction;
 			if (action != null)
@@ -229,7 +229,7 @@ public class Pl_Movement : MonoBehaviour
 		// Vertical velocity is cleared so jump height doesn't depend on falling speed. The impulse
 		// is scaled by the speed factor, so crouched jumps are lower.
 		this.rig.velocity = new Vector3(this.rig.velocity.x, 0f, this.rig.velocity.z);
-		this.rig.AddForce((Vector3)(Vector2.up * this.movementSpeedM * this.jumpForce), ForceMode.VelocityChange);
+		this.rig.AddForce(Vector2.up * this.movementSpeedM * this.jumpForce, ForceMode.VelocityChange);
 		this.player.data.Jumped();
 		this.player.data.sinceGroundedOrJumped = 0f;
 		yield return null;
