@@ -174,11 +174,7 @@ public class Pl_Movement : MonoBehaviour
 		}
 		if (airTime > 0.5f)
 		{
-			Action action = this.landAction;
-			if (action != null)
-			{
-				action();
-			}
+			this.landAction?.Invoke();
 		}
 		this.player.data.SetGround(collision);
 	}
@@ -210,12 +206,7 @@ public class Pl_Movement : MonoBehaviour
 		this.player.refs.animationHandler.AnimJump();
 		this.player.data.Jumped();
 		base.StartCoroutine(this.DelayJump());
-		Action action = this.jumpAction;
-		if (action == null)
-		{
-			return;
-		}
-		action();
+		this.jumpAction?.Invoke();
 	}
 
 	[PunRPC]
