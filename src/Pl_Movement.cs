@@ -192,12 +192,12 @@ public class Pl_Movement : MonoBehaviour
 			return;
 		}
 		this.player.data.jumpsUsed++;
-		LandfallRPC.RPC(this.player.refs.view, "RPCA_Jump", RpcTarget.All, LandfallRPC.RPCRange.Close, Array.Empty<object>());
+		LandfallRPC.RPC(this.player.refs.view, "RPCA_Jump", RpcTarget.All, LandfallRPC.RPCRange.Close);
 	}
 
 	private void Crouch(bool crouch)
 	{
-		LandfallRPC.RPC(this.player.refs.view, "RPCA_Crouch", RpcTarget.All, LandfallRPC.RPCRange.Close, new object[] { crouch });
+		LandfallRPC.RPC(this.player.refs.view, "RPCA_Crouch", RpcTarget.All, LandfallRPC.RPCRange.Close, crouch);
 	}
 
 	[PunRPC]
