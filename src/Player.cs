@@ -468,10 +468,10 @@ public class Player : MonoBehaviour
 	{
 		if (IsLocalPlayer())
 		{
-			StartCoroutine(cp());
+			StartCoroutine(EmptyGunNextFrame());
 		}
 	}
-	IEnumerator cp()
+	IEnumerator EmptyGunNextFrame()
 	{
 		yield return 1;
 		data.refs.gun.Empty();
