@@ -68,10 +68,10 @@ public class Throwing : MonoBehaviour
         counter = 0f;
         yield return new WaitForSeconds(0.2f);
         player.data.currentBombs--;
-        GameObject gameObject = PhotonNetwork.Instantiate(projectile.name, spawnPos.position, spawnPos.rotation, 0, null);
+        GameObject bomb = PhotonNetwork.Instantiate(projectile.name, spawnPos.position, spawnPos.rotation, 0, null);
         player.refs.view.RPC("RPCA_ConfigureProjectile", RpcTarget.All, new object[]
         {
-            gameObject.GetComponent<PhotonView>().ViewID
+            bomb.GetComponent<PhotonView>().ViewID
         });
     }
 
