@@ -61,7 +61,7 @@ public class Throwing : MonoBehaviour
         }
         if (player.IsLocalPlayer())
         {
-            player.refs.view.RPC("RPCA_StartThrow", RpcTarget.All, new object[0]);
+            player.refs.view.RPC("RPCA_StartThrow", RpcTarget.All);
             HoldingMotion.instance.Throw();
         }
         // Zeroed before the wait so coroutines started in later frames stop at the cooldown check.
@@ -69,10 +69,7 @@ public class Throwing : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
         player.data.currentBombs--;
         GameObject bomb = PhotonNetwork.Instantiate(projectile.name, spawnPos.position, spawnPos.rotation, 0, null);
-        player.refs.view.RPC("RPCA_ConfigureProjectile", RpcTarget.All, new object[]
-        {
-            bomb.GetComponent<PhotonView>().ViewID
-        });
+        player.refs.view.RPC("RPCA_ConfigureProjectile", RpcTarget.All, bomb.GetComponent<PhotonView>().ViewID);
     }
 
     [PunRPC]
