@@ -40,25 +40,25 @@ public class PlayerAnimationHandler : MonoBehaviour
 			Horse horse = player.data.currentSeat.horse;
 			anim.SetBool("On Horse", value: true);
 			anim.SetBool("In Driver Seat", player.data.currentSeat.seatID == 0);
-			bool value = false;
-			bool value2 = false;
+			bool driftRight = false;
+			bool driftLeft = false;
 			if (horse.drift == 1)
 			{
-				value = true;
+				driftRight = true;
 			}
 			if (horse.drift == -1)
 			{
-				value2 = true;
+				driftLeft = true;
 			}
-			anim.SetBool("DriftR", value);
-			anim.SetBool("DriftL", value2);
+			anim.SetBool("DriftR", driftRight);
+			anim.SetBool("DriftL", driftLeft);
 			anim.SetFloat("Boost Time", horse.speedBoost);
 			// Velocity in the horse's own frame, so forward stays forward whichever way the horse
 			// faces.
-			Vector3 vector = horse.transform.InverseTransformDirection(player.data.currentSeat.horse.rig.velocity);
-			anim.SetFloat("Local Velocity Forward", vector.z);
-			anim.SetFloat("Local Velocity Side", vector.x);
-			anim.SetFloat("Local Velocity Up", vector.y);
+			Vector3 localVelocity = horse.transform.InverseTransformDirection(player.data.currentSeat.horse.rig.velocity);
+			anim.SetFloat("Local Velocity Forward", localVelocity.z);
+			anim.SetFloat("Local Velocity Side", localVelocity.x);
+			anim.SetFloat("Local Velocity Up", localVelocity.y);
 			// Seat bounce relative to the horse: the horse's own vertical move is subtracted,
 			// leaving only the seat's movement. The first seated frame starts from where it is.
 			if (!wasSeated)
@@ -67,10 +67,10 @@ public class PlayerAnimationHandler : MonoBehaviour
 				lastHorsePos = horse.transform.position.y;
 				wasSeated = true;
 			}
-			float num = horse.transform.position.y - lastHorsePos;
-			float num2 = player.data.currentSeat.seatPos.position.y - lastSeatPos - num;
+			float horseRise = horse.transform.position.y - lastHorsePos;
+			float seatRise = player.data.currentSeat.seatPos.position.y - lastSeatPos - horseRise;
 			// Scaled by 80 and damped over 0.4 s; a 0.01 rise in one frame gives a target of 0.8.
-			anim.SetFloat("Seat Local Up Velocity", num2 * 80f, 0.4f, Time.deltaTime);
+			anim.SetFloat("Seat Local Up Velocity", seatRise * 80f, 0.4f, Time.deltaTime);
 			lastSeatPos = player.data.currentSeat.seatPos.position.y;
 			lastHorsePos = horse.transform.position.y;
 		}
@@ -112,22 +112,22 @@ public class PlayerAnimationHandler : MonoBehaviour
 		anim.SetInteger("Damage Reaction", damageFeedback);
 		damageFeedback = 0;
 		anim.SetFloat("Y Angle", yRot.y);
-		bool value3 = false;
+		bool depleted = false;
 		// Depleted means the held item has nothing left to use: for a gun, both loaded and reserve
 		// ammo must be zero.
 		if (player.data.currentHeldObject == HeldObject.Gun && player.data.bulletsLoaded == 0 && player.data.totalAmmo == 0)
 		{
-			value3 = true;
+			depleted = true;
 		}
 		if (player.data.currentHeldObject == HeldObject.Bomb && player.data.currentBombs == 0)
 		{
-			value3 = true;
+			depleted = true;
 		}
 		if (player.data.currentHeldObject == HeldObject.Bandage && player.data.currentBandage == 0)
 		{
-			value3 = true;
+			depleted = true;
 		}
-		anim.SetBool("Depleted", value3);
+		anim.SetBool("Depleted", depleted);
 		anim.SetBool("Jumped", jumped);
 		jumped = false;
 		anim.SetInteger("Current Weapon", player.data.currentWeaponID);
