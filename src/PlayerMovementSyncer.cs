@@ -120,7 +120,7 @@ public class PlayerMovementSyncer : MonoBehaviour
 
     LandfallRPC.RPCRange UpdateRPCDictionary(PlayerSendTarget targetActor)
     {
-        Photon.Realtime.Player a = targetActor.Actor;
+        Photon.Realtime.Player actor = targetActor.Actor;
 
         LandfallRPC.RPCRange newRange = LandfallRPC.RPCRange.All;
 
@@ -157,18 +157,18 @@ public class PlayerMovementSyncer : MonoBehaviour
         // which is no bucket, so there is nothing to remove it from.
         if (newRange != targetActor.CurrentRange)
         {
-            if (m_PlayersRPC_DistanceDic.ContainsKey(targetActor.CurrentRange) && m_PlayersRPC_DistanceDic[targetActor.CurrentRange].Contains(a))
+            if (m_PlayersRPC_DistanceDic.ContainsKey(targetActor.CurrentRange) && m_PlayersRPC_DistanceDic[targetActor.CurrentRange].Contains(actor))
             {
-                m_PlayersRPC_DistanceDic[targetActor.CurrentRange].Remove(a);
-                Debug.Log("Player: " + a.NickName + " REMOVED FROM RPC RANGE: " + targetActor.CurrentRange);
+                m_PlayersRPC_DistanceDic[targetActor.CurrentRange].Remove(actor);
+                Debug.Log("Player: " + actor.NickName + " REMOVED FROM RPC RANGE: " + targetActor.CurrentRange);
             }
 
-            if (m_PlayersRPC_DistanceDic[newRange].Contains(a))
+            if (m_PlayersRPC_DistanceDic[newRange].Contains(actor))
             {
-                Debug.LogError("Player: " + a.NickName + " Already exists in RPC RANGE: " + newRange + " but has range: " + targetActor.CurrentRange);
+                Debug.LogError("Player: " + actor.NickName + " Already exists in RPC RANGE: " + newRange + " but has range: " + targetActor.CurrentRange);
             }
-            m_PlayersRPC_DistanceDic[newRange].Add(a);
-            Debug.Log("Player: " + a.NickName + " ADDED TO RPC RANGE: " + newRange + " OLD RANGE: " + targetActor.CurrentRange);
+            m_PlayersRPC_DistanceDic[newRange].Add(actor);
+            Debug.Log("Player: " + actor.NickName + " ADDED TO RPC RANGE: " + newRange + " OLD RANGE: " + targetActor.CurrentRange);
         }
 
         return newRange;
@@ -209,7 +209,7 @@ public class PlayerMovementSyncer : MonoBehaviour
         if (photonEvent.Code == 1 && photonEvent.CustomData is byte[] data)
         {
             int viewID = 0;
-            PlayerSyncPackage i = new PlayerSyncPackage();
+            PlayerSyncPackage package = new PlayerSyncPackage();
             try
             {
             using (MemoryStream s = new MemoryStream(data))
@@ -217,20 +217,20 @@ public class PlayerMovementSyncer : MonoBehaviour
                 using (BinaryReader br = new BinaryReader(s))
                 {
                     viewID = br.ReadInt32();
-                    i.pos = new Vector3(br.ReadSingle(), br.ReadSingle(), br.ReadSingle());
-                    i.vel = NetworkOptimizationHelper.ConstructVelocity(ReadExactBytes(br, 6));
-                    i.aim = NetworkOptimizationHelper.ConstructDirection(ReadExactBytes(br, 3));
+                    package.pos = new Vector3(br.ReadSingle(), br.ReadSingle(), br.ReadSingle());
+                    package.vel = NetworkOptimizationHelper.ConstructVelocity(ReadExactBytes(br, 6));
+                    package.aim = NetworkOptimizationHelper.ConstructDirection(ReadExactBytes(br, 3));
 
                     byte rotType = br.ReadByte();
                     // Types 4 and above carry no rotation bytes, while types below 4 are followed
                     // by 6.
                     if (rotType >= 4)
                     {
-                        i.rot = NetworkOptimizationHelper.ConstructQuaternion(rotType);
+                        package.rot = NetworkOptimizationHelper.ConstructQuaternion(rotType);
                     }
                     else
                     {
-                        i.rot = NetworkOptimizationHelper.ConstructQuaternion(rotType, ReadExactBytes(br, 6));
+                        package.rot = NetworkOptimizationHelper.ConstructQuaternion(rotType, ReadExactBytes(br, 6));
                     }
 
                     byte mInputType = br.ReadByte();
@@ -256,14 +256,14 @@ public class PlayerMovementSyncer : MonoBehaviour
                         mInput.y -= 1;
                     }
                     bool parkourAndHaveHorse = (mInputType & 16) == 16;
-                    i.movementInput = mInput;
+                    package.movementInput = mInput;
 
                     if (parkourAndHaveHorse)
                     {
-                        i.horseAim = NetworkOptimizationHelper.ConstructDirection(ReadExactBytes(br, 3));
+                        package.horseAim = NetworkOptimizationHelper.ConstructDirection(ReadExactBytes(br, 3));
                     }
 
-                    i.timeDelta = br.ReadSingle();
+                    package.timeDelta = br.ReadSingle();
                 }
             }
             }
@@ -276,7 +276,7 @@ public class PlayerMovementSyncer : MonoBehaviour
             // Packets for view IDs not yet in the player list are ignored.
             if (PhotonViewIDToPlayerDic.TryGetValue(viewID, out SyncPlayerMovement syncing))
             {
-                syncing.AddSyncPackage(i);
+                syncing.AddSyncPackage(package);
             }
         }
     }
