@@ -22,13 +22,13 @@ public class RigFollower : MonoBehaviour {
 		// Only the first child is deactivated; renderers and colliders are disabled everywhere
 		// below, including inactive ones.
 		sourceRig.transform.GetChild(0).gameObject.SetActive(value: false);
-		Renderer[] componentsInChildren = sourceRig.GetComponentsInChildren<Renderer>(includeInactive: true);
-		for (int j = 0; j < componentsInChildren.Length; j++) {
-			componentsInChildren[j].enabled = false;
+		Renderer[] renderers = sourceRig.GetComponentsInChildren<Renderer>(includeInactive: true);
+		for (int j = 0; j < renderers.Length; j++) {
+			renderers[j].enabled = false;
 		}
-		Collider[] componentsInChildren2 = sourceRig.GetComponentsInChildren<Collider>(includeInactive: true);
-		for (int k = 0; k < componentsInChildren2.Length; k++) {
-			componentsInChildren2[k].enabled = false;
+		Collider[] colliders = sourceRig.GetComponentsInChildren<Collider>(includeInactive: true);
+		for (int k = 0; k < colliders.Length; k++) {
+			colliders[k].enabled = false;
 		}
 		// The player is given the clone's colliders, not the source's.
 		GetComponentInParent<Player>().SetColliders(spawnedRig.GetComponentsInChildren<Collider>());
