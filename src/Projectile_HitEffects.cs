@@ -32,16 +32,16 @@ public class Projectile_HitEffects : MonoBehaviour
 		}
 		else if (proj.damage > 45f)
 		{
-			for (int num = 0; num < spawns.Count; num++)
+			for (int i = 0; i < spawns.Count; i++)
 			{
-				spawns[num].DoSpawn(hit);
+				spawns[i].DoSpawn(hit);
 			}
 		}
 		else
 		{
-			for (int num2 = 0; num2 < spawns_small.Count; num2++)
+			for (int i = 0; i < spawns_small.Count; i++)
 			{
-				spawns_small[num2].DoSpawn(hit);
+				spawns_small[i].DoSpawn(hit);
 			}
 		}
 	}
