@@ -17,7 +17,7 @@ public class SpawnPoint : MonoBehaviour {
 		Collider[] hits = Physics.OverlapSphere(base.transform.position, fetchRange);
 		for (int i = 0; i < hits.Length; i++) {
 			TeamColorable teamC = hits[i].GetComponentInParent<TeamColorable>();
-			if ((bool)teamC && !colorables.Contains(teamC)) {
+			if (teamC && !colorables.Contains(teamC)) {
 				colorables.Add(teamC);
 			}
 		}

@@ -10,13 +10,13 @@ public class SpawnedObjectColor : MonoBehaviour {
 		Color startCol = Color.black;
 		ParticleSystem parts = GetComponent<ParticleSystem>();
 		ParticleSystem.MainModule main = default(ParticleSystem.MainModule);
-		if ((bool)parts) {
+		if (parts) {
 			main = parts.main;
 			startCol = main.startColor.color;
 		}
 		// With both present, the mesh emission colour overrides the particle start colour.
 		MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
-		if ((bool)meshRenderer) {
+		if (meshRenderer) {
 			startCol = meshRenderer.material.GetColor("_EmissionColor");
 		}
 		// Black has value 0, so it would stay black after the hue swap.
@@ -36,10 +36,10 @@ public class SpawnedObjectColor : MonoBehaviour {
 		startH = ownerH;
 		startS = ownerS;
 		startCol = Color.HSVToRGB(startH, startS, startV);
-		if ((bool)meshRenderer) {
+		if (meshRenderer) {
 			meshRenderer.material.SetColor("_EmissionColor", startCol);
 		}
-		if ((bool)parts) {
+		if (parts) {
 			// MainModule is a struct handle; assigning startColor writes back to the system.
 			ParticleSystem.MinMaxGradient g = main.startColor;
 			g.color = startCol;
