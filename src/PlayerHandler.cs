@@ -151,9 +151,7 @@ public class PlayerHandler : MonoBehaviour
 	public GameObject SpawnPlayer(Vector3 position = default(Vector3))
 	{
 		Debug.Log("Spawning player");
-		Vector3 position2 = position;
-		Quaternion identity = Quaternion.identity;
-		return PhotonNetwork.Instantiate("Player", position2, identity, 0);
+		return PhotonNetwork.Instantiate("Player", position, Quaternion.identity, 0);
 	}
 
 	public void PlayerDied(Player pla)
