@@ -31,7 +31,7 @@ public class PlayerHandler : MonoBehaviour
 	{
 		for (int i = 0; i < CurrentPlayers.Count; i++)
 		{
-			if (!(CurrentPlayers[i] == null) && CurrentPlayers[i].refs.view.OwnerActorNr == ownerActorNr)
+			if (CurrentPlayers[i] != null && CurrentPlayers[i].refs.view.OwnerActorNr == ownerActorNr)
 			{
 				return CurrentPlayers[i].refs.view.ViewID;
 			}
