@@ -63,14 +63,14 @@ public class PlayerHandler : MonoBehaviour
 	/// <summary>
 	/// Delegates are combined, so adding the same handler twice makes it run twice per death.
 	/// </summary>
-	public void AddPlayerDeadAction(Action<Player> a)
+	public void AddPlayerDeadAction(Action<Player> action)
 	{
-		playerDiedAction = (Action<Player>)Delegate.Combine(playerDiedAction, a);
+		playerDiedAction = (Action<Player>)Delegate.Combine(playerDiedAction, action);
 	}
 
-	public void AddPlayerSpawnAction(Action<Player> a)
+	public void AddPlayerSpawnAction(Action<Player> action)
 	{
-		playerSpawnedAction = (Action<Player>)Delegate.Combine(playerSpawnedAction, a);
+		playerSpawnedAction = (Action<Player>)Delegate.Combine(playerSpawnedAction, action);
 	}
 
 	public void AddPlayer(Player p)
@@ -154,23 +154,23 @@ public class PlayerHandler : MonoBehaviour
 		return PhotonNetwork.Instantiate("Player", position, Quaternion.identity, 0);
 	}
 
-	public void PlayerDied(Player pla)
+	public void PlayerDied(Player player)
 	{
-		playerDiedAction?.Invoke(pla);
+		playerDiedAction?.Invoke(player);
 	}
 
 	/// <summary>
-	/// Counts non-ghost players; an unknown team logs an error, returns 0 and leaves t null.
+	/// Counts non-ghost players; an unknown team logs an error, returns 0 and leaves team null.
 	/// </summary>
-	public int CheckPlayersAlive(ulong teamID, out Team t)
+	public int CheckPlayersAlive(ulong teamID, out Team team)
 	{
-		t = null;
+		team = null;
 		if (!CurrentTeams.ContainsKey(teamID))
 		{
 			Debug.LogError("No teamID: " + teamID + " Is present in dic");
 			return 0;
 		}
-		t = CurrentTeams[teamID];
+		team = CurrentTeams[teamID];
 		return CurrentTeams[teamID].Players.Count((Player p) => !p.data.isGhost);
 	}
 
