@@ -24,10 +24,10 @@ public class PlayerHandler : MonoBehaviour
 	public Action<List<Player>> PlayerListWasUpdated { get; internal set; }
 
 	/// <summary>
-	/// Despite the name, returns the view ID of the first player owned by that actor, or -1 when
+	/// Returns the view ID of the first player owned by that actor, or -1 when
 	/// none; null entries are skipped.
 	/// </summary>
-	internal int GetPlayerWithID(int ownerActorNr)
+	internal int GetViewIDOfActor(int ownerActorNr)
 	{
 		for (int i = 0; i < CurrentPlayers.Count; i++)
 		{
