@@ -23,10 +23,10 @@ public class PlayerSFXHandler : BatchableBehaviour
 	private void Start()
 	{
 		// Spawned objects follow their spawner; anything else follows its root transform.
-		SpawnedObject component = GetComponent<SpawnedObject>();
-		if (component != null)
+		SpawnedObject spawned = GetComponent<SpawnedObject>();
+		if (spawned != null)
 		{
-			followTrans = component.spawner.transform;
+			followTrans = spawned.spawner.transform;
 		}
 		else
 		{
@@ -76,9 +76,9 @@ public class PlayerSFXHandler : BatchableBehaviour
 		{
 			return false;
 		}
-		Vector3 position = ActiveCamera.instance.cam.transform.position;
+		Vector3 cameraPosition = ActiveCamera.instance.cam.transform.position;
 		Transform transform = base.transform;
-		if (Vector3.Distance(transform.position, position) > 400f)
+		if (Vector3.Distance(transform.position, cameraPosition) > 400f)
 		{
 			return false;
 		}
