@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class PlayerArrowSize : MonoBehaviour
 {
-	private float defa = 1f;
+	private float baseScale = 1f;
 
 	private void Start()
 	{
-		defa = base.transform.localScale.x;
+		baseScale = base.transform.localScale.x;
 	}
 
 	private void Update()
@@ -15,7 +15,7 @@ public class PlayerArrowSize : MonoBehaviour
 		// while the map is enabled.
 		if (MapHandler.instance.enabled)
 		{
-			base.transform.localScale = Vector3.one * defa * MapHandler.instance.ArrowSize();
+			base.transform.localScale = Vector3.one * baseScale * MapHandler.instance.ArrowSize();
 		}
 	}
 }
