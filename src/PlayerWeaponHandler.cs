@@ -52,11 +52,11 @@ public class PlayerWeaponHandler : MonoBehaviour
 	/// <summary>
 	/// Matches by card, so two entries sharing a card resolve to the first one.
 	/// </summary>
-	private int GetWeaponID(WeaponInstance w)
+	private int GetWeaponID(WeaponInstance weapon)
 	{
 		for (int i = 0; i < weapons.Count; i++)
 		{
-			if (weapons[i].weaponCard == w.weaponCard)
+			if (weapons[i].weaponCard == weapon.weaponCard)
 			{
 				return i;
 			}

@@ -8,7 +8,7 @@ public class Projectile_SaveChild : MonoBehaviour
 		proj.dieAction += Hit;
 	}
 
-	private void Hit(ProjectileHitData obj)
+	private void Hit(ProjectileHitData hit)
 	{
 		transform.SetParent(null);
 		gameObject.AddComponent<RemoveAfterSeconds>();

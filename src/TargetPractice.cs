@@ -26,9 +26,9 @@ public class TargetPractice : MonoBehaviour {
 	/// <summary>
 	/// Damage while dead is ignored; the killing hit fires dieEvent, not dmgEvent.
 	/// </summary>
-	private void takeDamage(DamageData obj) {
+	private void takeDamage(DamageData data) {
 		if (!dead) {
-			hp -= obj.damage;
+			hp -= data.damage;
 			if (hp <= 0f) {
 				Die();
 			}

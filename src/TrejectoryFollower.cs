@@ -37,11 +37,11 @@ public class TrejectoryFollower : MonoBehaviour
         /// Turns the object towards its motion, e.g. lerpSpeed 3 at 60 fps closes about 5% of the
         /// gap per frame.
         /// </summary>
-        internal void DoLerping(GameObject obje)
+        internal void DoLerping(GameObject follower)
         {
             if (!isActive) return;
             
-            Vector3 speed = (obje.transform.position - lastPos);
+            Vector3 speed = (follower.transform.position - lastPos);
             if (speed.magnitude > 0.01f)
             {
                 delta = speed;
@@ -55,9 +55,9 @@ public class TrejectoryFollower : MonoBehaviour
 
             if (delta.magnitude > 0.01f)
             {
-                obje.transform.rotation = Quaternion.Lerp(obje.transform.rotation, Quaternion.LookRotation(delta.normalized), lerpSpeed * Time.deltaTime);
+                follower.transform.rotation = Quaternion.Lerp(follower.transform.rotation, Quaternion.LookRotation(delta.normalized), lerpSpeed * Time.deltaTime);
             }
-            lastPos = obje.transform.position;
+            lastPos = follower.transform.position;
         }
     }
 
