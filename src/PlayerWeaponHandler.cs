@@ -86,8 +86,8 @@ public class PlayerWeaponHandler : MonoBehaviour
 		{
 			return;
 		}
-		StartCoroutine(ie());
-		IEnumerator ie()
+		StartCoroutine(SwitchAfterDelay());
+		IEnumerator SwitchAfterDelay()
 		{
 			// Actions stay blocked for 0.7 s, which covers the 0.5 s wait before the swap takes
 			// effect.
