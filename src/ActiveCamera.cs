@@ -60,7 +60,7 @@ public class ActiveCamera : MonoBehaviour
 		zoomVel = FRILerp.Lerp(zoomVel, (num - currentFov) * 8f, 20f);
 		currentFov += zoomVel * Time.deltaTime;
 		float num2 = 1f;
-		if ((bool)Player.localplayer)
+		if (Player.localplayer)
 		{
 			num2 *= Player.localplayer.data.speedM;
 		}
