@@ -38,11 +38,11 @@ public class ActiveCamera : MonoBehaviour
 		{
 			return;
 		}
-		PostProcessLayer component = instance.GetComponent<PostProcessLayer>();
+		PostProcessLayer postProcessLayer = instance.GetComponent<PostProcessLayer>();
 		AntiAlliasingSetting antiAlliasingSetting = SettingsHandler.Q<AntiAlliasingSetting>("setting_video_aa");
-		if (component != null)
+		if (postProcessLayer != null)
 		{
-			component.antialiasingMode = (PostProcessLayer.Antialiasing)antiAlliasingSetting.value;
+			postProcessLayer.antialiasingMode = (PostProcessLayer.Antialiasing)antiAlliasingSetting.value;
 		}
 	}
 
@@ -52,19 +52,19 @@ public class ActiveCamera : MonoBehaviour
 		{
 			return;
 		}
-		float num = fieldOfViewSetting.value;
+		float targetFov = fieldOfViewSetting.value;
 		if (InputHandler.RightMouseButton.GetKey())
 		{
-			num *= zoomFovM;
+			targetFov *= zoomFovM;
 		}
-		zoomVel = FRILerp.Lerp(zoomVel, (num - currentFov) * 8f, 20f);
+		zoomVel = FRILerp.Lerp(zoomVel, (targetFov - currentFov) * 8f, 20f);
 		currentFov += zoomVel * Time.deltaTime;
-		float num2 = 1f;
+		float speedFovM = 1f;
 		if (Player.localplayer)
 		{
-			num2 *= Player.localplayer.data.speedM;
+			speedFovM *= Player.localplayer.data.speedM;
 		}
-		cam.fieldOfView = currentFov * num2;
+		cam.fieldOfView = currentFov * speedFovM;
 	}
 
 	internal float GetSensM()
