@@ -12,18 +12,18 @@ public class CameraOffsetCompositor : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 vector = Vector3.zero;
-		Vector3 zero = Vector3.zero;
+		Vector3 position = Vector3.zero;
+		Vector3 eulerAngles = Vector3.zero;
 		for (int i = 0; i < base.transform.childCount; i++)
 		{
 			for (int j = 0; j < base.transform.GetChild(i).childCount; j++)
 			{
 				Transform child = base.transform.GetChild(i).GetChild(j);
-				vector += child.localPosition;
-				zero += child.localEulerAngles;
+				position += child.localPosition;
+				eulerAngles += child.localEulerAngles;
 			}
 		}
-		CameraOffset.instance.localPosition = vector;
-		CameraOffset.instance.localEulerAngles = zero;
+		CameraOffset.instance.localPosition = position;
+		CameraOffset.instance.localEulerAngles = eulerAngles;
 	}
 }
