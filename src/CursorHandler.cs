@@ -4,12 +4,12 @@ public class CursorHandler : MonoBehaviour
 {
 	private void Update()
 	{
-		bool flag = Landfall.EscapeMenu.Open();
+		bool showCursor = Landfall.EscapeMenu.Open();
 		if (!Player.localplayer)
 		{
-			flag = true;
+			showCursor = true;
 		}
-		Cursor.visible = flag;
-		Cursor.lockState = (flag ? CursorLockMode.None : CursorLockMode.Locked);
+		Cursor.visible = showCursor;
+		Cursor.lockState = (showCursor ? CursorLockMode.None : CursorLockMode.Locked);
 	}
 }
