@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Landfall.Playfab;
 using TMPro;
@@ -68,7 +69,7 @@ public class HeaderHandler : MonoBehaviour
 			string townKey = new string((from c in townName.ToCharArray()
 			where !char.IsWhiteSpace(c)
 			select c).ToArray<char>());
-			PlayfabHandler.SendPlaystreamEvent(string.Format("entered_town_{0}", townKey), new global::System.Collections.Generic.Dictionary<string, string>
+			PlayfabHandler.SendPlaystreamEvent(string.Format("entered_town_{0}", townKey), new Dictionary<string, string>
 			{
 				{
 					"TownName",
@@ -84,7 +85,7 @@ public class HeaderHandler : MonoBehaviour
 			string townKey2 = new string((from c in townName.ToCharArray()
 			where !char.IsWhiteSpace(c)
 			select c).ToArray<char>());
-			PlayfabHandler.SendPlaystreamEvent(string.Format("entered_town_{0}", townKey2), new global::System.Collections.Generic.Dictionary<string, string>
+			PlayfabHandler.SendPlaystreamEvent(string.Format("entered_town_{0}", townKey2), new Dictionary<string, string>
 			{
 				{
 					"TownName",
