@@ -68,7 +68,7 @@ public class HeaderHandler : MonoBehaviour
 			// entered_town_OldMill.
 			string townKey = new string((from c in townName.ToCharArray()
 			where !char.IsWhiteSpace(c)
-			select c).ToArray<char>());
+			select c).ToArray());
 			PlayfabHandler.SendPlaystreamEvent(string.Format("entered_town_{0}", townKey), new Dictionary<string, string>
 			{
 				{
@@ -84,7 +84,7 @@ public class HeaderHandler : MonoBehaviour
 			subtitle = "Company awaits".ToUpper();
 			string townKey2 = new string((from c in townName.ToCharArray()
 			where !char.IsWhiteSpace(c)
-			select c).ToArray<char>());
+			select c).ToArray());
 			PlayfabHandler.SendPlaystreamEvent(string.Format("entered_town_{0}", townKey2), new Dictionary<string, string>
 			{
 				{
