@@ -82,10 +82,10 @@ public class HeaderHandler : MonoBehaviour
 			SFX_Player.instance.PlaySFX(this.sfx_EnterTown_Occupied, Player.localplayer.transform.position, null, null, 1f, false);
 			header = townName.ToUpper();
 			subtitle = "Company awaits".ToUpper();
-			string townKey2 = new string((from c in townName.ToCharArray()
+			string townKey = new string((from c in townName.ToCharArray()
 			where !char.IsWhiteSpace(c)
 			select c).ToArray());
-			PlayfabHandler.SendPlaystreamEvent(string.Format("entered_town_{0}", townKey2), new Dictionary<string, string>
+			PlayfabHandler.SendPlaystreamEvent(string.Format("entered_town_{0}", townKey), new Dictionary<string, string>
 			{
 				{
 					"TownName",
