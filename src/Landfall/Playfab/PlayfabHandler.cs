@@ -158,8 +158,8 @@ namespace Landfall.Playfab
             var request = new WriteClientPlayerEventRequest();
             // Prefixes the event with the crunched Steam persona name, so "Player One" and
             // "match_start" give "PlayerOne_match_start".
-            string eventName2 = CrunchName(SteamFriends.GetPersonaName());
-            request.EventName = $"{eventName2}_{eventName}";
+            string playerPrefix = CrunchName(SteamFriends.GetPersonaName());
+            request.EventName = $"{playerPrefix}_{eventName}";
             request.CustomTags = new Dictionary<string, string>()
             {
                 [nameof(PhotonNetwork.AppVersion)] = PhotonNetwork.AppVersion ?? "",
