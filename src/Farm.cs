@@ -31,10 +31,10 @@ public class Farm : MonoBehaviour
     }
     private void Start()
     {
-        var text = GetComponentInChildren<TMPro.TextMeshPro>();
-        if (text)
+        var nameLabel = GetComponentInChildren<TMPro.TextMeshPro>();
+        if (nameLabel)
         {
-            text.text = townName.ToUpper();
+            nameLabel.text = townName.ToUpper();
         }
 
         // Layer 10 is set only in play mode.
