@@ -32,12 +32,12 @@ public class Poseable : MonoBehaviour
     {
         // Bones are matched only by position in GetComponentsInChildren order. That must be the
         // hierarchy order used when the pose was recorded.
-        TrackedBone[] componentsInChildren = GetComponentsInChildren<TrackedBone>();
+        TrackedBone[] bones = GetComponentsInChildren<TrackedBone>();
         for(int i = 0; i < data.localRotations.Length; i++)
         {
-            Transform transform = componentsInChildren[i].transform;
-            transform.localPosition = data.localPosistions[i];
-            transform.localRotation = data.localRotations[i];
+            Transform bone = bones[i].transform;
+            bone.localPosition = data.localPosistions[i];
+            bone.localRotation = data.localRotations[i];
         }
     }
 }
