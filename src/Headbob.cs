@@ -20,7 +20,7 @@ public class Headbob : MonoBehaviour
 
 	private float amount;
 
-	private float c;
+	private float phase;
 
 	private void Start()
 	{
@@ -32,17 +32,17 @@ public class Headbob : MonoBehaviour
 		{
 			return;
 		}
-		// Phase c runs from 0 to 1 every rate seconds; with rate 0.3 a cycle takes 0.3 s.
-		this.c += Time.deltaTime / this.rate;
+		// The phase runs from 0 to 1 every rate seconds; with rate 0.3 a cycle takes 0.3 s.
+		this.phase += Time.deltaTime / this.rate;
 		// Wraps to zero rather than subtracting, so any overshoot past 1 is dropped.
-		if (this.c > 1f)
+		if (this.phase > 1f)
 		{
-			this.c = 0f;
+			this.phase = 0f;
 		}
 		Vector3 bob = Vector3.zero;
-		bob.x = this.bombCurveUp.Evaluate(this.c) * this.up;
-		bob.y = this.bombCurveSide.Evaluate(this.c) * this.side;
-		bob.z = this.bombCurveRot.Evaluate(this.c) * this.rot;
+		bob.x = this.bombCurveUp.Evaluate(this.phase) * this.up;
+		bob.y = this.bombCurveSide.Evaluate(this.phase) * this.side;
+		bob.z = this.bombCurveRot.Evaluate(this.phase) * this.rot;
 		// Bob strength scales with rig speed and saturates at 1; with speedM 0.3, about 3.3
 		// units/s gives full bob.
 		this.amount = Mathf.Clamp(Player.localplayer.refs.rig.velocity.magnitude * this.speedM, 0f, 1f);
