@@ -27,10 +27,10 @@ namespace Landfall
         /// Queued entries last one frame only, so callers must add them every frame they should
         /// show. Points outside the camera frustum are dropped.
         /// </summary>
-        public void AddNameplateData(Vector3 pos, string nameName)
+        public void AddNameplateData(Vector3 pos, string displayName)
         {
             if (GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(ActiveCamera.instance.cam), new Bounds(pos, Vector3.one)))
-                m_customData.Add(new NamePlateData(pos, nameName));
+                m_customData.Add(new NamePlateData(pos, displayName));
         }
         
         private void LateUpdate()
