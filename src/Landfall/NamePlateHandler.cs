@@ -83,8 +83,7 @@ namespace Landfall
 
                     if (GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(cam), new Bounds(headPos, Vector3.one)))
                     {
-                        NamePlateData data = new NamePlateData(headPos, "Horse");
-                        namePlateData.Add(data);
+                        namePlateData.Add(new NamePlateData(headPos, "Horse"));
                     }
                 }
             }
