@@ -22,14 +22,14 @@ namespace Landfall
         /// </summary>
         public void Config()
         {
-            bool value = SettingsHandler.Q<BoolSetting>("settings_video_ao").value;
+            bool aoOn = SettingsHandler.Q<BoolSetting>("settings_video_ao").value;
             
             
             var ao = GetComponent<PostProcessVolume>().profile.GetSetting<AmbientOcclusion>();
             // Both the parameter and the effect's active flag are set, so the effect is fully on
             // or fully off.
-            ao.enabled.value = value;
-            ao.active = value;
+            ao.enabled.value = aoOn;
+            ao.active = aoOn;
         }
     }
 }
