@@ -55,13 +55,13 @@ public class CameraPoint : MonoBehaviour
                 transform.Rotate(ActiveCamera.instance.transform.forward * (movementMovement) * moveInpt.x);
                 transform.Rotate(ActiveCamera.instance.transform.right * (movementMovement) * -moveInpt.y);
 
-                Vector3 camRoot = ActiveCamera.instance.transform.forward;
+                Vector3 camForward = ActiveCamera.instance.transform.forward;
                 Vector3 camUp = ActiveCamera.instance.transform.up;
 
 
                 // The axis is the cross product, its length is the angle in degrees between this
                 // forward and the camera's. Up-vector error counts for half.
-                Vector3 dir = Vector3.Cross(transform.forward, camRoot).normalized * (Vector3.Angle(transform.forward, camRoot));
+                Vector3 dir = Vector3.Cross(transform.forward, camForward).normalized * (Vector3.Angle(transform.forward, camForward));
                 dir += Vector3.Cross(transform.up, camUp).normalized * (Vector3.Angle(transform.up, camUp)) * 0.5f;
                 vel = FRILerp.Lerp(vel, dir * spring, drag, true);
                 transform.Rotate(vel * Time.deltaTime, Space.World);
