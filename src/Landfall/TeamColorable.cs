@@ -39,8 +39,7 @@ public class TeamColorable : MonoBehaviour
 		{
 			return;
 		}
-		RendererTargets[] materialTargets = MaterialTargets;
-		foreach (RendererTargets rendererTargets in materialTargets)
+		foreach (RendererTargets rendererTargets in MaterialTargets)
 		{
 			Material[] sharedMaterials = rendererTargets.renderer.sharedMaterials;
 			Color color = ((rendererTargets.TargetTeamColor == TeamColor.Player01Color) ? c1 : c2);

@@ -47,13 +47,12 @@ namespace Landfall.UI.SettingsUI
             InitInteral(ui);
             appliedValue = selectedOption;
             currentValue = selectedOption;
-            List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
-            string[] array = options;
-            foreach (string text in array)
+            List<TMP_Dropdown.OptionData> optionData = new List<TMP_Dropdown.OptionData>();
+            foreach (string option in options)
             {
-                list.Add(new TMP_Dropdown.OptionData(text));
+                optionData.Add(new TMP_Dropdown.OptionData(option));
             }
-            m_dropdown.options = list;
+            m_dropdown.options = optionData;
             // Set silently so setup does not count as a change.
             m_dropdown.SetValueWithoutNotify(selectedOption);
             m_onValueApplied = onValueApplied;

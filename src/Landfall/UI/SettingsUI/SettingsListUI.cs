@@ -17,16 +17,15 @@ namespace Landfall.UI.SettingsUI
         public IEnumerable<SettingsCellUI> SpawnSettings(IClientSetting[] settings, SettingsMenu menu)
         {
             // The returned list holds only the cells from this call.
-            List<SettingsCellUI> list = new List<SettingsCellUI>();
-            IClientSetting[] array = settings;
-            foreach (IClientSetting setting in array)
+            List<SettingsCellUI> cells = new List<SettingsCellUI>();
+            foreach (IClientSetting setting in settings)
             {
-                SettingsCellUI component = Object.Instantiate(m_settingsCellPrefab, base.transform).GetComponent<SettingsCellUI>();
-                spawnedCells.Add(component);
-                component.Initialize(setting, menu);
-                list.Add(component);
+                SettingsCellUI cell = Object.Instantiate(m_settingsCellPrefab, base.transform).GetComponent<SettingsCellUI>();
+                spawnedCells.Add(cell);
+                cell.Initialize(setting, menu);
+                cells.Add(cell);
             }
-            return list;
+            return cells;
         }
 
         public bool TryGetSpawnedCellByIndex(int index, out SettingsCellUI cell)
