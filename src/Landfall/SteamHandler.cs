@@ -69,7 +69,7 @@ namespace Landfall
                 {
                     // Four bytes per pixel for RGBA, so a 64x64 avatar needs 16,384 bytes.
                     byte[] imageData = new byte[width * height * 4];
-                    success = SteamUtils.GetImageRGBA(imageID, imageData, (int)imageData.Length);
+                    success = SteamUtils.GetImageRGBA(imageID, imageData, imageData.Length);
 
                     if (success)
                     {

@@ -70,7 +70,7 @@ namespace Landfall.UI.SettingsUI
             {
                 // Typed input is rounded to one decimal and then clamped. "3.46" becomes 3.5, and
                 // 150 with max 100 becomes 100. Slider values are not rounded.
-                currentValue = Mathf.Clamp((float)Mathf.RoundToInt(result * 10f) / 10f, minValue, maxValue);
+                currentValue = Mathf.Clamp(Mathf.RoundToInt(result * 10f) / 10f, minValue, maxValue);
             }
             else
             {
