@@ -97,16 +97,16 @@ namespace Landfall.Settings
         /// </summary>
         public static void ApplyAudioSettings()
         {
-            FloatSetting m = Q<FloatSetting>("setting_audio_master");
-            Instance.mixer.SetFloat("MasterVolume", ConvertVolume01ToDB(m.value / 100f));
-            FloatSetting m2 = Q<FloatSetting>("setting_audio_music");
-            Instance.mixer.SetFloat("MusicVolume", ConvertVolume01ToDB(m2.value / 100f));
-            FloatSetting m3 = Q<FloatSetting>("setting_audio_sfx");
-            Instance.mixer.SetFloat("SFXVolume", ConvertVolume01ToDB(m3.value / 100f));
+            FloatSetting master = Q<FloatSetting>("setting_audio_master");
+            Instance.mixer.SetFloat("MasterVolume", ConvertVolume01ToDB(master.value / 100f));
+            FloatSetting music = Q<FloatSetting>("setting_audio_music");
+            Instance.mixer.SetFloat("MusicVolume", ConvertVolume01ToDB(music.value / 100f));
+            FloatSetting sfx = Q<FloatSetting>("setting_audio_sfx");
+            Instance.mixer.SetFloat("SFXVolume", ConvertVolume01ToDB(sfx.value / 100f));
             ActiveCamera.ApplyAASettings();
             Instance.configurators.ForEach(configurator => configurator.Config());
 
-            Debug.Log($"Applying sound mix settings {m.value}, {m2.value}, {m3.value}");
+            Debug.Log($"Applying sound mix settings {master.value}, {music.value}, {sfx.value}");
         }
 
         /// <summary>

@@ -26,8 +26,8 @@ namespace Landfall.UI.SettingsUI
             m_settingName.text = setting.GetName();
             m_setting = setting;
             m_menu = menu;
-            GameObject obj = Object.Instantiate(setting.GetTypePrefab(), m_typeParent);
-            typeUI = obj.GetComponent<SettingsCellTypeUI>();
+            GameObject typeObject = Object.Instantiate(setting.GetTypePrefab(), m_typeParent);
+            typeUI = typeObject.GetComponent<SettingsCellTypeUI>();
             setting.SetupUI(typeUI, this);
             // The menu is subscribed only after SetupUI, so changes raised during setup never
             // reach it.

@@ -65,9 +65,9 @@ namespace Landfall.UI.SettingsUI
             Select();
         }
 
-        private void Iterate(int i)
+        private void Iterate(int step)
         {
-            int value = m_dropdown.value + i;
+            int value = m_dropdown.value + step;
             if (value < 0)
             {
                 // With 3 options, stepping down from 0 gives 2 and stepping up from 2 gives 0.
