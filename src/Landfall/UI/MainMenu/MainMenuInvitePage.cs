@@ -42,19 +42,19 @@ public class MainMenuInvitePage : MainMenuPage
 
         foreach (var steamFriend in steamFriends)
         {
-            var obj = Object.Instantiate(cellPrefab, content);
-            var ui = obj.GetComponent<InviteCellUI>();
+            var cell = Object.Instantiate(cellPrefab, content);
+            var ui = cell.GetComponent<InviteCellUI>();
             // Tracked before Setup so ClearList still removes the row even if Setup throws.
-            spawnedContent.Add(obj);
+            spawnedContent.Add(cell);
             ui.Setup(steamFriend, this);
         }
     }
 
     private void ClearList()
     {
-        foreach (var content in spawnedContent)
+        foreach (var spawned in spawnedContent)
         {
-            Destroy(content);
+            Destroy(spawned);
         }
         
         spawnedContent.Clear();

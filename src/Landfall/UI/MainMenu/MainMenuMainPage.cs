@@ -43,11 +43,11 @@ public class MainMenuMainPage : MainMenuPage
     protected override void Start()
     {
         base.Start();
-        PlayfabHandler.LoginWithSteam(o =>
+        PlayfabHandler.LoginWithSteam(loginResult =>
         {
             // The login result must contain CORRECT_BUILD_KEY as a bool, or this cast throws. A
             // wrong build takes priority over the first-start notice.
-            if (!(bool)o[PlayfabHandler.CORRECT_BUILD_KEY])
+            if (!(bool)loginResult[PlayfabHandler.CORRECT_BUILD_KEY])
             {
                 GetPageHandler().TransistionToPage(m_wrongBuildPage, new SetActivePageTransistion());
             }

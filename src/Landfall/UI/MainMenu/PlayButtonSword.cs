@@ -27,18 +27,18 @@ public class PlayButtonSword : MonoBehaviour
 	private void Update()
 	{
 		// Hover target is 25 units along -right. The rest target is the start position.
-		Vector3 b = (PlayButton.HoveredOn ? (m_localPosistion - base.transform.right * 25f) : m_localPosistion);
-		var time = 1;
+		Vector3 target = (PlayButton.HoveredOn ? (m_localPosistion - base.transform.right * 25f) : m_localPosistion);
+		var springMultiplier = 1;
 		if (PlayButton.Clicked)
 		{
-			b = m_localPosistion + base.transform.right * 15f;
+			target = m_localPosistion + base.transform.right * 15f;
 			// Clicking doubles the spring strength toward a target 15 units along +right.
-			time = 2;
+			springMultiplier = 2;
 		}
-		Vector3 a = b - base.transform.localPosition;
+		Vector3 offset = target - base.transform.localPosition;
 		// Velocity is damped toward spring force times the offset, which gives the bounce. The
 		// position step below uses unscaled time.
-		m_velocity = FRILerp.Lerp(m_velocity, a * Spring * time, Drag, useTimeScale: false);
+		m_velocity = FRILerp.Lerp(m_velocity, offset * Spring * springMultiplier, Drag, useTimeScale: false);
 		base.transform.localPosition += m_velocity * Time.unscaledDeltaTime;
 	}
 }

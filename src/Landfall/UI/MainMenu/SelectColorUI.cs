@@ -25,9 +25,9 @@ public class SelectColorUI : MonoBehaviour, IPointerClickHandler, IEventSystemHa
 		SelectColor(PlayerPrefs.GetInt("SelectedColor", 0));
 	}
 
-	public void AddOnColourChangeAction(Action<int> a)
+	public void AddOnColourChangeAction(Action<int> action)
 	{
-		m_OnColourChangedAction += a;
+		m_OnColourChangedAction += action;
 	}
 
 	public void OnPointerClick(PointerEventData eventData)
