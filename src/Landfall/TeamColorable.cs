@@ -42,17 +42,17 @@ public class TeamColorable : MonoBehaviour
 		foreach (RendererTargets rendererTargets in MaterialTargets)
 		{
 			Material[] sharedMaterials = rendererTargets.renderer.sharedMaterials;
-			Color color = ((rendererTargets.TargetTeamColor == TeamColor.Player01Color) ? c1 : c2);
-			Color.RGBToHSV(color, out var H, out var S, out var V);
+			Color mainColor = ((rendererTargets.TargetTeamColor == TeamColor.Player01Color) ? c1 : c2);
+			Color.RGBToHSV(mainColor, out var H, out var S, out var V);
 			// Both tints keep the hue and scale saturation by 0.65. The main colour keeps 0.85 of
 			// the brightness and the secondary keeps 0.6, so a value of 1.0 becomes 0.85 and 0.6.
-			color = Color.HSVToRGB(H, S * 0.65f, V * 0.85f);
-			Color color2 = Color.HSVToRGB(H, S * 0.65f, V * 0.6f);
+			mainColor = Color.HSVToRGB(H, S * 0.65f, V * 0.85f);
+			Color secondaryColor = Color.HSVToRGB(H, S * 0.65f, V * 0.6f);
 			// The material is copied per renderer, so tinting this model leaves other models
 			// sharing the asset untouched.
 			sharedMaterials[rendererTargets.materialIndex] = UnityEngine.Object.Instantiate(sharedMaterials[rendererTargets.materialIndex]);
-			sharedMaterials[rendererTargets.materialIndex].SetColor(Color1, color);
-			sharedMaterials[rendererTargets.materialIndex].SetColor(Color0, color2);
+			sharedMaterials[rendererTargets.materialIndex].SetColor(Color1, mainColor);
+			sharedMaterials[rendererTargets.materialIndex].SetColor(Color0, secondaryColor);
 			// sharedMaterials returns a copy of the array, so it has to be assigned back for the
 			// new material to show.
 			rendererTargets.renderer.sharedMaterials = sharedMaterials;

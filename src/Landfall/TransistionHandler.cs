@@ -63,9 +63,9 @@ public class TransistionHandler : MonoBehaviour
 	private IEnumerator FadeInCorutine(Action onComplete, string text = null)
 	{
 		canvasGroup.blocksRaycasts = true;
-		bool flag = !string.IsNullOrEmpty(text);
-		quouteText.enabled = flag;
-		if (flag)
+		bool hasText = !string.IsNullOrEmpty(text);
+		quouteText.enabled = hasText;
+		if (hasText)
 		{
 			quouteText.text = text;
 			// A death screen before may have left the text faded out.
@@ -144,9 +144,9 @@ public class TransistionHandler : MonoBehaviour
 		while (t < length)
 		{
 			t += Time.unscaledDeltaTime;
-			float time2 = t / length;
-			float alpha2 = fadeOutCure.Evaluate(time2);
-			quouteText.alpha = alpha2;
+			float time = t / length;
+			float alpha = fadeOutCure.Evaluate(time);
+			quouteText.alpha = alpha;
 			yield return null;
 		}
 		quouteText.alpha = 0f;
