@@ -107,7 +107,7 @@ public class WorldGenerator : MonoBehaviour
         }
         else
         {
-            // STEP 1: Find all chunks that should be unloaded
+            // Find all chunks that should be unloaded
             List<Vector3Int> chunksToUnload = new List<Vector3Int>();
             for (int i = 0; i < currentChunks.Count; i++)
             {
@@ -117,7 +117,7 @@ public class WorldGenerator : MonoBehaviour
                 }
             }
 
-            // STEP 2: Find all chunks that should be loaded
+            // Find all chunks that should be loaded
             List<Vector3Int> chunksToLoad = new List<Vector3Int>();
             for (int i = 0; i < chunks.Count; i++)
             {
@@ -130,7 +130,7 @@ public class WorldGenerator : MonoBehaviour
             // least as many unloaded as loaded chunks. When the camera moves one chunk over, three
             // leave and three arrive.
             List<GameObject> movedObjs = new List<GameObject>();
-            // STEP 3: Reuse unloaded chunks for new ones
+            // Reuse unloaded chunks for new ones
             for (int i = 0; i < chunksToLoad.Count; i++)
             {
                 GameObject obj = GetTerrainObject(chunksToUnload[i]);
