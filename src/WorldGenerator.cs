@@ -31,18 +31,18 @@ public class WorldGenerator : MonoBehaviour
         for (int i = 0; i < terrainData.Count; i++)
         {
             // Instantiate terrain object
-            GameObject obj = Instantiate(terrain, transform.position, transform.rotation, transform);
+            GameObject terrainObject = Instantiate(terrain, transform.position, transform.rotation, transform);
 
             // Set terrain data
             terrainData[i].heightmapResolution = 512;
             // Every data asset is forced to 512 heightmap resolution and a 2000x600x2000 size,
             // whatever it held before.
             terrainData[i].size = new Vector3(2000, 600, 2000);
-            obj.GetComponentInChildren<Terrain>().terrainData = terrainData[i];
-            obj.GetComponentInChildren<TerrainCollider>().terrainData = terrainData[i];
+            terrainObject.GetComponentInChildren<Terrain>().terrainData = terrainData[i];
+            terrainObject.GetComponentInChildren<TerrainCollider>().terrainData = terrainData[i];
 
             // Add generated terrain object to list
-            terrainObjects.Add(obj);
+            terrainObjects.Add(terrainObject);
         }
         // The template is hidden again so only the clones appear in the world.
         terrain.SetActive(false);
@@ -75,10 +75,10 @@ public class WorldGenerator : MonoBehaviour
     private void FixGrass()
     {
         VegetationSpawner[] grassSpawners = FindObjectsOfType<VegetationSpawner>();
-        foreach(VegetationSpawner f in grassSpawners)
+        foreach(VegetationSpawner spawner in grassSpawners)
         {
             // A null argument is passed to every spawner in the scene.
-            f.SpawnAllGrass(null);
+            spawner.SpawnAllGrass(null);
         }
     }
     private void IGenerateTerrains(List<GameObject> targetTerrains)
@@ -133,9 +133,9 @@ public class WorldGenerator : MonoBehaviour
             // Reuse unloaded chunks for new ones
             for (int i = 0; i < chunksToLoad.Count; i++)
             {
-                GameObject obj = GetTerrainObject(chunksToUnload[i]);
-                obj.transform.position = chunksToLoad[i];
-                movedObjs.Add(obj);
+                GameObject terrainObject = GetTerrainObject(chunksToUnload[i]);
+                terrainObject.transform.position = chunksToLoad[i];
+                movedObjs.Add(terrainObject);
             }
             IGenerateTerrains(movedObjs);
         }
