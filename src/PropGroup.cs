@@ -39,24 +39,24 @@ public class PropGroup : MonoBehaviour
 	private void Start()
 	{
 		c = Random.Range(0, frequency);
-		int num = 0;
-		int num2 = 0;
+		int midCount = 0;
+		int farCount = 0;
 		// Every child is in close; every 2nd child also goes in mid and every 6th in far, so 12
 		// children give 12, 6 and 2.
 		for (int i = 0; i < base.transform.childCount; i++)
 		{
 			close.Add(base.transform.GetChild(i).gameObject);
-			num++;
-			num2++;
-			if (num >= midRatio)
+			midCount++;
+			farCount++;
+			if (midCount >= midRatio)
 			{
 				mid.Add(base.transform.GetChild(i).gameObject);
-				num = 0;
+				midCount = 0;
 			}
-			if (num2 >= farRatio)
+			if (farCount >= farRatio)
 			{
 				far.Add(base.transform.GetChild(i).gameObject);
-				num2 = 0;
+				farCount = 0;
 			}
 		}
 	}
@@ -75,8 +75,8 @@ public class PropGroup : MonoBehaviour
 		c = 0;
 		// Terrain groups measure from a point shifted 1000 units forward and right of their
 		// origin.
-		float a = Vector3.Distance(base.transform.position + (isTerrain ? ((Vector3.forward * 1000f) + (Vector3.right * 1000f)) : Vector3.zero), Player.localplayer.transform.position);
-		if (a < midRange)
+		float distance = Vector3.Distance(base.transform.position + (isTerrain ? ((Vector3.forward * 1000f) + (Vector3.right * 1000f)) : Vector3.zero), Player.localplayer.transform.position);
+		if (distance < midRange)
 		{
 			// The enum starts at Close, so no toggling happens until the group first leaves close
 			// range.
@@ -89,7 +89,7 @@ public class PropGroup : MonoBehaviour
 				currentDist = CurrentDist.Close;
 			}
 		}
-		else if (a < farRange)
+		else if (distance < farRange)
 		{
 			if (currentDist != CurrentDist.Mid)
 			{
