@@ -30,7 +30,7 @@ public class PropGroup : MonoBehaviour
 
 	private int frequency = 60;
 
-	private int c;
+	private int framesSinceCheck;
 
 	private CurrentDist currentDist;
 
@@ -38,7 +38,7 @@ public class PropGroup : MonoBehaviour
 
 	private void Start()
 	{
-		c = Random.Range(0, frequency);
+		framesSinceCheck = Random.Range(0, frequency);
 		int midCount = 0;
 		int farCount = 0;
 		// Every child is in close; every 2nd child also goes in mid and every 6th in far, so 12
@@ -67,12 +67,12 @@ public class PropGroup : MonoBehaviour
 		{
 			return;
 		}
-		c++;
-		if (c < frequency)
+		framesSinceCheck++;
+		if (framesSinceCheck < frequency)
 		{
 			return;
 		}
-		c = 0;
+		framesSinceCheck = 0;
 		// Terrain groups measure from a point shifted 1000 units forward and right of their
 		// origin.
 		float distance = Vector3.Distance(base.transform.position + (isTerrain ? ((Vector3.forward * 1000f) + (Vector3.right * 1000f)) : Vector3.zero), Player.localplayer.transform.position);
