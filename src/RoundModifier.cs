@@ -9,7 +9,7 @@ public class RoundModifier : ProceduralImageModifier
 	/// </summary>
 	public override Vector4 CalculateRadius(Rect imageRect)
 	{
-		float num = Mathf.Min(imageRect.width, imageRect.height) * 0.5f;
-		return new Vector4(num, num, num, num);
+		float radius = Mathf.Min(imageRect.width, imageRect.height) * 0.5f;
+		return new Vector4(radius, radius, radius, radius);
 	}
 }

@@ -25,7 +25,6 @@ public class UniformModifier : ProceduralImageModifier
 
 	public override Vector4 CalculateRadius(Rect imageRect)
 	{
-		float num = radius;
-		return new Vector4(num, num, num, num);
+		return new Vector4(radius, radius, radius, radius);
 	}
 }
