@@ -9,11 +9,11 @@ public class SetMats : MonoBehaviour {
 	public void Swap() {
 		Renderer[] renderers = GetComponentsInChildren<Renderer>();
 		for (int i = 0; i < renderers.Length; i++) {
-			Material[] gooo = renderers[i].sharedMaterials;
-			for (int j = 0; j < gooo.Length; j++) {
-				gooo[j] = mat;
+			Material[] materials = renderers[i].sharedMaterials;
+			for (int j = 0; j < materials.Length; j++) {
+				materials[j] = mat;
 			}
-			renderers[i].sharedMaterials = gooo;
+			renderers[i].sharedMaterials = materials;
 		}
 	}
 }
