@@ -14,8 +14,8 @@ public class PositionSpring : MonoBehaviour
 
 	void Update()
 	{
-		var lerp = (transform.parent.TransformPoint(targetPos) - transform.position);
-		vel = FRILerp.Lerp(vel, (lerp) * spring, damper, true);
+		var toTarget = (transform.parent.TransformPoint(targetPos) - transform.position);
+		vel = FRILerp.Lerp(vel, (toTarget) * spring, damper, true);
 		transform.position += vel * Time.deltaTime;
 	}
 
