@@ -25,7 +25,7 @@ public class UI_HPBar : MonoBehaviour
 		}
 	}
 	
-	private float sineUpd;
+	private float sinceHealthChange;
 	
 	/// <summary>
 	/// Falls back to the local player when no parent Player was found.
@@ -45,14 +45,14 @@ public class UI_HPBar : MonoBehaviour
 			return;
 		}
 
-		sineUpd += Time.deltaTime;
+		sinceHealthChange += Time.deltaTime;
 		if (currentPlayerHP != targetPlayer.data.currentHealthPercentage)
 		{
-			sineUpd = 0;
+			sinceHealthChange = 0;
 			currentPlayerHP = targetPlayer.data.currentHealthPercentage;
 		}
 
-		if (sineUpd > 0.2f)
+		if (sinceHealthChange > 0.2f)
 		{
 			// Health is a percentage, so 75 gives 0.75.
 			fillTarget = currentPlayerHP / 100f;
