@@ -4,13 +4,13 @@ using UnityEngine.UI.ProceduralImage;
 
 public class UI_Channeling : MonoBehaviour
 {
-    private CanvasGroup gr;
+    private CanvasGroup group;
     public TextMeshProUGUI textObj;
     public ProceduralImage fill;
 
     void Start()
     {
-        gr = GetComponent<CanvasGroup>();
+        group = GetComponent<CanvasGroup>();
         fill = GetComponentInChildren<ProceduralImage>();
         textObj = GetComponentInChildren<TextMeshProUGUI>();
     }
@@ -25,7 +25,7 @@ public class UI_Channeling : MonoBehaviour
         // Shown both when the local player channels and when they are being channelled.
         if (Player.localplayer.data.isChanneling || Player.localplayer.data.beingChannelled)
         {
-            gr.alpha = Mathf.Lerp(gr.alpha, 1, Time.deltaTime * 5f);
+            group.alpha = Mathf.Lerp(group.alpha, 1, Time.deltaTime * 5f);
             fill.fillAmount = Player.localplayer.data.channelProgress;
             textObj.text = Player.localplayer.data.channelActionName;
         }
@@ -33,7 +33,7 @@ public class UI_Channeling : MonoBehaviour
         {
             // Text and fill are not updated while fading out, so the last values stay visible
             // until hidden.
-            gr.alpha = Mathf.Lerp(gr.alpha, 0, Time.deltaTime * 5f);
+            group.alpha = Mathf.Lerp(group.alpha, 0, Time.deltaTime * 5f);
         }
     }
 }

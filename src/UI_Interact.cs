@@ -3,11 +3,11 @@ using UnityEngine;
 
 public class UI_Interact : MonoBehaviour
 {
-    private CanvasGroup gr;
+    private CanvasGroup group;
 
     void Start()
     {
-        gr = GetComponentInChildren<CanvasGroup>();
+        group = GetComponentInChildren<CanvasGroup>();
     }
 
     /// <summary>
@@ -17,11 +17,11 @@ public class UI_Interact : MonoBehaviour
     {
         if (Interact.instance.lookedAtInteractible != null)
         {
-            gr.alpha = Mathf.Lerp(gr.alpha, 1, Time.deltaTime * 10f);
+            group.alpha = Mathf.Lerp(group.alpha, 1, Time.deltaTime * 10f);
         }
         else
         {
-            gr.alpha = Mathf.Lerp(gr.alpha, 0, Time.deltaTime * 10f);
+            group.alpha = Mathf.Lerp(group.alpha, 0, Time.deltaTime * 10f);
         }
     }
 }
