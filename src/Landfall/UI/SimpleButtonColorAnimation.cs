@@ -71,16 +71,14 @@ namespace Landfall.UI
 
         private void Update()
         {
-            AnimationDefinition[] array = animations;
-            foreach (AnimationDefinition animationDefinition in array)
+            foreach (AnimationDefinition animationDefinition in animations)
             {
-                Color color = (m_selected ? animationDefinition.m_selectedColor : animationDefinition.m_baseColor);
-                Graphic[] graphics = animationDefinition.m_graphics;
-                foreach (Graphic graphic in graphics)
+                Color targetColor = (m_selected ? animationDefinition.m_selectedColor : animationDefinition.m_baseColor);
+                foreach (Graphic graphic in animationDefinition.m_graphics)
                 {
                     // The step scales with frame time. At speed 10 and 60 fps, each frame closes
                     // about a sixth of the remaining gap.
-                    graphic.color = Color.Lerp(graphic.color, color, animationDefinition.m_animationSpeed * Time.unscaledDeltaTime);
+                    graphic.color = Color.Lerp(graphic.color, targetColor, animationDefinition.m_animationSpeed * Time.unscaledDeltaTime);
                 }
             }
         }
