@@ -42,7 +42,7 @@ public class RopeBounce : MonoBehaviour {
 		// A random offset picks a different Perlin region each time; the vertical kick is halved.
 		int r = UnityEngine.Random.Range(0, 1000);
 		for (int i = 0; i < lineRenderer.positionCount; i++) {
-			Vector3 p = Vector3.Lerp(s, e, (float)i / ((float)lineRenderer.positionCount - 1f));
+			Vector3 p = Vector3.Lerp(s, e, i / (lineRenderer.positionCount - 1f));
 			// The target is the point scaled by half: p = (2,0,0) aims at (1,0,0).
 			targetPoints.Add(p * 0.5f);
 			float x = Mathf.PerlinNoise((i + r) * noiseScale, (i + 10 + r) * noiseScale) - 0.5f;
