@@ -5,9 +5,9 @@ using UnityEngine;
 public class RopeBounce : MonoBehaviour {
 	private LineRenderer lineRenderer;
 
-	private Vector3 s;
+	private Vector3 startPoint;
 
-	private Vector3 e;
+	private Vector3 endPoint;
 
 	private List<Vector3> targetPoints = new List<Vector3>();
 
@@ -28,8 +28,8 @@ public class RopeBounce : MonoBehaviour {
 	/// </summary>
 	private void Start() {
 		lineRenderer = GetComponent<LineRenderer>();
-		s = lineRenderer.GetPosition(0);
-		e = lineRenderer.GetPosition(1);
+		startPoint = lineRenderer.GetPosition(0);
+		endPoint = lineRenderer.GetPosition(1);
 		base.enabled = false;
 	}
 
@@ -37,17 +37,17 @@ public class RopeBounce : MonoBehaviour {
 		base.enabled = true;
 		t = 0f;
 		velocities.Clear();
-		// Ten points spread evenly from s to e, so point i sits at i/9 of the way.
+		// Ten points spread evenly from startPoint to endPoint, so point i sits at i/9 of the way.
 		lineRenderer.positionCount = 10;
 		// A random offset picks a different Perlin region each time; the vertical kick is halved.
-		int r = UnityEngine.Random.Range(0, 1000);
+		int noiseOffset = UnityEngine.Random.Range(0, 1000);
 		for (int i = 0; i < lineRenderer.positionCount; i++) {
-			Vector3 p = Vector3.Lerp(s, e, i / (lineRenderer.positionCount - 1f));
+			Vector3 p = Vector3.Lerp(startPoint, endPoint, i / (lineRenderer.positionCount - 1f));
 			// The target is the point scaled by half: p = (2,0,0) aims at (1,0,0).
 			targetPoints.Add(p * 0.5f);
-			float x = Mathf.PerlinNoise((i + r) * noiseScale, (i + 10 + r) * noiseScale) - 0.5f;
-			float y = (Mathf.PerlinNoise((i + 50 + r) * noiseScale, (i + 100 + r) * noiseScale) - 0.5f) * 0.5f;
-			float z = Mathf.PerlinNoise((i + 500 + r) * noiseScale, (i + 1000 + r) * noiseScale) - 0.5f;
+			float x = Mathf.PerlinNoise((i + noiseOffset) * noiseScale, (i + 10 + noiseOffset) * noiseScale) - 0.5f;
+			float y = (Mathf.PerlinNoise((i + 50 + noiseOffset) * noiseScale, (i + 100 + noiseOffset) * noiseScale) - 0.5f) * 0.5f;
+			float z = Mathf.PerlinNoise((i + 500 + noiseOffset) * noiseScale, (i + 1000 + noiseOffset) * noiseScale) - 0.5f;
 			velocities.Add(new Vector3(x, y, z) * randForce);
 			lineRenderer.SetPosition(i, p);
 		}
@@ -58,8 +58,8 @@ public class RopeBounce : MonoBehaviour {
 		// After 10 seconds the line snaps back to its two endpoints and rests there.
 		if (t > 10f) {
 			lineRenderer.positionCount = 2;
-			lineRenderer.SetPosition(0, s);
-			lineRenderer.SetPosition(1, e);
+			lineRenderer.SetPosition(0, startPoint);
+			lineRenderer.SetPosition(1, endPoint);
 			base.enabled = false;
 			return;
 		}
