@@ -80,7 +80,7 @@ public class RopeJiggle : MonoBehaviour {
 	/// The bones were unparented and do not go with this object, so they are destroyed here.
 	/// </summary>
 	private void OnDestroy() {
-		if ((bool)base.gameObject)
+		if (base.gameObject)
 		for (int i = 0; i < bones.Length; i++) {
 			if (bones[i] != null && bones[i].bone != null) {
 				UnityEngine.Object.Destroy(bones[i].bone.gameObject);

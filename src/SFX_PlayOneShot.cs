@@ -22,7 +22,7 @@ public class SFX_PlayOneShot : MonoBehaviour
 	public void Play()
 	{
 		beforePlayAction?.Invoke();
-		if ((bool)sfx)
+		if (sfx)
 		{
 			SFX_Player.instance.PlaySFX(sfx, base.transform.position);
 		}

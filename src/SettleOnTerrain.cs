@@ -19,7 +19,7 @@ public class SettleOnTerrain : MonoBehaviour {
 		}
 		// The ray starts upAmount higher so it finds ground above the object.
 		RaycastHit hit = PhysicsFunctions.GetGroundPosRaycast(base.transform.position + Vector3.up * upAmount);
-		if ((bool)hit.transform) {
+		if (hit.transform) {
 			base.transform.position = hit.point;
 			if (hit.normal != Vector3.up) {
 				// Keeps the right axis and picks a forward lying in the slope.
