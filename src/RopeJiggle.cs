@@ -83,7 +83,7 @@ public class RopeJiggle : MonoBehaviour {
 		if (base.gameObject)
 		for (int i = 0; i < bones.Length; i++) {
 			if (bones[i] != null && bones[i].bone != null) {
-				UnityEngine.Object.Destroy(bones[i].bone.gameObject);
+				Destroy(bones[i].bone.gameObject);
 			}
 		}
 	}

@@ -35,7 +35,7 @@ public class TargetObject : MonoBehaviour {
 	[PunRPC]
 	private void RPCA_Init(int id) {
 		itemID = id;
-		spawnedItemModel = UnityEngine.Object.Instantiate(LootDatabase.instance.loot[itemID].lootObject, itemSpot.transform.position, itemSpot.transform.rotation, itemSpot);
+		spawnedItemModel = Instantiate(LootDatabase.instance.loot[itemID].lootObject, itemSpot.transform.position, itemSpot.transform.rotation, itemSpot);
 		// The model is for display only, so its pickup is disabled.
 		spawnedItemModel.GetComponent<Pickup>().enabled = false;
 	}
@@ -54,7 +54,7 @@ public class TargetObject : MonoBehaviour {
 	/// The rope effect plays only within 500 units of the local player.
 	/// </summary>
 	private void Die() {
-		UnityEngine.Object.Destroy(spawnedItemModel);
+		Destroy(spawnedItemModel);
 		if (PhysicsFunctions.DistanceToLocalPlayer(base.transform.position) < 500f) {
 			GetComponentInChildren<RopeBounce>().Go();
 		}
