@@ -27,9 +27,9 @@ public class SettleOnTerrain : MonoBehaviour {
 				base.transform.rotation = Quaternion.LookRotation(newForward, hit.normal);
 			}
 			else {
-				Vector3 cForward = base.transform.forward;
-				cForward.y = 0f;
-				base.transform.rotation = Quaternion.LookRotation(cForward, Vector3.up);
+				Vector3 flatForward = base.transform.forward;
+				flatForward.y = 0f;
+				base.transform.rotation = Quaternion.LookRotation(flatForward, Vector3.up);
 			}
 			base.transform.position += base.transform.up * moveUp;
 		}
