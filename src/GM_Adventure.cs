@@ -62,11 +62,7 @@ public class GM_Adventure : MonoBehaviour
 				{
 					// Sent once per transition because daySegment is updated on every client,
 					// including the sender, when the RPC runs.
-					this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
-					{
-						3,
-						this.dayTime
-					});
+					this.view.RPC("EnterDaySegment", RpcTarget.All, (int)GM_Adventure.DaySegment.Night, this.dayTime);
 					return;
 				}
 			}
@@ -74,11 +70,7 @@ public class GM_Adventure : MonoBehaviour
 			{
 				if (this.daySegment != GM_Adventure.DaySegment.Evening)
 				{
-					this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
-					{
-						2,
-						this.dayTime
-					});
+					this.view.RPC("EnterDaySegment", RpcTarget.All, (int)GM_Adventure.DaySegment.Evening, this.dayTime);
 					return;
 				}
 			}
@@ -86,21 +78,13 @@ public class GM_Adventure : MonoBehaviour
 			{
 				if (this.daySegment != GM_Adventure.DaySegment.Day)
 				{
-					this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
-					{
-						1,
-						this.dayTime
-					});
+					this.view.RPC("EnterDaySegment", RpcTarget.All, (int)GM_Adventure.DaySegment.Day, this.dayTime);
 					return;
 				}
 			}
 			else if (this.daySegment != GM_Adventure.DaySegment.Morning)
 			{
-				this.view.RPC("EnterDaySegment", RpcTarget.All, new object[]
-				{
-					0,
-					this.dayTime
-				});
+				this.view.RPC("EnterDaySegment", RpcTarget.All, (int)GM_Adventure.DaySegment.Morning, this.dayTime);
 			}
 		}
 	}
@@ -136,77 +120,69 @@ public class GM_Adventure : MonoBehaviour
 				PhotonNetwork.InstantiateRoomObject("Horse", this.spawnPos[i].position, this.spawnPos[i].rotation, 0, null);
 			}
 		}
-		List<Team> list = new List<Team>();
-		List<int> list2 = new List<int>();
-		List<Team> list3 = new List<Team>();
-		List<Team> list4 = Enumerable.ToList<Team>(PlayerHandler.instance.CurrentTeams.Values);
-		Debug.Log("Start Game, Number of Teams: " + list4.Count.ToString());
-		for (int j = 0; j < list4.Count; j++)
+		List<Team> soloTeams = new List<Team>();
+		List<int> soloTeamIndices = new List<int>();
+		List<Team> absorbedTeams = new List<Team>();
+		List<Team> teams = PlayerHandler.instance.CurrentTeams.Values.ToList();
+		Debug.Log("Start Game, Number of Teams: " + teams.Count.ToString());
+		for (int j = 0; j < teams.Count; j++)
 		{
-			Team team = list4[j];
-			// Teams with one player (or none) are collected for pairing; list2 keeps each one's
-			// index in list4.
+			Team team = teams[j];
+			// Teams with one player (or none) are collected for pairing; soloTeamIndices keeps each
+			// one's index in teams.
 			if (team.Players.Count <= 1)
 			{
-				list.Add(team);
-				list2.Add(j);
+				soloTeams.Add(team);
+				soloTeamIndices.Add(j);
 			}
 		}
-		Debug.Log("Lonley Teams: " + list.Count.ToString());
+		Debug.Log("Lonley Teams: " + soloTeams.Count.ToString());
 		// Solo teams are paired two at a time: the second team's player joins the first team. With
 		// an odd count, the last solo team stays alone; the break stops k + 1 from running past
 		// the end.
-		for (int k = 0; k < list.Count; k += 2)
+		for (int k = 0; k < soloTeams.Count; k += 2)
 		{
-			if (k >= list.Count - 1)
+			if (k >= soloTeams.Count - 1)
 			{
 				break;
 			}
-			Team team2 = list[k];
+			Team keptTeam = soloTeams[k];
 			// Assumes the second solo team has at least one player; a team with zero players would
 			// throw here.
-			team2.Players.Add(list[k + 1].Players[0]);
-			list4[list2[k]] = team2;
-			// The absorbed team is removed afterwards, so the indices in list2 stay valid during
-			// pairing. For example, 5 teams with 3 solos become 4 teams.
-			list3.Add(list4[list2[k + 1]]);
+			keptTeam.Players.Add(soloTeams[k + 1].Players[0]);
+			teams[soloTeamIndices[k]] = keptTeam;
+			// The absorbed team is removed afterwards, so the indices in soloTeamIndices stay valid
+			// during pairing. For example, 5 teams with 3 solos become 4 teams.
+			absorbedTeams.Add(teams[soloTeamIndices[k + 1]]);
 		}
 		// The absorbed teams are removed after the loop.
-		for (int l = list3.Count - 1; l >= 0; l--)
+		for (int l = absorbedTeams.Count - 1; l >= 0; l--)
 		{
-			list4.Remove(list3[l]);
+			teams.Remove(absorbedTeams[l]);
 		}
-		Debug.Log("Correct Number of Teams: " + list4.Count.ToString());
+		Debug.Log("Correct Number of Teams: " + teams.Count.ToString());
 		// The team's index m becomes its spawn point, so there must be at least as many spawnPos
 		// entries as teams, or RPCA_InitPlayer ignores the player.
-		for (int m = 0; m < list4.Count; m++)
+		for (int m = 0; m < teams.Count; m++)
 		{
-			Team team3 = list4[m];
-			for (int n = 0; n < team3.Players.Count; n++)
+			Team currTeam = teams[m];
+			for (int n = 0; n < currTeam.Players.Count; n++)
 			{
-				this.InitPlayer(m, n, team3);
+				this.InitPlayer(m, n, currTeam);
 			}
 		}
 		// Sent after all the RPCA_InitPlayer calls. Photon keeps the order of RPCs from one sender
 		// on one view, so players are placed before the game starts.
-		this.view.RPC("RPCA_StartGame", RpcTarget.All, Array.Empty<object>());
+		this.view.RPC("RPCA_StartGame", RpcTarget.All);
 	}
 
-	private void InitPlayer(int i, int j, Team currTeam)
+	private void InitPlayer(int teamIndex, int playerIndex, Team currTeam)
 	{
 		int[] teamColours = currTeam.GetTeamColours();
-		int armorIndex = currTeam.Players[j].data.armorIndex;
+		int armorIndex = currTeam.Players[playerIndex].data.armorIndex;
 		// The team ID travels as a string because ulong is not a Photon-serializable type; it is
 		// parsed back on receipt.
-		this.view.RPC("RPCA_InitPlayer", RpcTarget.All, new object[]
-		{
-			currTeam.Players[j].refs.view.ViewID,
-			i,
-			currTeam.TeamID.ToString(),
-			teamColours[0],
-			teamColours[1],
-			armorIndex
-		});
+		this.view.RPC("RPCA_InitPlayer", RpcTarget.All, currTeam.Players[playerIndex].refs.view.ViewID, teamIndex, currTeam.TeamID.ToString(), teamColours[0], teamColours[1], armorIndex);
 	}
 
 	[PunRPC]
@@ -267,10 +243,7 @@ public class GM_Adventure : MonoBehaviour
 	private IEnumerator WaitThen(Action a, float t = 2f)
 	{
 		yield return new WaitForSecondsRealtime(t);
-		if (a != null)
-		{
-			a();
-		}
+		a?.Invoke();
 	}
 
 	[PunRPC]
@@ -295,19 +268,7 @@ public class GM_Adventure : MonoBehaviour
 		// term is multiplied by 0, so it has no effect.
 		photonView.transform.position = PhysicsFunctions.GetGroundPos(this.spawnPos[spawnID].position + Vector3.up * 10f + Vector3.right * 0f * 10f, false);
 		PlayerHandler.instance.ChangePlayerTeam(player, teamNumber);
-		Debug.Log(string.Concat(new string[]
-		{
-			"Initing PLayer: ",
-			targetPlayer.ToString(),
-			" To pos: ",
-			this.spawnPos.ToString(),
-			" Team: ",
-			teamID,
-			" Colour1: ",
-			c1.ToString(),
-			" Colour2: ",
-			c2.ToString()
-		}), photonView);
+		Debug.Log("Initing PLayer: " + targetPlayer + " To pos: " + this.spawnPos + " Team: " + teamID + " Colour1: " + c1 + " Colour2: " + c2, photonView);
 		player.GetComponentsInChildren<TeamColorable>(true).ForEach(delegate(TeamColorable colorable)
 		{
 			colorable.SetColor(c1, c2);
@@ -325,11 +286,7 @@ public class GM_Adventure : MonoBehaviour
 	{
 		// Sends the local player's ViewID so that only the player who triggered the win is marked
 		// as the active player in the cutscene.
-		this.view.RPC("RPC_WIN", RpcTarget.All, new object[]
-		{
-			team.ToString(),
-			Player.localplayer.refs.view.ViewID
-		});
+		this.view.RPC("RPC_WIN", RpcTarget.All, team.ToString(), Player.localplayer.refs.view.ViewID);
 	}
 
 	[PunRPC]
