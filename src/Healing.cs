@@ -49,7 +49,7 @@ public class Healing : MonoBehaviour
 
 	private IEnumerator IHeal()
 	{
-		this.player.refs.view.RPC("RPCA_StartHeal", RpcTarget.All, Array.Empty<object>());
+		this.player.refs.view.RPC("RPCA_StartHeal", RpcTarget.All);
 		this.healing = true;
 		HoldingMotion.instance.Heal();
 		yield return new WaitForSeconds(1f);

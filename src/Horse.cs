@@ -271,25 +271,16 @@ public class Horse : MonoBehaviour, IInteractible
 				// Starting a drift needs Space, a hard turn past 0.5 and speed above 30.
 				if (this.movementInput.x > 0.5f && this.rig.velocity.magnitude > 30f && this.drift != 1 && this.drift == 0)
 				{
-					LandfallRPC.RPC(this.view, "RPCA_ChangeDrift", RpcTarget.All, LandfallRPC.RPCRange.Close, new object[]
-					{
-						1
-					});
+					LandfallRPC.RPC(this.view, "RPCA_ChangeDrift", RpcTarget.All, LandfallRPC.RPCRange.Close, 1);
 				}
 				else if (this.movementInput.x < -0.5f && this.rig.velocity.magnitude > 30f && this.drift != -1 && this.drift == 0)
 				{
-					LandfallRPC.RPC(this.view, "RPCA_ChangeDrift", RpcTarget.All, LandfallRPC.RPCRange.Close, new object[]
-					{
-						-1
-					});
+					LandfallRPC.RPC(this.view, "RPCA_ChangeDrift", RpcTarget.All, LandfallRPC.RPCRange.Close, -1);
 				}
 			}
 			else if (this.drift != 0)
 			{
-				LandfallRPC.RPC(this.view, "RPCA_ChangeDrift", RpcTarget.All, LandfallRPC.RPCRange.Close, new object[]
-				{
-					0
-				});
+				LandfallRPC.RPC(this.view, "RPCA_ChangeDrift", RpcTarget.All, LandfallRPC.RPCRange.Close, 0);
 			}
 		}
 		this.sinceDrift += Time.deltaTime;
@@ -376,11 +367,7 @@ public class Horse : MonoBehaviour, IInteractible
 			{
 				this.requestT = Time.time;
 				// The master client settles seat conflicts so two players cannot claim one seat.
-				this.view.RPC("RPCA_RequestHorse", RpcTarget.MasterClient, new object[]
-				{
-					interactor.refs.view.ViewID,
-					i
-				});
+				this.view.RPC("RPCA_RequestHorse", RpcTarget.MasterClient, interactor.refs.view.ViewID, i);
 				return;
 			}
 		}
@@ -401,11 +388,7 @@ public class Horse : MonoBehaviour, IInteractible
 		}
 		if (this.seats[seatID].occupant == null)
 		{
-			this.view.RPC("RPCA_EnterSeat", RpcTarget.All, new object[]
-			{
-				requesterID,
-				seatID
-			});
+			this.view.RPC("RPCA_EnterSeat", RpcTarget.All, requesterID, seatID);
 			return;
 		}
 		// If the wanted seat was taken meanwhile, the other seat is tried, but never the driver's
@@ -414,11 +397,7 @@ public class Horse : MonoBehaviour, IInteractible
 		PhotonView requester = PhotonNetwork.GetPhotonView(requesterID);
 		if (seat.occupant == null && (seat.seatID != 0 || (requester != null && !requester.GetComponent<Player>().data.isGhost)))
 		{
-			this.view.RPC("RPCA_EnterSeat", RpcTarget.All, new object[]
-			{
-				requesterID,
-				seat.seatID
-			});
+			this.view.RPC("RPCA_EnterSeat", RpcTarget.All, requesterID, seat.seatID);
 		}
 	}
 

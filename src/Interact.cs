@@ -33,11 +33,7 @@ public class Interact : MonoBehaviour
 			// While seated, the interact key only dismounts and nothing is targeted.
 			if (InputHandler.Interact.GetKeyDown())
 			{
-				Player.localplayer.refs.view.RPC("RPCA_ExitSeat", RpcTarget.All, new object[]
-				{
-					Player.localplayer.data.currentSeat.horse.view.ViewID,
-					Player.localplayer.data.currentSeat.seatID
-				});
+				Player.localplayer.refs.view.RPC("RPCA_ExitSeat", RpcTarget.All, Player.localplayer.data.currentSeat.horse.view.ViewID, Player.localplayer.data.currentSeat.seatID);
 			}
 			return;
 		}
