@@ -38,10 +38,7 @@ public class GM_AttackDefend : MonoBehaviour
 	public void RPCA_StartGame()
 	{
 		NotificationHandler.instance.PlayNotification("Let the battle commence!", 1f);
-		if (this.startGameAction != null)
-		{
-			this.startGameAction();
-		}
+		this.startGameAction?.Invoke();
 	}
 
 	private void PlayerSpawned(Player player)
@@ -53,19 +50,11 @@ public class GM_AttackDefend : MonoBehaviour
 			// joiners rebuild both lists.
 			if (this.attackers.Count < this.defenders.Count)
 			{
-				this.view.RPC("RPCA_AddPlayerToTeam", RpcTarget.AllBuffered, new object[]
-				{
-					player.refs.view.ViewID,
-					true
-				});
+				this.view.RPC("RPCA_AddPlayerToTeam", RpcTarget.AllBuffered, player.refs.view.ViewID, true);
 			}
 			else
 			{
-				this.view.RPC("RPCA_AddPlayerToTeam", RpcTarget.AllBuffered, new object[]
-				{
-					player.refs.view.ViewID,
-					false
-				});
+				this.view.RPC("RPCA_AddPlayerToTeam", RpcTarget.AllBuffered, player.refs.view.ViewID, false);
 			}
 		}
 	}
@@ -95,12 +84,7 @@ public class GM_AttackDefend : MonoBehaviour
 		// placed once and at its team's spawn.
 		if (player.IsLocalPlayer())
 		{
-			this.view.RPC("RPCA_SetPlayerPos", RpcTarget.All, new object[]
-			{
-				player.refs.view.ViewID,
-				this.GetRanomSpawnPoint(player),
-				0f
-			});
+			this.view.RPC("RPCA_SetPlayerPos", RpcTarget.All, player.refs.view.ViewID, this.GetRanomSpawnPoint(player), 0f);
 		}
 	}
 
@@ -108,7 +92,7 @@ public class GM_AttackDefend : MonoBehaviour
 	private void RPCA_SetPlayerPos(int playerID, Vector3 pos, float delay = 0f)
 	{
 		// A delay of exactly 0 moves the player immediately; any other value defers the move
-		// through cw.
+		// through SetPlayerPosDelayed.
 		if (delay == 0f)
 		{
 			PhotonView playerView = PhotonNetwork.GetPhotonView(playerID);
@@ -118,7 +102,7 @@ public class GM_AttackDefend : MonoBehaviour
 			}
 			return;
 		}
-		base.StartCoroutine(GM_AttackDefend.cw(playerID, pos, delay));
+		base.StartCoroutine(GM_AttackDefend.SetPlayerPosDelayed(playerID, pos, delay));
 	}
 
 	private void PlayerDied(Player player)
@@ -191,7 +175,7 @@ public class GM_AttackDefend : MonoBehaviour
 		return PhysicsFunctions.GetGroundPos(spawnPos, true);
 	}
 
-	internal static IEnumerator cw(int playerID, Vector3 pos, float delay)
+	internal static IEnumerator SetPlayerPosDelayed(int playerID, Vector3 pos, float delay)
 	{
 		yield return new WaitForSeconds(delay);
 		PhotonView playerView = PhotonNetwork.GetPhotonView(playerID);

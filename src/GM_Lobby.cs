@@ -45,7 +45,7 @@ public class GM_Lobby : MonoBehaviour
         {
             if (m_StartedGame) return;
 
-            view.RPC("RPCA_StartGame", RpcTarget.AllBufferedViaServer, Array.Empty<object>());
+            view.RPC("RPCA_StartGame", RpcTarget.AllBufferedViaServer);
         }
     }
    
@@ -64,13 +64,13 @@ public class GM_Lobby : MonoBehaviour
 
         Vector3 pos = new Vector3(PhotonNetwork.LocalPlayer.ActorNumber * 500, 0, 0);
 
-        GameObject g = PlayerHandler.instance.SpawnPlayer(pos);
+        GameObject playerObject = PlayerHandler.instance.SpawnPlayer(pos);
 
 
-        g.transform.position = PhysicsFunctions.GetGroundPos(g.transform.position + Vector3.up * 500, false);
-        g.GetComponent<Player>().data.playerActive = false;
+        playerObject.transform.position = PhysicsFunctions.GetGroundPos(playerObject.transform.position + Vector3.up * 500, false);
+        playerObject.GetComponent<Player>().data.playerActive = false;
 
-        StartCoroutine(IDo());
+        StartCoroutine(IStartGame());
     }
 
     void Update()
@@ -84,7 +84,7 @@ public class GM_Lobby : MonoBehaviour
         {
             countdownStarted = true;
             // start game
-            view.RPC("RPCA_RequestStartGame", RpcTarget.All, Array.Empty<object>());
+            view.RPC("RPCA_RequestStartGame", RpcTarget.All);
 
         }
 
@@ -116,35 +116,35 @@ public class GM_Lobby : MonoBehaviour
         {
             return;
         }
-        var e = PhotonNetwork.CurrentRoom.ExpectedUsers.ToList();
-        var p = PhotonNetwork.CurrentRoom.Players.Values.Select(player => player.NickName).ToList();
+        var expectedUsers = PhotonNetwork.CurrentRoom.ExpectedUsers.ToList();
+        var playerNames = PhotonNetwork.CurrentRoom.Players.Values.Select(player => player.NickName).ToList();
 
-        for (int i = e.Count - 1; i >= 0; i--)
+        for (int i = expectedUsers.Count - 1; i >= 0; i--)
         {
-            string s = e[i];
-            if (p.Contains(s))
+            string s = expectedUsers[i];
+            if (playerNames.Contains(s))
             {
                 Debug.Log("Player: " + s + " Is EXPECTED BUT IS INSIDE?");
 
-                e.Remove(s);
+                expectedUsers.Remove(s);
                 hasChanged = true;
             }
         }
 
         if (hasChanged)
         {
-            if (e.Count == 0)
+            if (expectedUsers.Count == 0)
             {
                 PhotonNetwork.CurrentRoom.ClearExpectedUsers();
                 return;
             }
-            if(PhotonNetwork.CurrentRoom.SetExpectedUsers(e.ToArray()))
+            if(PhotonNetwork.CurrentRoom.SetExpectedUsers(expectedUsers.ToArray()))
             {
-                Debug.Log("Set new expectedUSers: " + e.Count);
+                Debug.Log("Set new expectedUSers: " + expectedUsers.Count);
             }
             else
             {
-                Debug.LogError("ERROR Setting new expectedUSers: " + e.Count);
+                Debug.LogError("ERROR Setting new expectedUSers: " + expectedUsers.Count);
             }
         }
     }
@@ -162,11 +162,11 @@ public class GM_Lobby : MonoBehaviour
         }
         else
         {
-            StartCoroutine(IDo(playerID, pos, delay));
+            StartCoroutine(ISetPlayerPos(playerID, pos, delay));
         }
     }
 
-    static IEnumerator IDo(int playerID, Vector3 pos, float delay)
+    static IEnumerator ISetPlayerPos(int playerID, Vector3 pos, float delay)
     {
         yield return new WaitForSeconds(delay);
         PhotonNetwork.GetPhotonView(playerID).transform.position = pos;
@@ -200,7 +200,7 @@ public class GM_Lobby : MonoBehaviour
         return PhysicsFunctions.GetGroundPos(startPos.position + UnityEngine.Random.onUnitSphere * 5f + Vector3.up * 500, true);
     }
     
-    IEnumerator IDo()
+    IEnumerator IStartGame()
     {
         float safetyCounter = 31f;
         while (safetyCounter > 0)

@@ -42,8 +42,8 @@ internal class GhostHandler : MonoBehaviour
 		{
 			visuals.SetArmorIndex(this.player.data.armorIndex);
 		});
-		// Item restore waits two frames, so it runs after the visuals have been reset.
-		base.StartCoroutine(this.db());
+		// Item restore waits a frame, so it runs after the visuals have been reset.
+		base.StartCoroutine(this.UnGhostItemsNextFrame());
 	}
 
 	public void GetGhost()
@@ -67,7 +67,7 @@ internal class GhostHandler : MonoBehaviour
 		}
 	}
 
-	private IEnumerator db()
+	private IEnumerator UnGhostItemsNextFrame()
 	{
 		yield return 2;
 		base.GetComponent<Pl_Items>().UnGhost();
