@@ -18,7 +18,7 @@ public class AOE_DMG : MonoBehaviour
         // scale 2 with scaling 0.5 gives 37.5.
         damage = Mathf.Lerp(damage, damage * transform.localScale.x, scaling);
     }
-    private void Hit(AOEHitData obj)
+    private void Hit(AOEHitData hit)
     {
         if (!spawned)
         {
@@ -27,9 +27,9 @@ public class AOE_DMG : MonoBehaviour
         // Only the owning client applies damage, so one hit is not counted once on every client.
         if (!spawned.IsMine)
             return;
-        if (obj.damagable)
+        if (hit.damagable)
         {
-            obj.damagable.Call_TakeDamage(new DamageData(obj.distanceEffectMultiplier * damage, obj.direction * obj.distanceEffectMultiplier * damage, obj.col.transform.position, spawned.GetOwnerID(), damageType));
+            hit.damagable.Call_TakeDamage(new DamageData(hit.distanceEffectMultiplier * damage, hit.direction * hit.distanceEffectMultiplier * damage, hit.col.transform.position, spawned.GetOwnerID(), damageType));
         }
     }
 }

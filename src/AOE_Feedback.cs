@@ -12,7 +12,7 @@ public class AOE_Feedback : MonoBehaviour
         GetComponent<AOE>().hitColliderAction += Hit;
     }
 
-    private void Hit(AOEHitData obj)
+    private void Hit(AOEHitData hit)
     {
         // Rate-limits feedback to at most once per 0.1 seconds, however many colliders are hit.
         if (Time.time < lastTime + cd)

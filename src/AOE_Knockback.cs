@@ -21,7 +21,7 @@ public class AOE_Knockback : MonoBehaviour
         // Same blend as damage: force 500 at scale 2 with scaling 1 gives 1000.
         force = Mathf.Lerp(force, force * transform.localScale.x, scaling);
     }
-    private void Hit(AOEHitData obj)
+    private void Hit(AOEHitData hit)
     {
         if (!spawned)
         {
@@ -30,16 +30,16 @@ public class AOE_Knockback : MonoBehaviour
         // Only the owner applies force, so other clients don't push the target a second time.
         if (!spawned.IsMine)
             return;
-        if (obj.damagable)
+        if (hit.damagable)
         {
-            Vector3 dir = obj.direction;
+            Vector3 dir = hit.direction;
             if(forceDir == ForceDir.Forward)
             {
                 // Forward mode pushes every target along this object's facing instead of outward
                 // from the centre.
                 dir = transform.forward;
             }
-            obj.damagable.Call_TakeForce(dir * force * obj.distanceEffectMultiplier);
+            hit.damagable.Call_TakeForce(dir * force * hit.distanceEffectMultiplier);
         }
     }
 }

@@ -4,7 +4,7 @@ public class AOE_RadiusCurve : MonoBehaviour
 {
     public AnimationCurve curve;
     private AOE aoe;
-    private float c;
+    private float elapsed;
     // Start is called before the first frame update
     void Start()
     {
@@ -15,7 +15,7 @@ public class AOE_RadiusCurve : MonoBehaviour
     void Update()
     {
         // Time since Start is the x input of the curve, so the curve's x axis is in seconds.
-        c += Time.deltaTime;
-        aoe.radiusMultiplier = curve.Evaluate(c);
+        elapsed += Time.deltaTime;
+        aoe.radiusMultiplier = curve.Evaluate(elapsed);
     }
 }

@@ -18,7 +18,7 @@ public class AOE_Slow : MonoBehaviour
         GetComponent<AOE>().hitColliderAction += Go;
     }
 
-    private void Go(AOEHitData obj)
+    private void Go(AOEHitData hit)
     {
         if (!spawned)
         {
@@ -26,10 +26,10 @@ public class AOE_Slow : MonoBehaviour
         }
         if (!spawned.IsMine)
             return;
-        if (obj.player)
+        if (hit.player)
         {
             // Sent to all clients, so every copy of the player gets the same slow.
-            obj.player.refs.view.RPC("RPCA_AddSlow", Photon.Pun.RpcTarget.All, slow * obj.distanceEffectMultiplier);
+            hit.player.refs.view.RPC("RPCA_AddSlow", Photon.Pun.RpcTarget.All, slow * hit.distanceEffectMultiplier);
         }
     }
 }

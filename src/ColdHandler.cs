@@ -5,7 +5,7 @@ public class ColdHandler : MonoBehaviour
 {
     PostProcessVolume vol;
     float secondsInCold;
-    float c;
+    float damageTimer;
     void Start()
     {
         vol = GetComponent<PostProcessVolume>();
@@ -54,18 +54,18 @@ public class ColdHandler : MonoBehaviour
         // After one second in cold, 5 damage lands about every half second.
         if (secondsInCold > 1)
         {
-            if (c > 0.5f)
+            if (damageTimer > 0.5f)
             {
                 TextSplash.instance.PlaySplash("Cold");
                 Player.localplayer.GetComponent<Damagable>().Call_TakeDamage(new DamageData(5, Vector3.zero, Vector3.zero, -1, CauseOfDeathType.FREEZE));
-                c = 0;
+                damageTimer = 0;
             }
 
-            c += Time.deltaTime;
+            damageTimer += Time.deltaTime;
         }
         else
         {
-            c = 0;
+            damageTimer = 0;
         }
 
 

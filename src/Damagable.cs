@@ -22,11 +22,11 @@ public class Damagable : MonoBehaviour
 
 	public void Call_TakeDamage(DamageData damage)
 	{
-		if ((bool)player && !player.data.playerActive)
+		if (player && !player.data.playerActive)
 		{
 			return;
 		}
-		if ((bool)player && player.data.isGhost)
+		if (player && player.data.isGhost)
 		{
 			return;
 		}
@@ -61,7 +61,7 @@ public class Damagable : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)player)
+		if (player)
 		{
 			player.refs.syncing.SetDontSyncFor(0.3f);
 		}

@@ -26,10 +26,10 @@ public class DamagableEvent : MonoBehaviour
         GetComponent<Damagable>().damageAction += Dmg;
     }
 
-    private void Dmg(DamageData obj)
+    private void Dmg(DamageData data)
     {
         // Health keeps dropping after death; only the death handling is guarded.
-        health -= obj.damage;
+        health -= data.damage;
         if (dead)
         {
             return;
@@ -37,7 +37,7 @@ public class DamagableEvent : MonoBehaviour
         if(health <= 0)
         {
             // dmgOwner is a PhotonView ID; the damaging client is the one that owns that view.
-            var dmgPhotonView = PhotonNetwork.GetPhotonView(obj.dmgOwner);
+            var dmgPhotonView = PhotonNetwork.GetPhotonView(data.dmgOwner);
             bool dmgOwenr = dmgPhotonView && dmgPhotonView.IsMine;
 
             // Several clients may send this; RPCA_Die ignores repeats through dead.

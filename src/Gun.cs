@@ -159,9 +159,9 @@ public class Gun : MonoBehaviour
     /// </summary>
     private void GetAmmo()
     {
-        int temp = Mathf.Clamp(player.data.totalAmmo, 0, player.stats.Ammo.GetValueInt());
-        player.data.totalAmmo -= temp;
-        player.data.bulletsLoaded = temp;
+        int loaded = Mathf.Clamp(player.data.totalAmmo, 0, player.stats.Ammo.GetValueInt());
+        player.data.totalAmmo -= loaded;
+        player.data.bulletsLoaded = loaded;
     }
 
     /// <summary>

@@ -10,8 +10,7 @@ public class Gun_Particles : MonoBehaviour
     private void Shoot()
     {
         // Looked up on every shot, so particle systems added later are included.
-        ParticleSystem[] componentsInChildren = base.GetComponentsInChildren<ParticleSystem>();
-        foreach (ParticleSystem particleSystem in componentsInChildren)
+        foreach (ParticleSystem particleSystem in base.GetComponentsInChildren<ParticleSystem>())
         {
             particleSystem.Play();
         }

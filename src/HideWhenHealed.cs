@@ -6,7 +6,7 @@ public class HideWhenHealed : MonoBehaviour
 
 	private Player player;
 
-	private float def;
+	private float defaultScale;
 
 	private void Start()
 	{
@@ -17,7 +17,7 @@ public class HideWhenHealed : MonoBehaviour
 		{
 			base.enabled = false;
 		}
-		this.def = base.transform.localScale.x;
+		this.defaultScale = base.transform.localScale.x;
 	}
 
 	private void Update()
@@ -30,6 +30,6 @@ public class HideWhenHealed : MonoBehaviour
 			return;
 		}
 		// Uses only the x scale captured at Start, so the restored scale is always uniform.
-		base.transform.localScale = Vector3.Lerp(base.transform.localScale, Vector3.one * this.def, Time.deltaTime * 15f);
+		base.transform.localScale = Vector3.Lerp(base.transform.localScale, Vector3.one * this.defaultScale, Time.deltaTime * 15f);
 	}
 }

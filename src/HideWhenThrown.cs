@@ -6,7 +6,7 @@ public class HideWhenThrown : MonoBehaviour
 
 	private Player player;
 
-	private float def;
+	private float defaultScale;
 
 	private void Start()
 	{
@@ -16,7 +16,7 @@ public class HideWhenThrown : MonoBehaviour
 		{
 			base.enabled = false;
 		}
-		this.def = base.transform.localScale.x;
+		this.defaultScale = base.transform.localScale.x;
 	}
 
 	private void Update()
@@ -24,7 +24,7 @@ public class HideWhenThrown : MonoBehaviour
 		// A ready bomb (counter at 0.8 or more) is shown again, easing back to default size.
 		if (this.player.data.currentBombs > 0 && this.throwing.counter >= 0.8f)
 		{
-			base.transform.localScale = Vector3.Lerp(base.transform.localScale, Vector3.one * this.def, Time.deltaTime * 15f);
+			base.transform.localScale = Vector3.Lerp(base.transform.localScale, Vector3.one * this.defaultScale, Time.deltaTime * 15f);
 			return;
 		}
 		// Mid-throw, counter between 0.2 and 0.8, the held bomb is hidden.
@@ -33,6 +33,6 @@ public class HideWhenThrown : MonoBehaviour
 			base.transform.localScale = Vector3.zero;
 			return;
 		}
-		base.transform.localScale = Vector3.Lerp(base.transform.localScale, Vector3.one * this.def, Time.deltaTime * 15f);
+		base.transform.localScale = Vector3.Lerp(base.transform.localScale, Vector3.one * this.defaultScale, Time.deltaTime * 15f);
 	}
 }

@@ -33,9 +33,9 @@ public class HoldingMotion : MonoBehaviour
         {
             for (int j = 0; j < transform.GetChild(i).childCount; j++)
             {
-                var OBJ = transform.GetChild(i).GetChild(j);
-                pos += OBJ.localPosition;
-                rot += OBJ.localEulerAngles;
+                var child = transform.GetChild(i).GetChild(j);
+                pos += child.localPosition;
+                rot += child.localEulerAngles;
             }
         }
         offsetPos = pos;
