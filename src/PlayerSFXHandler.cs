@@ -77,7 +77,6 @@ public class PlayerSFXHandler : BatchableBehaviour
 			return false;
 		}
 		Vector3 cameraPosition = ActiveCamera.instance.cam.transform.position;
-		Transform transform = base.transform;
 		if (Vector3.Distance(transform.position, cameraPosition) > 400f)
 		{
 			return false;
